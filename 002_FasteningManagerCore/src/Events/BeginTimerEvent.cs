@@ -1,0 +1,9 @@
+using Prism.Events;
+
+namespace FasteningManager.Core.Events
+{
+    /// <summary>
+    /// ダミータイマー開始のイベント
+    /// </summary>
+    public class BeginTimerEvent : PubSubEvent { }
+}

@@ -1,0 +1,11 @@
+using Prism.Events;
+
+namespace FasteningManager.Core.Events
+{
+    /// <summary>
+    /// アプリ再起動イベント
+    /// </summary>
+    public class RebootAppEvent : PubSubEvent
+    {
+    }
+}

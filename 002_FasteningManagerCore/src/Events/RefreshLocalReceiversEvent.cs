@@ -1,0 +1,9 @@
+using Prism.Events;
+
+namespace FasteningManager.Core.Events
+{
+    /// <summary>
+    /// ローカル受信一覧取得のメッセージ
+    /// </summary>
+    public class RefreshLocalReceiversEvent : PubSubEvent { }
+}

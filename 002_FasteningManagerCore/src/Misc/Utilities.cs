@@ -1,0 +1,37 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Linq;
+
+namespace FasteningManager.Core.Misc
+{
+    /// <summary>
+    /// The date and time helpers below return an empty string when the format has no space.
+    /// </summary>
+    public static class Utilities
+    {
+        /// <summary>
+        /// Looks the converter up by simple class name in this assembly's converter namespace.
+        /// Returns null when no type matches.
+        /// </summary>
+        public static Type GetConverterType(string converterName)
+        {
+            return System.Reflection.Assembly.GetExecutingAssembly().GetTypes()
+                .Where(x => x.Namespace == "FasteningManager.Core.Converters")
+                .FirstOrDefault(x => x.Name == converterName);
+        }
+
+        /// <summary>
+        /// `yyyy/MM/dd hh:mm` から日付部分だけ取る
+        /// </summary>
+        /// <param name="formatString"></param>
+        /// <returns></returns>
+        public static string GetDateFormat(string formatString) => Regex.Match(formatString, @"^.+(?= .*)").Value;
+
+        /// <summary>
+        /// `yyyy/MM/dd hh:mm` から時間部分だけ取る
+        /// </summary>
+        /// <param name="formatString"></param>
+        /// <returns></returns>
+        public static string GetTimeFormat(string formatString) => Regex.Match(formatString, @"(?<=.+ ).*").Value;
+    }
+}

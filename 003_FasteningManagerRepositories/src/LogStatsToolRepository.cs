@@ -1,0 +1,12 @@
+using FasteningManager.DataContract.Entities;
+using FasteningManager.DataContract.Repositories;
+
+namespace FasteningManager.Repositories
+{
+    /// <summary>
+    /// Adds no members of its own; all access comes from the generic base repository.
+    /// </summary>
+    public class LogStatsToolRepository : DatabaseRepositoryBase<T_LogStatsTool>, ILogStatsToolRepository
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace FasteningManager.Modules.Home.Views;
+
+public partial class ViewMaintenance : UserControl
+{
+    public ViewMaintenance()
+    {
+        // Builds the markup-defined layout; without this call the view stays empty.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,78 @@
+using FasteningManager.Core.Logger;
+using System;
+using System.Collections.Generic;
+using FasteningManager.Core.Mvvm;
+using FasteningManager.DataModels.DTOs.Defines;
+using FasteningManager.Services.Interfaces;
+using Prism.Events;
+using Prism.Regions;
+using Reactive.Bindings;
+using Reactive.Bindings.Extensions;
+using System.Linq;
+using System.Windows.Controls;
+
+namespace FasteningManager.Modules.WorkingHistory.ViewModels
+{
+    public class ViewWorkingHistoryHomeViewModel : RegionHomeViewModelBase
+    {
+        public ReactivePropertySlim<TabItem> SelectedTab { get; set; }
+
+        public ViewWorkingHistoryHomeViewModel(IRegionManager regionManager,
+            IEventAggregator eventAggregator,
+            IMaterialDesignDialogService dialogService,
+            ILogger logger)
+            : base(eventAggregator, dialogService, regionManager, logger)
+        {
+            ChildRegions = new List<string>
+            {
+                RegionKeys.WorkingHistoryTabRegion
+            };
+
+            SelectedTab = new ReactivePropertySlim<TabItem>().AddTo(disposables);
+            // Selecting a tab replaces the contents of the tab region. A null selection, which can
+            // happen while tabs are rebuilt, is ignored.
+            SelectedTab.Subscribe(NavigateTabContents);
+        }
+
+        public override void OnNavigatedTo(NavigationContext navigationContext)
+        {
+            LogInfo("[画面]表示", nameof(OnNavigatedTo));
+            base.OnNavigatedTo(navigationContext);
+
+            // 初期画面：「締結履歴」
+            NavigateView($"{RegionKeys.WorkingHistoryTabRegion}:ViewTighteningHistory/{RegionKeys.TighteningSideMenuRegion}:TreeSideBar/{RegionKeys.TighteningGridRegion}:PagingDataGrid?{KeyStore.PageDataGridData}={PageDataGridType.Tightening}");
+        }
+
+        public override void OnNavigatedFrom(NavigationContext navigationContext)
+        {
+            LogInfo("[画面]終了", nameof(OnNavigatedFrom));
+            base.OnNavigatedFrom(navigationContext);
+        }
+
+        #region Private Method
+
+        private void NavigateTabContents(TabItem item)
+        {
+            if (item == null)
+            {
+                return;
+            }
+
+            var args = new List<(string TabName, string NavigatePath)>()
+            {
+                ("WorkingMonitor"
+                    , $"{RegionKeys.WorkingHistoryTabRegion}:ViewWorkingMonitor"),
+                ("TighteningHistory"
+                    , $"{RegionKeys.WorkingHistoryTabRegion}:ViewTighteningHistory/{RegionKeys.TighteningSideMenuRegion}:TreeSideBar/{RegionKeys.TighteningGridRegion}:PagingDataGrid?{KeyStore.PageDataGridData}={PageDataGridType.Tightening}"),
+                ("ErrorHistory"
+                    , $"{RegionKeys.WorkingHistoryTabRegion}:ViewErrorHistory/{RegionKeys.ErrorHistorySideMenuRegion}:TreeSideBar/{RegionKeys.ErrorHistoryGridRegion}:PagingDataGrid?{KeyStore.PageDataGridData}={PageDataGridType.ErrorHistory}")
+            };
+
+            // An unknown tab name yields the default tuple, so NavigateView receives a null path.
+            var navigatePath = args.FirstOrDefault(x => x.TabName == item.Name);
+            NavigateView(navigatePath.NavigatePath);
+        }
+
+        #endregion
+    }
+}
