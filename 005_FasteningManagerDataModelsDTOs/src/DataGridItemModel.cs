@@ -1,8 +1,6 @@
 using FasteningManager.DataModels.DTOs.Attributes;
-using FasteningManager.DataModels.DTOs.Collection;
 using FasteningManager.DataModels.DTOs.Defines;
 using FasteningManager.DataModels.DTOs.Helpers;
-using FasteningManager.DataModels.Services;
 using FasteningManager.Resources.Config;
 using FasteningManager.Resources.Properties;
 using Reactive.Bindings;
@@ -73,12 +71,12 @@ namespace FasteningManager.DataModels.DTOs
         public string ComIdentifier { get; set; }
 
         // 稼働時間
-        [DisplayNameToHeader(Name = nameof(Resources.Properties.Resources.CalibListColCumulativeTime), ResourceType = typeof(Resources.Properties.Resources)), DisplayFormat(Format = "{0:F0}", Converter = nameof(Converters.NanToEmptyConverter), TargetNullValue = "-")]
+        [DisplayNameToHeader(Name = nameof(Resources.Properties.Resources.CalibListColCumulativeTime), ResourceType = typeof(Resources.Properties.Resources)), DisplayFormat(Format = "{0:F0}", Converter = "NanToEmptyConverter", TargetNullValue = "-")]
         [CsvMapping(7, nameof(Resources.Properties.Resources.CalibListCsvColCumulativeTime), "F0")]
         public double? WorkingTime { get; set; }
                 
         // 打撃稼働時間
-        [DisplayNameToHeader(Name = nameof(Resources.Properties.Resources.CalibListColCumulativeHits), ResourceType = typeof(Resources.Properties.Resources)), DisplayFormat(Format = "{0:F0}", Converter = nameof(Converters.NanToEmptyConverter), TargetNullValue = "-")]
+        [DisplayNameToHeader(Name = nameof(Resources.Properties.Resources.CalibListColCumulativeHits), ResourceType = typeof(Resources.Properties.Resources)), DisplayFormat(Format = "{0:F0}", Converter = "NanToEmptyConverter", TargetNullValue = "-")]
         [CsvMapping(8, nameof(Resources.Properties.Resources.CalibListCsvColCumulativeHits), "F0")]
         public double? BlowingTime { get; set; }
                 

@@ -4,6 +4,7 @@ using Reactive.Bindings;
 
 namespace FasteningManager.DataModels.DTOs
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// データグリッドの行情報
     /// </summary>

@@ -5,6 +5,7 @@ using FasteningManager.Resources.Properties;
 
 namespace FasteningManager.DataModels.DTOs.Defines
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// How a tightening was controlled; each value shows its localized grid text through the type
     /// converter.

@@ -5,6 +5,7 @@ using FasteningManager.Resources.Properties;
 
 namespace FasteningManager.DataModels.DTOs.Defines
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// Rotation direction of a tightening, with the same numeric values 0 to 2 as OkNokValue.
     /// </summary>

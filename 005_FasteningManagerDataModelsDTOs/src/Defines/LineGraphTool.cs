@@ -5,6 +5,7 @@ using FasteningManager.Resources.Properties;
 
 namespace FasteningManager.DataModels.DTOs.Defines
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// 折れ線グラフツールSN
     /// </summary>

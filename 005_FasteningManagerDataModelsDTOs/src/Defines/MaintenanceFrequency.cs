@@ -3,6 +3,7 @@ using FasteningManager.Resources.Properties;
 
 namespace FasteningManager.DataModels.DTOs.Defines
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// メンテナンス実行周期
     /// </summary>

@@ -5,6 +5,7 @@ using FasteningManager.Resources.Properties;
 
 namespace FasteningManager.DataModels.DTOs.Defines
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// メンテナンス実行月（週）
     /// </summary>

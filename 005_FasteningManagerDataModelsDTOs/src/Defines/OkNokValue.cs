@@ -5,6 +5,7 @@ using FasteningManager.Resources.Properties;
 
 namespace FasteningManager.DataModels.DTOs.Defines
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
     /// <summary>
     /// Judgement of a tightening result, shown as localized text in the grid.
     /// </summary>

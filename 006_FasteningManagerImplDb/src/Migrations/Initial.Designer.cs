@@ -8,6 +8,8 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace FasteningManager.Impl.Db.Migrations
 {
+    [DbContext(typeof(DataBaseContext))]
+    [Migration("20220301000000_Initial")]
     public partial class Initial : Migration
     {
         protected override void BuildTargetModel(ModelBuilder modelBuilder)
