@@ -46,7 +46,7 @@ namespace FasteningManager.Impl.Db
                 var executePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // The separator is a fixed backslash, so the built path assumes Windows; the file
                 // sits beside the assembly, not the working directory.
-                optionsBuilder.UseSqlite("Data Source=" + executePath + @"\" + DbName);
+                optionsBuilder.UseSqlite("Data Source=" + Path.Combine(executePath, DbName));
             }
         }
         public DbSet<T_AppSetting> T_AppSettings { set; get; }

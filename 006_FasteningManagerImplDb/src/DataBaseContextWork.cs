@@ -30,7 +30,7 @@ namespace FasteningManager.Impl.Db
             else
             {
                 var executePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                optionsBuilder.UseSqlite("Data Source=" + executePath + @"\" + DbName);
+                optionsBuilder.UseSqlite("Data Source=" + Path.Combine(executePath, DbName));
             }
         }
     }
