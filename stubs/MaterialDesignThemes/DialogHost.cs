@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace MaterialDesignThemes.Wpf
@@ -29,6 +30,19 @@ namespace MaterialDesignThemes.Wpf
 
         public static readonly DependencyProperty IsOpenProperty = IsOpenPropertyKey.DependencyProperty;
 
+        /// <summary>Shows the host's own DialogContent as its dialog.</summary>
+        public static readonly RoutedCommand OpenDialogCommand = new RoutedCommand();
+
+        /// <summary>Closes the open dialog of the host it reaches, with the command parameter.</summary>
+        public static readonly RoutedCommand CloseDialogCommand = new RoutedCommand();
+
+        /// <summary>Raised for every dialog shown in this host.</summary>
+        public event DialogOpenedEventHandler DialogOpened;
+
+        /// <summary>Raised for every dialog of this host that is about to close.</summary>
+        public event DialogClosingEventHandler DialogClosing;
+
+        private object declaredContent;
         private DialogSession session;
         private DialogClosingEventHandler closingHandler;
         private TaskCompletionSource<object> result;
@@ -73,6 +87,11 @@ namespace MaterialDesignThemes.Wpf
                 if (!loadedHosts.Contains(this)) loadedHosts.Add(this);
             };
             Unloaded += (s, e) => loadedHosts.Remove(this);
+            CommandBindings.Add(new CommandBinding(OpenDialogCommand,
+                async (s, e) => await Open(DialogContent, null, null), (s, e) => e.CanExecute = !IsOpen));
+            // A closed host lets the command go on up to the open host around it.
+            CommandBindings.Add(new CommandBinding(CloseDialogCommand,
+                (s, e) => CloseCore(e.Parameter), (s, e) => e.CanExecute = IsOpen));
         }
 
         public object Identifier
@@ -101,19 +120,27 @@ namespace MaterialDesignThemes.Wpf
         public static async Task<object> Show(object content, object dialogIdentifier,
             DialogOpenedEventHandler openedEventHandler, DialogClosingEventHandler closingEventHandler)
         {
-            var host = Find(dialogIdentifier);
-            if (host.IsOpen)
-                throw new InvalidOperationException($"DialogHost \"{dialogIdentifier}\" is already open.");
+            return await Find(dialogIdentifier).Open(content, openedEventHandler, closingEventHandler);
+        }
 
-            host.session = new DialogSession(content);
-            host.closingHandler = closingEventHandler;
-            host.result = new TaskCompletionSource<object>();
-            host.DialogContent = content;
-            host.IsOpen = true;
+        private async Task<object> Open(object content,
+            DialogOpenedEventHandler openedEventHandler, DialogClosingEventHandler closingEventHandler)
+        {
+            if (IsOpen)
+                throw new InvalidOperationException($"DialogHost \"{Identifier}\" is already open.");
 
-            openedEventHandler?.Invoke(host, new DialogOpenedEventArgs(host.session));
+            declaredContent = DialogContent;
+            session = new DialogSession(content);
+            closingHandler = closingEventHandler;
+            result = new TaskCompletionSource<object>();
+            DialogContent = content;
+            IsOpen = true;
 
-            return await host.result.Task;
+            var args = new DialogOpenedEventArgs(session);
+            openedEventHandler?.Invoke(this, args);
+            DialogOpened?.Invoke(this, args);
+
+            return await result.Task;
         }
 
         public static void Close(object dialogIdentifier)
@@ -127,21 +154,26 @@ namespace MaterialDesignThemes.Wpf
         /// </summary>
         public static void Close(object dialogIdentifier, object parameter)
         {
-            var host = Find(dialogIdentifier);
-            if (!host.IsOpen) return;
+            Find(dialogIdentifier).CloseCore(parameter);
+        }
 
-            var args = new DialogClosingEventArgs(host.session, parameter);
-            host.closingHandler?.Invoke(host, args);
+        private void CloseCore(object parameter)
+        {
+            if (!IsOpen) return;
+
+            var args = new DialogClosingEventArgs(session, parameter);
+            closingHandler?.Invoke(this, args);
+            DialogClosing?.Invoke(this, args);
             if (args.IsCancelled) return;
 
-            var result = host.result;
-            host.session = null;
-            host.closingHandler = null;
-            host.result = null;
-            host.DialogContent = null;
-            host.IsOpen = false;
+            var done = result;
+            session = null;
+            closingHandler = null;
+            result = null;
+            DialogContent = declaredContent;
+            IsOpen = false;
 
-            result.SetResult(parameter);
+            done.SetResult(parameter);
         }
 
         private static DialogHost Find(object dialogIdentifier)
