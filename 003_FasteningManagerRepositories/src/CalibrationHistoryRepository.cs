@@ -197,6 +197,20 @@ namespace FasteningManager.Repositories
         }
 
         /// <summary>
+        /// 条件に合致する履歴を作業用テーブルに登録し、その件数を返す
+        /// </summary>
+        /// <param name="query">設定条件</param>
+        /// <returns>該当件数</returns>
+        public int SetByQueryOnRawSql(string query) => SetWorkPaging(query, "RecvNo ASC, ToolNo ASC");
+
+        /// <summary>
+        /// 作業用テーブルに登録した履歴の指定ページを取得する
+        /// </summary>
+        /// <param name="page">取得ページ</param>
+        /// <returns>該当履歴</returns>
+        public IEnumerable<T_CalibrationHistory> GetPageByQuery(int page) => GetWorkPage(page, LimitParPage);
+
+        /// <summary>
         /// 校正履歴に含まれるレシーブ、工具が一致するビューのデータを取得して
         /// 再度校正履歴を上書きする
         /// </summary>

@@ -128,7 +128,7 @@ namespace FasteningManager.Repositories
                 string assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // Writes a compacted copy next to the executing assembly; returns -1 on any
                 // failure, including an existing target file.
-                return ctx.Database.ExecuteSqlRaw($@"VACUUM INTO ""{assemblyPath}\{DataBaseContext.VacuumDbName}"";");
+                return ctx.Database.ExecuteSqlRaw($@"VACUUM INTO ""{Path.Combine(assemblyPath, DataBaseContext.VacuumDbName)}"";");
             }
             catch
             {
@@ -141,6 +141,49 @@ namespace FasteningManager.Repositories
             using var ctx = new DataBaseContext(ConnectionString);
             // WAL mode is stored in the database file, so it persists after this context closes.
             ctx.Database.ExecuteSqlRaw($"PRAGMA journal_mode = WAL;");
+        }
+
+        /// <summary>
+        /// Raw SQL paging through a work table (as ErrorHistoryRepository does): the Ids that
+        /// match query, in the given order, are numbered into W_Paging{entity} of the work
+        /// database; GetWorkPage reads one page of them back. Returns the number of matches.
+        /// </summary>
+        protected int SetWorkPaging(string query, string order)
+        {
+            var table = new T().ToTypeName();
+            var work = "W_Paging" + table.Substring(2);
+            using var workCtx = new DataBaseContextWork();
+            workCtx.Database.ExecuteSqlRaw($"DROP TABLE IF EXISTS {work}");
+            workCtx.Database.ExecuteSqlRaw($"CREATE TABLE {work} (Id INTEGER, DataId INTEGER, PRIMARY KEY(Id AUTOINCREMENT))");
+
+            using var ctx = new DataBaseContext(ConnectionString);
+            ctx.Database.OpenConnection();
+            ctx.Database.ExecuteSqlRaw("ATTACH DATABASE {0} AS WorkDb", workCtx.Database.GetDbConnection().DataSource);
+            try
+            {
+                return ctx.Database.ExecuteSqlRaw($"INSERT INTO WorkDb.{work}(DataId) SELECT Id FROM {table} {query} ORDER BY {order}");
+            }
+            finally
+            {
+                // Pooled connections keep what is attached to them.
+                ctx.Database.ExecuteSqlRaw("DETACH DATABASE WorkDb");
+            }
+        }
+
+        /// <summary>
+        /// One page (1-based) of the rows stored by SetWorkPaging, in their stored order.
+        /// </summary>
+        protected IEnumerable<T> GetWorkPage(int page, int limitParPage)
+        {
+            var work = "W_Paging" + new T().ToTypeName().Substring(2);
+            using var workCtx = new DataBaseContextWork();
+            var ids = workCtx.Database
+                .SqlQueryRaw<int>($"SELECT DataId AS Value FROM {work} WHERE Id BETWEEN {{0}} AND {{1}} ORDER BY Id", limitParPage * (page - 1) + 1, limitParPage * page)
+                .ToList();
+
+            using var ctx = new DataBaseContext(ConnectionString);
+            return ctx.Set<T>().AsNoTracking().Where(x => ids.Contains(x.Id)).AsEnumerable()
+                .OrderBy(x => ids.IndexOf(x.Id)).ToArray();
         }
     }
 }

@@ -12,6 +12,8 @@ using System.Linq.Expressions;
 
 namespace FasteningManager.Repositories
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
+
     public class ErrorHistoryRepository : IErrorHistoryRepository, IPagingRepository<ToolErrorInfo>
     {
         public string ConnectionString { get; set; } = string.Empty;
@@ -73,7 +75,7 @@ namespace FasteningManager.Repositories
 
         public IEnumerable<ToolErrorInfo> GetPageByQuery(int page)
         {
-            var context = new DataBaseContextWork(ConnectionString);
+            var context = new DataBaseContextWork();
             var recvIds = new List<int>();
             var toolIds = new List<int>();
 
@@ -231,8 +233,12 @@ namespace FasteningManager.Repositories
             var result = 0;
             if (!string.IsNullOrEmpty(recvquery) || !string.IsNullOrEmpty(toolquery))
             {
-                var sql = "ATTACH \"FasteningManagerWork.sqlite\" As WorkDb;"
-                + "INSERT INTO WorkDb.W_PagingErrorHistory(DataId, IsTool) "
+                // Pooled connections keep what is attached to them, so the attach runs on an open
+                // connection and is undone on it; it runs apart from the INSERT, since a command
+                // counts the attach as changing the rows of the connection's last change.
+                context2.Database.OpenConnection();
+                context2.Database.ExecuteSqlRaw("ATTACH \"FasteningManagerWork.sqlite\" As WorkDb;");
+                var sql = "INSERT INTO WorkDb.W_PagingErrorHistory(DataId, IsTool) "
                 + "SELECT Id, IsTool FROM ( "
                 + "  SELECT Id, DateTime, False as IsTool, RecvNo, 0 As ToolNo FROM T_LogRecvErr " + recvquery
                 + "   UNION ALL "
@@ -240,10 +246,53 @@ namespace FasteningManager.Repositories
                 + " )" + "ORDER BY DateTime DESC, RecvNo ASC, ToolNo ASC ";
 
                 result = context2.Database.ExecuteSqlRaw(sql);
+                context2.Database.ExecuteSqlRaw("DETACH DATABASE WorkDb");
+                context2.Database.CloseConnection();
             }
 
             return result;
         }
+
+        // IPagingRepository<ToolErrorInfo>: a filter on ToolErrorInfo runs over the merged rows of
+        // both tables; a single raw SQL filter is applied to each of the two tables.
+        public int GetFilterCount(Expression<Func<ToolErrorInfo, bool>> filter)
+            => GetByQuery(x => true, x => true).Count(filter.Compile());
+
+        public int GetPageCount(Expression<Func<ToolErrorInfo, bool>> filter)
+            => ToPageCount(GetFilterCount(filter));
+
+        public int GetTotalCountOnRawSql() => GetFilterCountOnRawSql(string.Empty);
+
+        public int GetFilterCountOnRawSql(string filter)
+            => new DataBaseContext(ConnectionString).Database
+                .SqlQueryRaw<int>($"SELECT (SELECT count(Id) FROM T_LogRecvErr {filter}) + (SELECT count(Id) FROM T_LogToolErr {filter}) AS Value")
+                .AsEnumerable().First();
+
+        public int GetPageCountOnRawSql(string filter) => ToPageCount(GetFilterCountOnRawSql(filter));
+
+        public IEnumerable<ToolErrorInfo> GetPage(int page) => GetPageByQuery(page, x => true, x => true);
+
+        public int SetByQueryOnRawSql(string query) => SetByQueryOnRawSql(query, query);
+
+        public IEnumerable<ToolErrorInfo> GetPageByQuery(int page, Expression<Func<ToolErrorInfo, bool>> query)
+            => GetByQuery(x => true, x => true).Where(query.Compile())
+                .Skip(LimitParPage * (page - 1)).Take(LimitParPage).ToArray();
+
+        public IEnumerable<ToolErrorInfo> GetPageByQueryOnRawSql(int page, string query)
+        {
+            var context = new DataBaseContext(ConnectionString);
+            return
+                context.T_LogRecvErrs.FromSqlRaw($"SELECT * FROM T_LogRecvErr {query}").AsNoTracking().AsEnumerable().Select(x => Entity2Disp(x))
+                .Concat(context.T_LogToolErrs.FromSqlRaw($"SELECT * FROM T_LogToolErr {query}").AsNoTracking().AsEnumerable().Select(x => Entity2Disp(x)))
+                .OrderByDescending(x => x.Time)
+                .ThenBy(x => x.RecvNo_)
+                .ThenBy(x => x.ToolNo_)
+                .Skip(LimitParPage * (page - 1))
+                .Take(LimitParPage)
+                .ToArray();
+        }
+
+        private int ToPageCount(int count) => count / LimitParPage + (count % LimitParPage > 0 ? 1 : 0);
 
         private IEnumerable<ToolErrorInfo> GetMergedPageByQueryCore(
             DataBaseContext ctx,

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using FasteningManager.Core;
 using FasteningManager.DataContract.Entities;
 using FasteningManager.DataContract.Repositories;
 using FasteningManager.Impl.Db;
@@ -17,6 +19,12 @@ namespace FasteningManager.Repositories
         {
             // Returns null when no receiver matches both model and serial.
             return new DataBaseContext(this.ConnectionString).T_RecvSettings.Where(x => x.RecvModel == model).Where(x => x.RecvSerial == serial).FirstOrDefault();
+        }
+
+        public Uri GetWebViewUri(int recvNo)
+        {
+            // The receiver serves its web page on the same host and port as its REST API.
+            return new Uri(RestStatics.GetUri(GetOneByRecvNo(recvNo).IpAddr, "/"));
         }
 
         public void UpdateByRecvNo(T_RecvSetting item)

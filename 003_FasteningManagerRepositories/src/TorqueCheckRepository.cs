@@ -108,6 +108,10 @@ namespace FasteningManager.Repositories
 			return checkHistories;
 		}
 
+		public int SetByQueryOnRawSql(string query) => SetWorkPaging(query, "DateTime ASC");
+
+		public IEnumerable<T_TorqueCheckHistory> GetPageByQuery(int page) => GetWorkPage(page, LimitParPage);
+
         public IEnumerable<T_TorqueCheckHistory> GetPageByQueryOnRawSql(int page, string query)
 		{
 			DataBaseContext db = new DataBaseContext(ConnectionString);

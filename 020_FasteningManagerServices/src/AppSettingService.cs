@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using FasteningManager.Core.Cryptography;
-using FasteningManager.Core.Extentions;
 using FasteningManager.Core.Logger;
 using FasteningManager.Core.Mvvm;
 using FasteningManager.DataContract.Entities;

@@ -216,6 +216,8 @@ namespace FasteningManager.Services
                 var oldPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), DataBaseContext.OldDbName);
                 // The current database is moved aside to the old name before the compacted file
                 // takes its place; File.Move throws if the old-name file already exists.
+                // Pooled connections keep the file open after the context is disposed.
+                Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
                 File.Move(orgPath, oldPath);
                 File.Move(vacuumPath, orgPath);
 

@@ -70,7 +70,7 @@ namespace FasteningManager.Services
         public async Task<ButtonResult> ShowCommonDialog(string title, string message, 
             string host = "RootHost", 
             MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone, 
-            MsgboxButtonType button = MsgboxButtonType.msgboxButtonTypeOk, 
+            MsgboxButtonType button = MsgboxButtonType.OK, 
             params string[] buttonTexts)
         {
             var p = new DialogParameters()
@@ -96,7 +96,7 @@ namespace FasteningManager.Services
             return await ShowCommonDialog(
                 title, message, host,
                 MsgboxIconType.msgboxIconTypeError,
-                MsgboxButtonType.msgboxButtonTypeOk);
+                MsgboxButtonType.OK);
         }
 
         public async Task<ButtonResult> ShowInfo(string title, string message, string host = "RootHost")
@@ -104,11 +104,11 @@ namespace FasteningManager.Services
             return await ShowCommonDialog(
                 title, message, host,
                 MsgboxIconType.msgboxIconTypeNone,
-                MsgboxButtonType.msgboxButtonTypeOk);
+                MsgboxButtonType.OK);
         }
 
         public async Task<ButtonResult> ShowQuestion(string title, string message, string host = "RootHost", 
-            MsgboxButtonType button = MsgboxButtonType.msgboxButtonTypeYesNoCancel, params string[] buttonTexts)
+            MsgboxButtonType button = MsgboxButtonType.YesNoCancel, params string[] buttonTexts)
         {
             return await ShowCommonDialog(
                 title, message, host,
@@ -122,7 +122,7 @@ namespace FasteningManager.Services
             return await ShowCommonDialog(
                 title, message, host,
                 MsgboxIconType.msgboxIconTypeWarning,
-                MsgboxButtonType.msgboxButtonTypeOk);
+                MsgboxButtonType.OK);
         }
 
         public async Task<IDialogResult> ShowWaiting(string title, string message, string annotation, MsgboxButtonType button = default, 
@@ -161,7 +161,7 @@ namespace FasteningManager.Services
             var p = new DialogParameters
             {
                 { "IconKind", MsgboxIconType.msgboxIconTypeError },
-                { "Button"  , MsgboxButtonType.msgboxButtonTypeOk },
+                { "Button"  , MsgboxButtonType.OK },
                 { "Subject" , string.Empty },
                 { "Message" , Properties.LicenceDlgReboot },
 

@@ -209,10 +209,10 @@ namespace FasteningManager.Services
                 Action<DataBaseContext, int, int, int> SetFrom,
                 Func<DataBaseContext, int, int, ResultLog[], bool> Register) data = new (LogCollectType Type, int[] ToolNo, Func<int, int, string, int> GetFrom, Action<DataBaseContext, int, int, int> SetFrom, Func<DataBaseContext, int, int, ResultLog[], bool> Register)[]
             {
-                (LogCollectType.LogRecv, new[]{0}, (Func<int, int, string, int>)GetFromRecv, (Action<DataBaseContext, int, int, int>)SetFromRecv, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterRecv),
-                (LogCollectType.LogRecv, new[]{1,2,3,4,5,6,7,8}, (Func<int, int, string, int>)GetFromTool, (Action<DataBaseContext, int, int, int>)SetFromTool, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterTool),
-                (LogCollectType.LogStatsRecv, new[]{0}, (Func<int, int, string, int>)GetFromStatsRecv, (Action<DataBaseContext, int, int, int>)SetFromStatsRecv, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterStatsRecv),
-                (LogCollectType.LogStatsRecv, new[]{1,2,3,4,5,6,7,8}, (Func<int, int, string, int>)GetFromStatsTool, (Action<DataBaseContext, int, int, int>)SetFromStatsTool, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterStatsTool)
+                (LogCollectType.Log1, new[]{0}, (Func<int, int, string, int>)GetFromRecv, (Action<DataBaseContext, int, int, int>)SetFromRecv, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterRecv),
+                (LogCollectType.Log1, new[]{1,2,3,4,5,6,7,8}, (Func<int, int, string, int>)GetFromTool, (Action<DataBaseContext, int, int, int>)SetFromTool, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterTool),
+                (LogCollectType.Log2, new[]{0}, (Func<int, int, string, int>)GetFromStatsRecv, (Action<DataBaseContext, int, int, int>)SetFromStatsRecv, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterStatsRecv),
+                (LogCollectType.Log2, new[]{1,2,3,4,5,6,7,8}, (Func<int, int, string, int>)GetFromStatsTool, (Action<DataBaseContext, int, int, int>)SetFromStatsTool, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterStatsTool)
             }.First(x => x.Type == logType && x.ToolNo.Contains(toolNo));
             // SetMode picks the row by log type and tool number: toolNo 0 selects the receiver
             // handlers and 1 to 8 select the tool handlers. Any other number, or a type not
@@ -232,7 +232,7 @@ namespace FasteningManager.Services
         /// <returns>ログ取込結果</returns>
         public async Task<DataCollectResult> Collect(DataBaseContext ctx, LogCollectType logType, int recvNo, int toolNo)
         {
-            var result = DataCollectResult.Ok;
+            var result = DataCollectResult.Success;
             // Cleared on every run. Setting it from outside only stops paging after the current
             // page has been stored; a request already sent still completes.
             IsCancel = false;
@@ -272,7 +272,7 @@ namespace FasteningManager.Services
                         foreach (var log in res) error = error || (log?.LogInfo == null);
                         if (error)
                         {
-                            result = DataCollectResult.Error;
+                            result = DataCollectResult.Failure;
                             LogError($"[取得]受信パラメータ異常 [{status}][{response}]");
                             break;
                         }
@@ -308,12 +308,12 @@ namespace FasteningManager.Services
                     }
                     else if ((int)status == 0)
                     {
-                        result = DataCollectResult.ConnectionError;
+                        result = DataCollectResult.ConnectionFailure;
                         LogError($"[取得]異常 [{status}][{response}]");
                     }
                     else if (System.Net.HttpStatusCode.NotFound != status)
                     {
-                        result = DataCollectResult.Error;
+                        result = DataCollectResult.Failure;
                         LogError($"[取得]異常 [{status}][{response}]");
                     }
                 } while (next);
@@ -321,12 +321,12 @@ namespace FasteningManager.Services
             catch (SqliteException ex) when (ex.SqliteErrorCode == 13)
             {
                 eventAggregator.GetEvent<SnackBarMessageEvent>().Publish(Resources.Properties.Resources.CmnDiskFullMsg);
-                result = DataCollectResult.Error;
+                result = DataCollectResult.Failure;
                 LogError("[取得]異常", ex);
             }
             catch (Exception ex)
             {
-                result = DataCollectResult.Error;
+                result = DataCollectResult.Failure;
                 LogError("[取得]異常", ex);
             }
             return result;

@@ -7,7 +7,7 @@ using System.Net;
 using System.Reflection;
 using System.Threading.Tasks;
 using FasteningManager.Core.Events;
-using FasteningManager.Core.Extentions;
+using static FasteningManager.Core.Extentions;
 using FasteningManager.Core.Logger;
 using FasteningManager.Core.Mvvm;
 using FasteningManager.DataContract.Entities;
@@ -114,7 +114,7 @@ namespace FasteningManager.Services
         
         public async Task<DataCollectResult> Collect(DataBaseContext ctx, int recvNo, int toolNo)
         {
-            var res = DataCollectResult.Any;
+            var res = DataCollectResult.Success;
             // Reset on every call, so a cancel left over from an earlier run does not stop this
             // one.
             IsCancel = false;
@@ -149,7 +149,7 @@ namespace FasteningManager.Services
                         //受信データ全体エラーチェック ※ 現状は取得データ全体が異常（Parameterを持っていない）のみ対応
                         if (resTtng?.Any(x => x?.Result?.Parameter == null) ?? true)
                         {
-                            res = DataCollectResult.Error;
+                            res = DataCollectResult.Failure;
                             LogError($"[取得]受信パラメータ異常 [{stt}][{body}]");
                             break;
                         }
@@ -185,12 +185,12 @@ namespace FasteningManager.Services
                     }
                     else if (0 == (int)stt)
                     {
-                        res = DataCollectResult.NeedUpdate;
+                        res = DataCollectResult.ConnectionFailure;
                         LogError($"[取得]異常 [{stt}][{body}]");
                     }
                     else if (HttpStatusCode.NotFound != stt)
                     {
-                        res = DataCollectResult.Error;
+                        res = DataCollectResult.Failure;
                         LogError($"[取得]異常 [{stt}][{body}]");
                     }
                 } while (next);
@@ -199,12 +199,12 @@ namespace FasteningManager.Services
             {
                 //今のところ使われているのがコレしかない為:ディスクFULLによるライトエラー
                 eventAggregator.GetEvent<SnackBarMessageEvent>().Publish(Resources.Properties.Resources.CmnDiskFullMsg);
-                res = DataCollectResult.Error;
+                res = DataCollectResult.Failure;
                 LogError("[取得]異常", ex);
             }
             catch (Exception ex)
             {
-                res = DataCollectResult.Error;
+                res = DataCollectResult.Failure;
                 LogError("[取得]異常", ex);
             }
 
@@ -218,7 +218,7 @@ namespace FasteningManager.Services
         /// <returns></returns>
         public DataCollectResult DeleteWave(DataBaseContext ctx)
         {
-            var res = DataCollectResult.Any;
+            var res = DataCollectResult.Success;
             var count = waveDataRepository.GetCount();
             // Nothing is deleted while the count is at or below WaveRegisterLimit.
             if (count > WaveRegisterLimit)
@@ -241,7 +241,7 @@ namespace FasteningManager.Services
                     catch (Exception ex)
                     {
                         tran.Rollback();
-                        res = DataCollectResult.Error;
+                        res = DataCollectResult.Failure;
                         LogError($"[削除]波形データ削除異常", ex);
                     }
                 }
@@ -462,12 +462,12 @@ namespace FasteningManager.Services
                                            $"VALUES({sqlValue})", sqlParams);
 
                 //波形データ登録
-                if (WaveRegister != WaveSaveType.NotSave && waveDatas.Count != 0)
+                if (WaveRegister != WaveSaveType.No && waveDatas.Count != 0)
                 {
-                    // In Ng mode, a waveform is stored only for records whose OkNok is exactly 0.
+                    // In NokOnly mode, a waveform is stored only for records whose OkNok is exactly 0.
                     // Any other value, or a missing value, skips the waveform but still keeps the
                     // record.
-                    if (WaveRegister == WaveSaveType.Ng && (!ttng.OkNok.HasValue || ttng.OkNok.Value != 0))
+                    if (WaveRegister == WaveSaveType.NokOnly && (!ttng.OkNok.HasValue || ttng.OkNok.Value != 0))
                     {
                         continue;
                     }

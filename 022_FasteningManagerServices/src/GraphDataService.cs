@@ -93,7 +93,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitNokBarGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Bar);
+            parameter.Initialize(GraphType.BarGraph);
             parameter.BarWidth = 0.3;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 0;
@@ -128,16 +128,16 @@ namespace FasteningManager.Services
             var recvs = new[]
             {
                 new { Recv = BarGraphRecv.All, RecvNo = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 } },
-                new { Recv = BarGraphRecv.Rec1, RecvNo = new[] { 1 } },
-                new { Recv = BarGraphRecv.Rec2, RecvNo = new[] { 2 } },
-                new { Recv = BarGraphRecv.Rec3, RecvNo = new[] { 3 } },
-                new { Recv = BarGraphRecv.Rec4, RecvNo = new[] { 4 } },
-                new { Recv = BarGraphRecv.Rec5, RecvNo = new[] { 5 } },
-                new { Recv = BarGraphRecv.Rec6, RecvNo = new[] { 6 } },
-                new { Recv = BarGraphRecv.Rec7, RecvNo = new[] { 7 } },
-                new { Recv = BarGraphRecv.Rec8, RecvNo = new[] { 8 } },
-                new { Recv = BarGraphRecv.Rec9, RecvNo = new[] { 9 } },
-                new { Recv = BarGraphRecv.Rec10, RecvNo = new[] { 10 } },
+                new { Recv = BarGraphRecv.Recv1, RecvNo = new[] { 1 } },
+                new { Recv = BarGraphRecv.Recv2, RecvNo = new[] { 2 } },
+                new { Recv = BarGraphRecv.Recv3, RecvNo = new[] { 3 } },
+                new { Recv = BarGraphRecv.Recv4, RecvNo = new[] { 4 } },
+                new { Recv = BarGraphRecv.Recv5, RecvNo = new[] { 5 } },
+                new { Recv = BarGraphRecv.Recv6, RecvNo = new[] { 6 } },
+                new { Recv = BarGraphRecv.Recv7, RecvNo = new[] { 7 } },
+                new { Recv = BarGraphRecv.Recv8, RecvNo = new[] { 8 } },
+                new { Recv = BarGraphRecv.Recv9, RecvNo = new[] { 9 } },
+                new { Recv = BarGraphRecv.Recv10, RecvNo = new[] { 10 } },
             };
             // The start times are taken from DateTime.Now each time the refresh runs, so
             // RefreshLatest moves the window forward to the current time.
@@ -208,7 +208,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitRevBarGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Bar);
+            parameter.Initialize(GraphType.BarGraph);
             parameter.BarWidth = 0.3;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 1;
@@ -240,16 +240,16 @@ namespace FasteningManager.Services
             var recvs = new[]
             {
                 new { Recv = BarGraphRecv.All, RecvNo = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 } },
-                new { Recv = BarGraphRecv.Rec1, RecvNo = new[] { 1 } },
-                new { Recv = BarGraphRecv.Rec2, RecvNo = new[] { 2 } },
-                new { Recv = BarGraphRecv.Rec3, RecvNo = new[] { 3 } },
-                new { Recv = BarGraphRecv.Rec4, RecvNo = new[] { 4 } },
-                new { Recv = BarGraphRecv.Rec5, RecvNo = new[] { 5 } },
-                new { Recv = BarGraphRecv.Rec6, RecvNo = new[] { 6 } },
-                new { Recv = BarGraphRecv.Rec7, RecvNo = new[] { 7 } },
-                new { Recv = BarGraphRecv.Rec8, RecvNo = new[] { 8 } },
-                new { Recv = BarGraphRecv.Rec9, RecvNo = new[] { 9 } },
-                new { Recv = BarGraphRecv.Rec10, RecvNo = new[] { 10 } },
+                new { Recv = BarGraphRecv.Recv1, RecvNo = new[] { 1 } },
+                new { Recv = BarGraphRecv.Recv2, RecvNo = new[] { 2 } },
+                new { Recv = BarGraphRecv.Recv3, RecvNo = new[] { 3 } },
+                new { Recv = BarGraphRecv.Recv4, RecvNo = new[] { 4 } },
+                new { Recv = BarGraphRecv.Recv5, RecvNo = new[] { 5 } },
+                new { Recv = BarGraphRecv.Recv6, RecvNo = new[] { 6 } },
+                new { Recv = BarGraphRecv.Recv7, RecvNo = new[] { 7 } },
+                new { Recv = BarGraphRecv.Recv8, RecvNo = new[] { 8 } },
+                new { Recv = BarGraphRecv.Recv9, RecvNo = new[] { 9 } },
+                new { Recv = BarGraphRecv.Recv10, RecvNo = new[] { 10 } },
             };
             var spans = new[]
             {
@@ -325,7 +325,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitTrqLineGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Line);
+            parameter.Initialize(GraphType.LineGraph);
             parameter.BarWidth = 0;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 0;
@@ -350,13 +350,13 @@ namespace FasteningManager.Services
             latestDataParam = param;
             cancellationSource = new CancellationTokenSource();
 
-            // LineGraphSpan.Day starts one hour back and HalfDay starts one day back. The format
+            // LineGraphSpan.Hour starts one hour back and Day starts one day back. The format
             // string sets the bucket size: to the second for those two, per day for Week and
             // Month, and per month for Year.
             var spans = new[]
             {
-                new { SpanType = LineGraphSpan.Day,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
-                new { SpanType = LineGraphSpan.HalfDay,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Hour,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Day,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
                 new { SpanType = LineGraphSpan.Week,  Span = DateTime.Now.AddDays(-7), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Month,  Span = DateTime.Now.AddMonths(-1), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Year,  Span = DateTime.Now.AddYears(-1), Format = "yyyy/MM"}
@@ -380,13 +380,13 @@ namespace FasteningManager.Services
             var graphSeq = new List<LinePlotValues>();
 
             // One row per supported receiver and tool model pair. Upper or Center may be null, and
-            // the matching line is then left out. An Afc pair draws converted torque values and
+            // the matching line is then left out. A Selrozo pair draws converted torque values and
             // has no Upper line.
             var plotDefines = new[]
             {
                 new
                 {
-                    Recv = RecvModelType.Ci,   Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.HighSpec,   Tool = ToolModelType.Imp,
                     Result = (Func<T_TighteningHistory, double>)(x => x.ResultTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
                     Upper  = (Func<T_TighteningHistory, double>)(x => x.ShutoffTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
                     Center = (Func<T_TighteningHistory, double>)(x => x.UpperTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
@@ -394,7 +394,7 @@ namespace FasteningManager.Services
                 },
                 new
                 {
-                    Recv = RecvModelType.Dia,  Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.Simple,  Tool = ToolModelType.Imp,
                     Result = (Func<T_TighteningHistory, double>)(x => x.ResultTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
                     Upper  = (Func<T_TighteningHistory, double>)(x => x.ShutoffTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
                     Center = (Func<T_TighteningHistory, double>)(x => x.UpperTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
@@ -402,7 +402,7 @@ namespace FasteningManager.Services
                 },
                 new
                 {
-                    Recv = RecvModelType.Afc, Tool = ToolModelType.Afc,
+                    Recv = RecvModelType.Selrozo, Tool = ToolModelType.PgLorratoPlus,
                     Result = (Func<T_TighteningHistory, double>)(x => x.ConvResultTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
                     Upper  = (Func<T_TighteningHistory, double>)null,
                     Center = (Func<T_TighteningHistory, double>)(x => x.ConvUpperTrq.GetValueOrDefault().ConvTrqUnitFromNm()),
@@ -433,7 +433,7 @@ namespace FasteningManager.Services
             // element 0, so it must stay first.
             graphSeq.Add(new LinePlotValues
             {
-                Label = string.Format(graphSource.Tool == ToolModelType.Trq ? Resources.Properties.Resources.TighteningColResTorque : Resources.Properties.Resources.TighteningColConveResultTrq, TorqueUnitService.Current.TorqueUnit.GetTrqUnitDispName()),
+                Label = string.Format(graphSource.Tool == ToolModelType.Imp ? Resources.Properties.Resources.TighteningColResTorque : Resources.Properties.Resources.TighteningColConveResultTrq, TorqueUnitService.Current.TorqueUnit.GetTrqUnitDispName()),
                 Color = System.Drawing.Color.Red,
                 Values = new System.Collections.ObjectModel.ObservableCollection<Point>(GetTorqueLinePlot(sampledSrc, graphSource.Result, graphSpan.Format))
             });
@@ -444,14 +444,14 @@ namespace FasteningManager.Services
             if (graphSource.Upper != null)
             graphSeq.Add(new LinePlotValues
             {
-                Label = string.Format(graphSource.Tool == ToolModelType.Trq ? Resources.Properties.Resources.TighteningColMaxTorque : Resources.Properties.Resources.TighteningColConvUpperTrq, TorqueUnitService.Current.TorqueUnit.GetTrqUnitDispName()),
+                Label = string.Format(graphSource.Tool == ToolModelType.Imp ? Resources.Properties.Resources.TighteningColMaxTorque : Resources.Properties.Resources.TighteningColConvUpperTrq, TorqueUnitService.Current.TorqueUnit.GetTrqUnitDispName()),
                 Color = System.Drawing.Color.Yellow,
                 Values = new System.Collections.ObjectModel.ObservableCollection<Point>(GetReferenceLinePlot(sampledSrc, graphSource.Upper, graphSpan.Format))
             });
             cancellationSource.Token.ThrowIfCancellationRequested();
             graphSeq.Add(new LinePlotValues
             {
-                Label = string.Format(graphSource.Tool == ToolModelType.Trq ? Resources.Properties.Resources.TighteningColMinTorque : Resources.Properties.Resources.TighteningColConvLowerTrq, TorqueUnitService.Current.TorqueUnit.GetTrqUnitDispName()),
+                Label = string.Format(graphSource.Tool == ToolModelType.Imp ? Resources.Properties.Resources.TighteningColMinTorque : Resources.Properties.Resources.TighteningColConvLowerTrq, TorqueUnitService.Current.TorqueUnit.GetTrqUnitDispName()),
                 Color = System.Drawing.Color.DarkOliveGreen,
                 Values = new System.Collections.ObjectModel.ObservableCollection<Point>(GetReferenceLinePlot(sampledSrc, graphSource.Lower, graphSpan.Format))
             });
@@ -514,7 +514,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitWorkLineGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Line);
+            parameter.Initialize(GraphType.LineGraph);
             parameter.BarWidth = 0;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 0;
@@ -540,8 +540,8 @@ namespace FasteningManager.Services
 
             var spans = new[]
             {
-                new { SpanType = LineGraphSpan.Day,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
-                new { SpanType = LineGraphSpan.HalfDay,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Hour,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Day,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
                 new { SpanType = LineGraphSpan.Week,  Span = DateTime.Now.AddDays(-7), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Month,  Span = DateTime.Now.AddMonths(-1), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Year,  Span = DateTime.Now.AddYears(-1), Format = "yyyy/MM"}
@@ -559,34 +559,34 @@ namespace FasteningManager.Services
             var graphSeq = new List<LinePlotValues>();
 
             #region グラフ描画業種ロジック
-            // For Ci and Dia with a torque tool only the tightening time is drawn. For Afc models
+            // For HighSpec and Simple with an Imp tool only the tightening time is drawn. For Selrozo models
             // the work time is drawn with its upper and lower time limits.
             var plotDefines = new[]
             {
                new
                 {
-                    Recv = RecvModelType.Ci,  Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.HighSpec,  Tool = ToolModelType.Imp,
                     Result = (Func<T_TighteningHistory, double>)(x => x.TtngTime.GetValueOrDefault()),
                     Upper  = (Func<T_TighteningHistory, double>)null,
                     Lower  = (Func<T_TighteningHistory, double>)null
                 },
                new
                 {
-                    Recv = RecvModelType.Dia, Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.Simple, Tool = ToolModelType.Imp,
                     Result = (Func<T_TighteningHistory, double>)(x => x.TtngTime.GetValueOrDefault()),
                     Upper  = (Func<T_TighteningHistory, double>)null,
                     Lower  = (Func<T_TighteningHistory, double>)null
                 },
                new
                 {
-                    Recv = RecvModelType.Afc, Tool = ToolModelType.Afc,
+                    Recv = RecvModelType.Selrozo, Tool = ToolModelType.PgLorratoPlus,
                     Result = (Func<T_TighteningHistory, double>)(x => x.WorkTime.GetValueOrDefault()),
                     Upper  = (Func<T_TighteningHistory, double>)(x => x.UpperTtngTime.GetValueOrDefault()),
                     Lower  = (Func<T_TighteningHistory, double>)(x => x.LowerTtngTime.GetValueOrDefault())
                 },
                 new
                 {
-                    Recv = RecvModelType.Afc, Tool = ToolModelType.Ffc,
+                    Recv = RecvModelType.Selrozo, Tool = ToolModelType.PgLorrato,
                     Result = (Func<T_TighteningHistory, double>)(x => x.WorkTime.GetValueOrDefault()),
                     Upper  = (Func<T_TighteningHistory, double>)(x => x.UpperTtngTime.GetValueOrDefault()),
                     Lower  = (Func<T_TighteningHistory, double>)(x => x.LowerTtngTime.GetValueOrDefault())
@@ -606,7 +606,7 @@ namespace FasteningManager.Services
             // The time line is added first because the X limits below are read from element 0.
             graphSeq.Add(new LinePlotValues
             {
-                Label = graphSource.Tool == ToolModelType.Trq ? Resources.Properties.Resources.TighteningColTighteningTime : Resources.Properties.Resources.TighteningColWorkTime,
+                Label = graphSource.Tool == ToolModelType.Imp ? Resources.Properties.Resources.TighteningColTighteningTime : Resources.Properties.Resources.TighteningColWorkTime,
                 Color = System.Drawing.Color.Red,
                 Values = new System.Collections.ObjectModel.ObservableCollection<Point>(GetWorktimeLinePlot(baseSeq, graphSource.Result, graphSpan.Format))
             });
@@ -665,7 +665,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitRndLineGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Line);
+            parameter.Initialize(GraphType.LineGraph);
             parameter.BarWidth = 0;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 1;
@@ -691,8 +691,8 @@ namespace FasteningManager.Services
 
             var spans = new[]
             {
-                new { SpanType = LineGraphSpan.Day,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
-                new { SpanType = LineGraphSpan.HalfDay,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Hour,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Day,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
                 new { SpanType = LineGraphSpan.Week,  Span = DateTime.Now.AddDays(-7), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Month,  Span = DateTime.Now.AddMonths(-1), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Year,  Span = DateTime.Now.AddYears(-1), Format = "yyyy/MM"}
@@ -707,20 +707,20 @@ namespace FasteningManager.Services
             var graphSeq = new List<LinePlotValues>();
 
             #region グラフ描画業種ロジック
-            // Only Afc receivers with Afc or Ffc tools are defined. Every row has Upper and Lower,
+            // Only Selrozo receivers with PgLorratoPlus or PgLorrato tools are defined. Every row has Upper and Lower,
             // so both limit lines below are always added.
             var plotDefines = new[]
             {
                 new
                 {
-                    Recv = RecvModelType.Afc,  Tool = ToolModelType.Afc,
+                    Recv = RecvModelType.Selrozo,  Tool = ToolModelType.PgLorratoPlus,
                     Result = (Func<T_TighteningHistory, double>)(x => x.RoundPulse.GetValueOrDefault()),
                     Upper  = (Func<T_TighteningHistory, double>)(x => x.UpperRoundPulse.GetValueOrDefault()),
                     Lower  = (Func<T_TighteningHistory, double>)(x => x.LowerRoundPulse.GetValueOrDefault())
                 },
                 new
                 {
-                    Recv = RecvModelType.Afc,  Tool = ToolModelType.Ffc,
+                    Recv = RecvModelType.Selrozo,  Tool = ToolModelType.PgLorrato,
                     Result = (Func<T_TighteningHistory, double>)(x => x.RoundPulse.GetValueOrDefault()),
                     Upper  = (Func<T_TighteningHistory, double>)(x => x.UpperRoundPulse.GetValueOrDefault()),
                     Lower  = (Func<T_TighteningHistory, double>)(x => x.LowerRoundPulse.GetValueOrDefault())
@@ -731,7 +731,7 @@ namespace FasteningManager.Services
             LogDebug($"*** GraphSource RecvModel={baseSeq.Max(x => x.RecvModel)} ToolModel={baseSeq.Max(x => x.ToolModel)}", nameof(RefreshRndLineGraph));
             var graphSource = plotDefines.FirstOrDefault(x => x.Recv ==baseSeq.Max(y => y.RecvModel).ToReceiverModelNames().GetModelType()
                 && x.Tool == baseSeq.Max(y => y.ToolModel).ToToolModelNames().GetModelType());
-            // Pairs with no rotation data, such as the Ci or Dia torque models, end here with
+            // Pairs with no rotation data, such as the HighSpec or Simple Imp models, end here with
             // EmptyDataException.
             if (graphSource == null) throw new EmptyDataException(Resources.Properties.Resources.AnlzTimelineRefreshNotCovered);
             LogDebug($"*** GraphSource Recv={graphSource.Recv} Tool={graphSource.Tool}", nameof(RefreshRndLineGraph));
@@ -790,7 +790,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitOkLineGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Line);
+            parameter.Initialize(GraphType.LineGraph);
             parameter.BarWidth = 0;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 0;
@@ -818,8 +818,8 @@ namespace FasteningManager.Services
 
             var spans = new[]
             {
-                new { SpanType = LineGraphSpan.Day,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
-                new { SpanType = LineGraphSpan.HalfDay,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Hour,   Span = DateTime.Now.AddHours(-1), Format = "yyyy/MM/dd HH:mm:ss"},
+                new { SpanType = LineGraphSpan.Day,  Span = DateTime.Now.AddDays(-1), Format = "yyyy/MM/dd HH:mm:ss"},
                 new { SpanType = LineGraphSpan.Week,  Span = DateTime.Now.AddDays(-7), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Month,  Span = DateTime.Now.AddMonths(-1), Format = "yyyy/MM/dd"},
                 new { SpanType = LineGraphSpan.Year,  Span = DateTime.Now.AddYears(-1), Format = "yyyy/MM"}
@@ -838,23 +838,23 @@ namespace FasteningManager.Services
             {
                 new
                 {
-                    Recv = RecvModelType.Ci,   Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.HighSpec,   Tool = ToolModelType.Imp,
                 },
                 new
                 {
-                    Recv = RecvModelType.Dia,  Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.Simple,  Tool = ToolModelType.Imp,
                 },
                 new
                 {
-                    Recv = RecvModelType.Afc, Tool = ToolModelType.Trq,
+                    Recv = RecvModelType.Selrozo, Tool = ToolModelType.Imp,
                 },
                 new
                 {
-                    Recv = RecvModelType.Afc,  Tool = ToolModelType.Afc,
+                    Recv = RecvModelType.Selrozo,  Tool = ToolModelType.PgLorratoPlus,
                 },
                 new
                 {
-                    Recv = RecvModelType.Afc,  Tool = ToolModelType.Ffc,
+                    Recv = RecvModelType.Selrozo,  Tool = ToolModelType.PgLorrato,
                 }
             };
 
@@ -917,6 +917,91 @@ namespace FasteningManager.Services
 
         #region[[バッチジョブ毎棒グラフ]を描画する処理
         /// <summary>
+        /// [バッチジョブ毎棒グラフ]を初期化する処理
+        /// </summary>
+        /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
+        private void InitBatJobBarGraph(GraphParameter parameter)
+        {
+            parameter.Initialize(GraphType.BarGraph);
+            parameter.BarWidth = 0.3;
+            parameter.TickSpaceX = 0;
+            parameter.TickSpaceY = 1;
+            parameter.LowerLimit = new Point { X = 0, Y = 0 };
+            parameter.UpperLimit = new Point { X = 0, Y = 1.2 };
+            parameter.LabelFormatterX = null;
+            parameter.LabelFormatterY = val => string.Format("{0}", val);
+            parameter.IsDateTimeFormatX = false;
+        }
+
+        /// <summary>
+        /// [バッチジョブ毎棒グラフ]を描画する処理
+        /// </summary>
+        /// <param name="paramObj">[GraphParameter]クラスオブジェクトインスタンス</param>
+        /// <param name="param">選択されたRecv接続先No,表示期間</param>
+        private void RefreshBatJobBarGraph(GraphParameter paramObj, object[] param)
+        {
+            if (!(param[0] is BarGraphRecv recvNo) || !(param[1] is BarGraphSpan span)) throw new ArgumentException();
+
+            LogWarn($"[グラフ]描画 recvNo={recvNo} span={span}");
+
+            latestDataParam = param;
+            cancellationSource = new CancellationTokenSource();
+
+            var recvs = new[]
+            {
+                new { Recv = BarGraphRecv.All, RecvNo = new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 } },
+                new { Recv = BarGraphRecv.Recv1, RecvNo = new[] { 1 } },
+                new { Recv = BarGraphRecv.Recv2, RecvNo = new[] { 2 } },
+                new { Recv = BarGraphRecv.Recv3, RecvNo = new[] { 3 } },
+                new { Recv = BarGraphRecv.Recv4, RecvNo = new[] { 4 } },
+                new { Recv = BarGraphRecv.Recv5, RecvNo = new[] { 5 } },
+                new { Recv = BarGraphRecv.Recv6, RecvNo = new[] { 6 } },
+                new { Recv = BarGraphRecv.Recv7, RecvNo = new[] { 7 } },
+                new { Recv = BarGraphRecv.Recv8, RecvNo = new[] { 8 } },
+                new { Recv = BarGraphRecv.Recv9, RecvNo = new[] { 9 } },
+                new { Recv = BarGraphRecv.Recv10, RecvNo = new[] { 10 } },
+            };
+            var spans = new[]
+            {
+                new { SpanType = BarGraphSpan.Hour,  Span = DateTime.Now.AddHours(-1) },
+                new { SpanType = BarGraphSpan.Day, Span = DateTime.Now.AddDays(-1) },
+                new { SpanType = BarGraphSpan.Week, Span = DateTime.Now.AddDays(-7) },
+                new { SpanType = BarGraphSpan.Month, Span = DateTime.Now.AddMonths(-1) },
+            };
+
+            var recvNos = recvs.FirstOrDefault(x => x.Recv == recvNo).RecvNo;
+            var graphSpan = spans.FirstOrDefault(x => x.SpanType == span).Span;
+            cancellationSource.Token.ThrowIfCancellationRequested();
+
+            // One bar per batch job (receiver, tool and batch number) in the span, valued by the
+            // mean work time of its tightenings.
+            var aggrList = recvNos
+                .SelectMany(recv => tighteningRepository.GetByQuery(x => x.RecvNo == recv && x.DateTime >= graphSpan && x.BatchNum != null))
+                .GroupBy(x => (x.RecvNo, x.ToolNo, BatchNum: x.BatchNum.Value))
+                .Select(x => (x.Key.RecvNo, x.Key.ToolNo, x.Key.BatchNum, Value: x.Average(y => y.WorkTime.GetValueOrDefault())))
+                .ToArray();
+
+            if (!aggrList.Any()) throw new EmptyDataException(Resources.Properties.Resources.AnlzCmnRefreshNoData);
+            cancellationSource.Token.ThrowIfCancellationRequested();
+
+            var graphValues = aggrList.OrderByDescending(x => x.Value).ThenBy(x => x.RecvNo).ThenBy(x => x.ToolNo).ThenBy(x => x.BatchNum).Take(5)
+                .Select((x, i) => new BarGraphValues
+                {
+                    Label = $"{Resources.Properties.Resources.AnlzCmpGraphRecv}{x.RecvNo} " + $"{Resources.Properties.Resources.AnlzCmpGraphTool}{x.ToolNo} " + $"{Resources.Properties.Resources.TighteningColBatchNum}{x.BatchNum}",
+                    Position = i, Value = x.Value
+                });
+
+            Func<int, int> ceiling = x => (int)Math.Ceiling(x * 1.01);
+
+            cancellationSource.Token.ThrowIfCancellationRequested();
+
+            paramObj.UpperLimit = new Point { X = paramObj.UpperLimit.X, Y = ceiling((int)aggrList.Max(x => x.Value)) > 10 ? ceiling((int)aggrList.Max(x => x.Value)) : 10 };
+            paramObj.TickSpaceY = GetTickSpaceY(ceiling((int)aggrList.Max(x => x.Value)));
+            paramObj.Graphs.Clear();
+            paramObj.Graphs.AddRange(graphValues);
+        }
+
+        /// <summary>
         /// [バッチジョブ毎棒グラフ]の最新の表示データを表示する
         /// </summary>
         /// <param name="graphParameter">[GraphParameter]クラスオブジェクトインスタンス</param>
@@ -963,7 +1048,7 @@ namespace FasteningManager.Services
         /// <param name="parameter">[GraphParameter]クラスオブジェクトインスタンス</param>
         private void InitWaveDataLineGraph(GraphParameter parameter)
         {
-            parameter.Initialize(GraphType.Line);
+            parameter.Initialize(GraphType.LineGraph);
             parameter.BarWidth = 0;
             parameter.TickSpaceX = 0;
             parameter.TickSpaceY = 0;
@@ -1021,13 +1106,13 @@ namespace FasteningManager.Services
         }
 
         /// <summary>
-        /// For NoLoadAngleIncl the X value is the no-load angle plus the seated angle.
+        /// For Angle the X value is the no-load angle plus the seated angle.
         /// </summary>
         private double GetPlotValueX(WaveDispInfo src, WaveDataXAxes xKind) => new[]
         {
-            new { Kind = WaveDataXAxes.TtngTime,        Value = src.TtngTime },
-            new { Kind = WaveDataXAxes.NoLoadAngleIncl, Value = src.NoLoadAngle + src.SeatedAngle },
-            new { Kind = WaveDataXAxes.ImpCount,        Value = src.ImpCount },
+            new { Kind = WaveDataXAxes.Time,        Value = src.TtngTime },
+            new { Kind = WaveDataXAxes.Angle, Value = src.NoLoadAngle + src.SeatedAngle },
+            new { Kind = WaveDataXAxes.HitCount,        Value = (double)src.ImpCount },
         }.First(x => x.Kind == xKind).Value;
         /// <summary>
         /// The same angle sum is available as a Y axis kind. First throws for an axis kind that has
@@ -1035,9 +1120,9 @@ namespace FasteningManager.Services
         /// </summary>
         private double GetPlotValueY(WaveDispInfo src, WaveDataYAxes yKind) => new[]
         {
-            new { Kind = WaveDataYAxes.ResultTrq,       Value = src.ResultTrq },
-            new { Kind = WaveDataYAxes.NoLoadAngleIncl, Value = src.NoLoadAngle + src.SeatedAngle },
-            new { Kind = WaveDataYAxes.Rpm,             Value = src.Rpm },
+            new { Kind = WaveDataYAxes.Torque,       Value = src.ResultTrq },
+            new { Kind = WaveDataYAxes.Angle, Value = src.NoLoadAngle + src.SeatedAngle },
+            new { Kind = WaveDataYAxes.Round,             Value = src.Rpm },
         }.First(x => x.Kind == yKind).Value;
 
         /// <summary>

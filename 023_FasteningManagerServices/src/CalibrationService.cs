@@ -132,6 +132,16 @@ namespace FasteningManager.Services
         }
 
         /// <summary>
+        /// Change - フィルター変更
+        /// </summary>
+        public void Change()
+        {
+            // Filtering here goes through the Filter expression, which FilterCount and TotalPage
+            // read directly, as in TorqueCheckService.
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Refresh - 表示を更新
         /// * nPage や、FilterやLimtなどをパラメータとして設定した後にリフレッシュするようにして下さい*
         /// </summary>
@@ -156,7 +166,7 @@ namespace FasteningManager.Services
         /// </summary>
         /// <param name="file">出力ファイル名</param>
         /// <param name="checkedIdList">出力情報リスト</param>
-        public void Output(string file, List<PageGridCheckedInfo> checkedIdList, CsvFormat format = CsvFormat.EvlaNo)
+        public void Output(string file, List<PageGridCheckedInfo> checkedIdList, CsvFormat format = CsvFormat.PerioudAndComma)
         {
             IEnumerable<CalibrationHistoryModel> calibrations;
             // A null list exports every record that passes the current Filter. A non-null list

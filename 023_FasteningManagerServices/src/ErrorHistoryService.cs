@@ -139,7 +139,7 @@ namespace FasteningManager.Services
         /// <param name="file">出力するファイル</param>
         /// <param name="checkedIdList">チェック行のID</param>
         /// <param name="format">出力フォーマット指定</param>
-        public void Output(string file, List<PageGridCheckedInfo> checkedIdList, CsvFormat format = CsvFormat.Normal)
+        public void Output(string file, List<PageGridCheckedInfo> checkedIdList, CsvFormat format = CsvFormat.PerioudAndComma)
         {
             string fileDir = Path.GetDirectoryName(file);
             string fileName = Path.GetFileNameWithoutExtension(file);

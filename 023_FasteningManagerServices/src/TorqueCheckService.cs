@@ -148,7 +148,7 @@ namespace FasteningManager.Services
         /// <param name="file">出力するファイル</param>
         /// <param name="checkedIdList">チェック行のID</param>
         /// <param name="format">出力フォーマット指定</param>
-        public void Output(string file, List<PageGridCheckedInfo> checkedIdList, CsvFormat format = CsvFormat.Normal)
+        public void Output(string file, List<PageGridCheckedInfo> checkedIdList, CsvFormat format = CsvFormat.PerioudAndComma)
         {
             // CSV export is not offered for torque check records.
             throw new NotSupportedException();

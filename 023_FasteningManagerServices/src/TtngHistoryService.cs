@@ -153,10 +153,10 @@ namespace FasteningManager.Services
                     .Select(y =>
                     {
                         var data = Entity2Disp(y);
-                        // In the Welbetor format, semicolons inside the joined messages become
+                        // In the CommaAndSemiColon format, semicolons inside the joined messages become
                         // commas.
-                        data.NokMessage = format == CsvFormat.Welbetor ? data.NokMessage.Replace(';', ',') : data.NokMessage;
-                        data.ErrMessage = format == CsvFormat.Welbetor ? data.ErrMessage.Replace(';', ',') : data.ErrMessage;
+                        data.NokMessage = format == CsvFormat.CommaAndSemiColon ? data.NokMessage.Replace(';', ',') : data.NokMessage;
+                        data.ErrMessage = format == CsvFormat.CommaAndSemiColon ? data.ErrMessage.Replace(';', ',') : data.ErrMessage;
                         return data;
                     });
 
@@ -175,7 +175,7 @@ namespace FasteningManager.Services
                     var outFile = Path.Combine(fileDir, string.Format("{0}_{1:yyyyMMdd}_{2:D3}_{3:yyyyMMddHHmmss}.csv", fileName, date, i + 1, DateTime.Now));
                     var results = outputData.Skip(1000000 * i).Take(1000000);
                     CsvConverter.FormatType = format;
-                    CsvConverter.ToCsvData(results, outFile, mode: WriteMode.TrailingOverWrite);
+                    CsvConverter.ToCsvData(results, outFile, mode: WriteMode.Create);
                 }
             });
         }
@@ -184,10 +184,10 @@ namespace FasteningManager.Services
         {
             var ttng = ttngRepository.GetOne(ttngId);
             TtngDispInfo data = Entity2Disp(ttng);
-            data.NokMessage = format == CsvFormat.Welbetor ? data.NokMessage.Replace(';', ',') : data.NokMessage;
-            data.ErrMessage = format == CsvFormat.Welbetor ? data.ErrMessage.Replace(';', ',') : data.ErrMessage;
+            data.NokMessage = format == CsvFormat.CommaAndSemiColon ? data.NokMessage.Replace(';', ',') : data.NokMessage;
+            data.ErrMessage = format == CsvFormat.CommaAndSemiColon ? data.ErrMessage.Replace(';', ',') : data.ErrMessage;
             CsvConverter.FormatType = format;
-            CsvConverter.ToCsvData(new TtngDispInfo[] { data }, file, mode: WriteMode.TrailingOverWrite);
+            CsvConverter.ToCsvData(new TtngDispInfo[] { data }, file, mode: WriteMode.Create);
 
         }
 
@@ -287,14 +287,14 @@ namespace FasteningManager.Services
 
             switch (toolModel.ToToolModelNames().GetModelType())
             {
-                case ToolModelType.ImpacTighteningTool:
+                case ToolModelType.Imp:
                     // Both tightening-device types share the Pg message tables. Unknown models
                     // always show "-".
                     return flag <= 0 ? "-" :
                         ConvertFlagsToImpMessages(flag).Select(x => x.nok).Aggregate((a, b) => $"{a};{b}");
 
-                case ToolModelType.TighteningDevice:
-                case ToolModelType.PulseTighteningDevice:
+                case ToolModelType.PgLorratoPlus:
+                case ToolModelType.PgLorrato:
 
                     return flag <= 0 ? "-" :
                         ConvertFlagsToPgMessages(flag).Select(x => x.nok).Aggregate((a, b) => $"{a};{b}");
@@ -310,12 +310,12 @@ namespace FasteningManager.Services
 
             switch (toolModel.ToToolModelNames().GetModelType())
             {
-                case ToolModelType.ImpacTighteningTool:
+                case ToolModelType.Imp:
                     return flag <= 0 ? "-" :
                         ConvertFlagsToImpMessages(flag).Select(x => x.err).Aggregate((a, b) => $"{a};{b}");
 
-                case ToolModelType.TighteningDevice:
-                case ToolModelType.PulseTighteningDevice:                
+                case ToolModelType.PgLorratoPlus:
+                case ToolModelType.PgLorrato:                
                     return flag <= 0 ? "-" :
                         ConvertFlagsToPgMessages(flag).Select(x => x.err).Aggregate((a, b) => $"{a};{b}");
 

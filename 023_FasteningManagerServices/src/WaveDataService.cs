@@ -43,12 +43,12 @@ namespace FasteningManager.Services
         /// 波形リストをCSVへ出力する
         /// </summary>
         /// <param name="file"></param>
-        public void Output(string file, CsvFormat format = CsvFormat.Normal)
+        public void Output(string file, CsvFormat format = CsvFormat.PerioudAndComma)
         {
             // The format is set on the converter before writing, so it must come first. The file
             // is overwritten, and rows are written in ImpCount order.
             CsvConverter.FormatType = format;
-            CsvConverter.ToCsvData(WaveDataList.OrderBy(x => x.ImpCount), file, "-", WriteMode.Truncate);
+            CsvConverter.ToCsvData(WaveDataList.OrderBy(x => x.ImpCount), file, "-", WriteMode.Create);
         }
 
         /// <summary>

@@ -262,7 +262,7 @@ namespace FasteningManager.Core.Attachments
                 // InteractiveControlが存在した場合はコントロールをバインド
                 if (dispFormatter.InteractiveControl != InteractiveCtrl.None)
                 {
-                    (InteractiveCtrl Key, Type Ctrl, DependencyProperty Content) pair = new (InteractiveCtrl, Type, DependencyProperty)[]
+                    (InteractiveCtrl Key, Type Ctrl, DependencyProperty Content) pair = new (InteractiveCtrl Key, Type Ctrl, DependencyProperty Content)[]
                         {
                             new(InteractiveCtrl.TextBox, typeof(TextBox), TextBox.TextProperty),
                             new(InteractiveCtrl.DatePicker, typeof(DatePicker), DatePicker.SelectedDateProperty),

@@ -20,6 +20,8 @@ using FasteningManager.Core.Misc;
 
 namespace FasteningManager.Core.Converters
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
+
     /// <summary>
     /// CSV出力を定義する
     /// </summary>

@@ -13,7 +13,7 @@ namespace FasteningManager.Core.Misc
         /// Looks the converter up by simple class name in this assembly's converter namespace.
         /// Returns null when no type matches.
         /// </summary>
-        public static Type GetConverterType(string converterName)
+        public static Type GetConverterType(this string converterName)
         {
             return System.Reflection.Assembly.GetExecutingAssembly().GetTypes()
                 .Where(x => x.Namespace == "FasteningManager.Core.Converters")

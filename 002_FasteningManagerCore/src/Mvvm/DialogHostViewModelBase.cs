@@ -58,7 +58,7 @@ namespace FasteningManager.Core.Mvvm
         /// <param name="host"></param>
         /// <param name="buttonTexts"></param>
         /// <returns></returns>
-        protected async Task<ButtonResult> ShowCommonDialog(string title, string message, MsgboxIconType icon = MsgboxIconType.None,
+        protected async Task<ButtonResult> ShowCommonDialog(string title, string message, MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone,
             MsgboxButtonType button = MsgboxButtonType.OK, string host = "RootHost", params string[] buttonTexts)
         {
             return await dialogService.ShowCommonDialog(title, message, host, icon, button, buttonTexts);
@@ -73,7 +73,7 @@ namespace FasteningManager.Core.Mvvm
         /// <param name="button"></param>
         /// <param name="buttonTexts"></param>
         /// <returns></returns>
-        protected async Task<ButtonResult> ShowCommonDialog(string title, string message, MsgboxIconType icon = MsgboxIconType.None,
+        protected async Task<ButtonResult> ShowCommonDialog(string title, string message, MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone,
             MsgboxButtonType button = MsgboxButtonType.OK, params string[] buttonTexts)
         {
             // Passes the topmost host explicitly; overload resolution picks this version whenever

@@ -64,8 +64,8 @@ namespace FasteningManager.Modules.Analyze.ViewModels
             //グラフ種別を取得する
             var enumMap = new[] 
             {
-                new { Key = "NokGraph", Kind = GraphKind.NG },
-                new { Key = "ReverseGraph", Kind = GraphKind.ReverseAngle },
+                new { Key = "NokGraph", Kind = GraphKind.NokBar },
+                new { Key = "ReverseGraph", Kind = GraphKind.RevBar },
             };
 
             // First throws when the tab name is neither NokGraph nor ReverseGraph, so every tab in

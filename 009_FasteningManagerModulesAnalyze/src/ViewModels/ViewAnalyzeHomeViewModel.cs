@@ -4,8 +4,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using FasteningManager.Core.Attributes;
-using FasteningManager.Core.Ext;
 using FasteningManager.Core.Logger;
 using FasteningManager.Core.Mvvm;
 using FasteningManager.DataModels.DTOs.Defines;
@@ -43,7 +41,7 @@ namespace FasteningManager.Modules.Analyze.ViewModels
             base.OnNavigatedTo(navigationContext);
             // Opens the comparison page with the NG graph by default, the same path the
             // AnalyzeCompare tab uses.
-            NavigateView($"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeCompare)}/AnalyzeCompareGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.NG}");
+            NavigateView($"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeCompare)}/AnalyzeCompareGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.NokBar}");
         }
 
         public override void OnNavigatedFrom(NavigationContext navigationContext)
@@ -62,9 +60,9 @@ namespace FasteningManager.Modules.Analyze.ViewModels
             // GraphPlot and a GraphKind parameter.
             var tabMap = new[]
             {
-                new { TabName = "AnalyzeCompare", NavigatePath = $"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeCompare)}/AnalyzeCompareGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.NG}" },
-                new { TabName = "AnalyzeTimeline", NavigatePath = $"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeTimeline)}/AnalyzeTimelineGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.WaveForm}" },
-                new { TabName = "AnalyzeCycleTime", NavigatePath = $"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeCycleTime)}/AnalyzeCycleTimeGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.CycleTime}" },
+                new { TabName = "AnalyzeCompare", NavigatePath = $"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeCompare)}/AnalyzeCompareGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.NokBar}" },
+                new { TabName = "AnalyzeTimeline", NavigatePath = $"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeTimeline)}/AnalyzeTimelineGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.TrqLine}" },
+                new { TabName = "AnalyzeCycleTime", NavigatePath = $"AnalyzeHomeTabRegion:{nameof(Views.ViewAnalyzeCycleTime)}/AnalyzeCycleTimeGraphRegion:GraphPlot?{nameof(GraphKind)}={GraphKind.BatJobBar}" },
             };
 
             // A tab name missing from the map leaves navigate null, and reading NavigatePath then

@@ -57,8 +57,8 @@ namespace FasteningManager.Modules.Analyze.ViewModels
 
             // The receiver and tool start on fixed values. The span starts on the enum's default
             // value.
-            SelectedRecv = new ReactiveProperty<LineGraphRecv>(LineGraphRecv.GraphRecv0).AddTo(disposables);
-            SelectedTool = new ReactiveProperty<LineGraphTool>(LineGraphTool.GraphTool1).AddTo(disposables);
+            SelectedRecv = new ReactiveProperty<LineGraphRecv>(LineGraphRecv.Recv1).AddTo(disposables);
+            SelectedTool = new ReactiveProperty<LineGraphTool>(LineGraphTool.Tool1).AddTo(disposables);
             // CombineLatest only emits once all three properties have a value. ReactiveProperty
             // pushes its current value on subscribe, so one refresh is published with these
             // starting values as soon as the constructor subscribes.
@@ -153,10 +153,10 @@ namespace FasteningManager.Modules.Analyze.ViewModels
             // 選択したグラフを取得
             GraphKind kind = new[]
             {
-                new { Key = "TorqueGraph",    Kind = GraphKind.ToolStop   },
-                new { Key = "FasteningGraph", Kind = GraphKind.FastenSign },
-                new { Key = "RoundCntGraph",  Kind = GraphKind.RoundCount },
-                new { Key = "OkGraph",        Kind = GraphKind.Ok, },
+                new { Key = "TorqueGraph",    Kind = GraphKind.TrqLine    },
+                new { Key = "FasteningGraph", Kind = GraphKind.WorkLine   },
+                new { Key = "RoundCntGraph",  Kind = GraphKind.RndLine    },
+                new { Key = "OkGraph",        Kind = GraphKind.OkLine, },
             }.First(x => x.Key == tab.Name).Kind;
 
             // First throws InvalidOperationException if the tab's Name is not one of the four
@@ -191,10 +191,10 @@ namespace FasteningManager.Modules.Analyze.ViewModels
             if (kind != graphKind)
             {
                 // 終締付の場合
-                if (kind == GraphKind.Ok)
+                if (kind == GraphKind.OkLine)
                 {
                     // ３回表示じゃなかったら、スルー
-                    if (SelectedSpan.Value != LineGraphSpan.GraphRange3)
+                    if (SelectedSpan.Value != LineGraphSpan.Month)
                     {
                         // A switch to the OK graph refreshes only when the three-times span is
                         // selected. With any other span the load is ignored.
@@ -203,7 +203,7 @@ namespace FasteningManager.Modules.Analyze.ViewModels
                 }
 
                 // 終締付から遷移した場合
-                if (graphKind == GraphKind.Ok)
+                if (graphKind == GraphKind.OkLine)
                 {
                     // Leaving the OK graph for another kind never refreshes here. A load of the
                     // same kind as graphKind always refreshes. graphKind itself is changed only by

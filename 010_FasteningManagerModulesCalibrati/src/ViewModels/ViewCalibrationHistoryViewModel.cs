@@ -154,9 +154,9 @@ namespace FasteningManager.Modules.Calibration.ViewModels
                 isOpened = false;
             };
 
-            // The filter limits this handler to the main grid (PageDataGrid2). Resets from the
-            // dialog's grid (PageDataGrid3) are ignored here.
-            eventAggregator.GetEvent<PagingDataGridResetEvent>().Subscribe(PagingDataGridReset, x => x?.GridType == PageDataGridType.PageDataGrid2);
+            // The filter limits this handler to the main grid (Calibrate). Resets from the
+            // dialog's grid (TorqueCheck) are ignored here.
+            eventAggregator.GetEvent<PagingDataGridResetEvent>().Subscribe(PagingDataGridReset, x => x?.GridType == PageDataGridType.Calibrate);
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace FasteningManager.Modules.Calibration.ViewModels
                 filterCount = param.FilterCount;
                 dispCount.Value = param.DispCount;
 
-                int itemCount = FasteningManager.Core.Extentions.GetItemsParPage(PageDataGridType.PageDataGrid2);
+                int itemCount = FasteningManager.Core.Extentions.GetItemsParPage(PageDataGridType.Calibrate);
                 // Index of the first row on the current page, counted from 1. For example, with 50
                 // rows per page, page 3 gives 50*3-49 = 101.
                 pageIndex = itemCount * param.CurrentPage - (itemCount - 1);
@@ -359,7 +359,7 @@ namespace FasteningManager.Modules.Calibration.ViewModels
             }
 
             // 件数再取得
-            eventAggregator.GetEvent<PagingDataGridTotalRefreshEvent>().Publish(PageDataGridType.PageDataGrid2);
+            eventAggregator.GetEvent<PagingDataGridTotalRefreshEvent>().Publish(PageDataGridType.Calibrate);
 
             // 完了通知
             eventAggregator.GetEvent<SnackBarMessageEvent>().Publish(FasteningManager.Resources.Properties.Resources.CollectionComplete);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 
 using Prism.Events;
@@ -81,7 +82,7 @@ namespace FasteningManager.Modules.Calibration.ViewModels
             DialogHost.Current.Push("TorqueCheckHistory");
 
             // グリッド表示
-            NavigateViewOnSubRegion($"TorqueCheckGridRegion:PagingDataGrid?PageDataGridData={PageDataGridType.PageDataGrid3}");
+            NavigateViewOnSubRegion($"TorqueCheckGridRegion:PagingDataGrid?PageDataGridData={PageDataGridType.TorqueCheck}");
 
             // 引数取得
             if (!parameters.TryGetValue<int>("param0", out int recv))
@@ -107,7 +108,7 @@ namespace FasteningManager.Modules.Calibration.ViewModels
             eventAggregator.GetEvent<TorqueCheckOpendEvent>().Publish(trg);
 
             // グリッドからのダウンロード完了通知
-            eventAggregator.GetEvent<PagingDataGridResetEvent>().Subscribe(PagingDataGridReset, x => x?.GridType == PageDataGridType.PageDataGrid3);
+            eventAggregator.GetEvent<PagingDataGridResetEvent>().Subscribe(PagingDataGridReset, x => x?.GridType == PageDataGridType.TorqueCheck);
             eventAggregator.GetEvent<PagingDataGridCheckChangedEvent>().Subscribe(PagingDataGridCheckChanged);    // 行チェック変更
         }
 
@@ -184,7 +185,7 @@ namespace FasteningManager.Modules.Calibration.ViewModels
             }
 
             // 件数再取得
-            eventAggregator.GetEvent<PagingDataGridTotalRefreshEvent>().Publish(PageDataGridType.PageDataGrid3);
+            eventAggregator.GetEvent<PagingDataGridTotalRefreshEvent>().Publish(PageDataGridType.TorqueCheck);
 
             // メッセージ表示
             await ShowInfo(string.Empty, isDelete ? FasteningManager.Resources.Properties.Resources.DeleteComplete : FasteningManager.Resources.Properties.Resources.DeleteNg);

@@ -15,7 +15,7 @@ namespace FasteningManager.Modules.Calibration.Views
             // control is available when it runs.
             Loaded += (s, e) =>
             {
-                RegionManager.GetRegionManager(this).RequestNavigate("TorqueCheckGridRegion", "SubPagingDataGrid");
+                RegionManager.GetRegionManager(this).RequestNavigate("TorqueCheckGridRegion", "PagingDataGrid");
             };
         }
     }

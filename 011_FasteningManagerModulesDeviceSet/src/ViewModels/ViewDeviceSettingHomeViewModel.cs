@@ -8,6 +8,7 @@ using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 
@@ -19,9 +20,11 @@ namespace FasteningManager.Modules.DeviceSetting.ViewModels
         public ReactivePropertySlim<Uri> Uri { get; }
         public ReactiveProperty<ReceiverAllocation> SelectedDevice { get; set; }
 
-        public ViewDeviceSettingHomeViewModel(IEventAggregator eventAggregator, IMaterialDesignDialogService dialogService, ILogger logger) : base(eventAggregator, dialogService, logger)
+        public ViewDeviceSettingHomeViewModel(IEventAggregator eventAggregator, IRecvSettingService recvSettingService, IMaterialDesignDialogService dialogService, ILogger logger) : base(eventAggregator, dialogService, logger)
         {
-            DeviceList = new List<ReceiverAllocation>();
+            // The registered receivers (a slot with a serial number), each with its web page address.
+            recvSettingService.RefreshLocalReceivers();
+            DeviceList = recvSettingService.LocalReceiverList.Where(x => !string.IsNullOrEmpty(x.Detail.Serial)).ToList();
             Uri = new ReactivePropertySlim<Uri>().AddTo(disposables);
             SelectedDevice = new ReactiveProperty<ReceiverAllocation>().AddTo(disposables);
             // Each selection change, including the initial null on subscribe, is pushed into Uri.

@@ -17,6 +17,8 @@ using System.Threading.Tasks;
 
 namespace FasteningManager.Modules.Graph.ViewModels
 {
+    using Resources = FasteningManager.Resources.Properties.Resources;
+
     public class GraphPlotViewModel : RegionViewModelBase
     {
         readonly IGraphDataService graphDataService;
@@ -104,14 +106,14 @@ namespace FasteningManager.Modules.Graph.ViewModels
                 {
                     WaitingMessage.Value = Resources.AnlzCmnGraphDrawing;
 
-                    // Command stays Waiting if the service throws, because Success is set only
+                    // Command stays Clear if the service throws, because Rendar is set only
                     // after Refresh returns.
-                    GraphParameter.Value.Command = GraphCommand.Waiting;
+                    GraphParameter.Value.Command = GraphCommand.Clear;
                     eventAggregator.GetEvent<GraphVisibleStartEvent>().Publish();
 
                     graphDataService.Refresh(GraphParameter.Value, parameteres);
 
-                    GraphParameter.Value.Command = GraphCommand.Success;
+                    GraphParameter.Value.Command = GraphCommand.Rendar;
                 }
                 catch (Exception ex)
                 {
@@ -157,11 +159,11 @@ namespace FasteningManager.Modules.Graph.ViewModels
                 try
                 {
                     WaitingMessage.Value = Resources.AnlzCmnGraphDrawing;
-                    GraphParameter.Value.Command = GraphCommand.Waiting;
+                    GraphParameter.Value.Command = GraphCommand.Clear;
 
                     graphDataService.RefreshLatest(GraphParameter.Value);
 
-                    GraphParameter.Value.Command = GraphCommand.Success;
+                    GraphParameter.Value.Command = GraphCommand.Rendar;
                 }
                 catch (Exception ex)
                 {
@@ -201,9 +203,9 @@ namespace FasteningManager.Modules.Graph.ViewModels
             {
                 try
                 {
-                    // After cancellation the chart is put back to Waiting and the view is forced
+                    // After cancellation the chart is put back to Clear and the view is forced
                     // to redraw.
-                    GraphParameter.Value.Command = GraphCommand.Waiting;
+                    GraphParameter.Value.Command = GraphCommand.Clear;
                 }
                 catch (Exception ex)
                 {

@@ -1,3 +1,4 @@
+using FasteningManager.Core;
 using FasteningManager.Core.Events;
 using FasteningManager.Core.Logger;
 using FasteningManager.Core.Mvvm;
@@ -67,7 +68,7 @@ namespace FasteningManager.Modules.Home.ViewModels
 			this.ttngHistoryService = ttngHistoryService;
 			this.appInfoContainer = appInfoContainer;
 
-			SelectedFunction = new ReactiveProperty<ViewFunction>(ViewFunction.TighteningHistory).AddTo(disposables);
+			SelectedFunction = new ReactiveProperty<ViewFunction>(ViewFunction.WorkingHistory).AddTo(disposables);
 			WarningText = new ReactivePropertySlim<string>().AddTo(disposables);
 			WarningVisible = new ReactivePropertySlim<bool>(true).AddTo(disposables);
 
@@ -89,7 +90,7 @@ namespace FasteningManager.Modules.Home.ViewModels
 						// system state are refreshed while the waiting indicator is shown.
 						await ShowWaiting(Task.Run(() =>
 						{
-							eventAggregator.GetEvent<PagingDataGridTotalRefreshEvent>().Publish(PageDataGridType.TighteningHistory);
+							eventAggregator.GetEvent<PagingDataGridTotalRefreshEvent>().Publish(PageDataGridType.Tightening);
 							eventAggregator.GetEvent<PagingDataGridResetEvent>().Publish(null);
 							eventAggregator.GetEvent<RefreshLocalReceiversEvent>().Publish();
 							eventAggregator.GetEvent<SystemUpdateEvent>().Publish();
@@ -99,7 +100,9 @@ namespace FasteningManager.Modules.Home.ViewModels
 				})
 				.AddTo(disposables);
 
-			OpenAccountSetting = new ReactiveCommand();
+			OpenAccountSetting = new ReactiveCommand()
+				.WithSubscribe(async () => await ShowSubDialog("PasswordChange"))
+				.AddTo(disposables);
 
 			OpenReceiverSetting = new ReactiveCommand()
 				.WithSubscribe(() => 
@@ -154,14 +157,14 @@ namespace FasteningManager.Modules.Home.ViewModels
 		{
 			(ViewFunction View, string NavigatePath) des = new[]
 				{
-					(ViewFunction.TighteningHistory, $"{RegionName.HomeRegion}:ViewWorkingHistoryHome"),
-					(ViewFunction.Settings, $"{RegionName.HomeRegion}:ViewDeviceSettingHome"),
-					(ViewFunction.AnalyzeHistory, $"{RegionName.HomeRegion}:ViewAnalyzeHome"),
-					(ViewFunction.CalibrationHistory,
-						$"{RegionName.HomeRegion}:ViewCalibrationHistory/" +
-						$"{RegionName.CalibrationSideMenuRegion}:TreeSideBar/" +
-						$"{RegionName.CalibrationGridRegion}:PagingDataGrid?" +
-						$"PageDataGridData={PageDataGridType.CalibrationHistory}")
+					(ViewFunction.WorkingHistory, $"{RegionNames.HomeRegion}:ViewWorkingHistoryHome"),
+					(ViewFunction.DeviceSetting, $"{RegionNames.HomeRegion}:ViewDeviceSettingHome"),
+					(ViewFunction.Analyze, $"{RegionNames.HomeRegion}:ViewAnalyzeHome"),
+					(ViewFunction.Calibration,
+						$"{RegionNames.HomeRegion}:ViewCalibrationHistory/" +
+						$"{RegionNames.CalibrationHistorySideMenuRegion}:TreeSideBar/" +
+						$"{RegionNames.CalibrationHistoryGridRegion}:PagingDataGrid?" +
+						$"PageDataGridData={PageDataGridType.Calibrate}")
 				}
 				.FirstOrDefault(x => x.Item1 == view);
 
@@ -359,7 +362,7 @@ namespace FasteningManager.Modules.Home.ViewModels
 				// These config values tell the next launch to start in maintenance mode for this
 				// schedule; they must be set before RebootAppEvent is published.
 				ConfigService.Current["LaunchMode"] = AppLaunchMode.Maintenance.ToString();
-				ConfigService.Current["MaintenanceType"] = MaintenanceType.Scheduled.ToString();
+				ConfigService.Current["MaintenanceType"] = MaintenanceType.Auto.ToString();
 				ConfigService.Current["MaintenanceDate"] = ScheduledDate.Value.ToString();
 
 				eventAggregator.GetEvent<RebootAppEvent>().Publish();

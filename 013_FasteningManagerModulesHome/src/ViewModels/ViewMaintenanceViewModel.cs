@@ -3,7 +3,6 @@ using FasteningManager.Core.Mvvm;
 using FasteningManager.DataModels.DTOs;
 using FasteningManager.DataModels.DTOs.Defines;
 using FasteningManager.Impl.Db;
-using FasteningManager.Modules.Home.EventAgrs;
 using FasteningManager.Resources.DialogHost;
 using FasteningManager.Services.Interfaces;
 using Prism.Events;
@@ -188,7 +187,7 @@ namespace FasteningManager.Modules.Home.ViewModels
             maxDate = new DateTime();
             // A Period run removes everything from the oldest record through the day of the
             // boundary record returned by GetMaintInfo.
-            if (maintType == MaintenanceType.Period)
+            if (maintType == MaintenanceType.Manual)
             {
                 // 履歴データ削除期間でのメンテナンスの場合は、データベース内の指定された履歴期間での処理終了日が取得する
                 maxDate = dtMaxRec;
@@ -196,7 +195,7 @@ namespace FasteningManager.Modules.Home.ViewModels
             else
             {
                 // 自動メンテナンスのときは、指定日付から1か週間/１カ月を超えないように計算する
-                if (setting.Frequency == MaintenanceFrequency.Month)
+                if (setting.Frequency == MaintenanceFrequency.Monthly)
                 {
                     // 月単位の場合は、1か月加算した日
                     maxDate = dtFrom.AddMonths(1);

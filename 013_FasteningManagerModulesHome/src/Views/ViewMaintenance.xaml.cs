@@ -8,5 +8,6 @@ public partial class ViewMaintenance : UserControl
     {
         // Builds the markup-defined layout; without this call the view stays empty.
         InitializeComponent();
+        Loaded += (s, e) => (DataContext as ViewModels.ViewMaintenanceViewModel)?.LoadedCommand.Execute();
     }
 }

@@ -138,7 +138,7 @@ namespace FasteningManager.Modules.Option.ViewModels
             isClosing = true;
 
             var dialogResult = await ShowQuestion(
-                message: Properties.Resources.MaintSettingBtnManualStartConfirm);
+                string.Empty, Properties.Resources.MaintSettingBtnManualStartConfirm);
 
             if (dialogResult != ButtonResult.OK)
             {
@@ -149,7 +149,7 @@ namespace FasteningManager.Modules.Option.ViewModels
 
             // These values must be written before RebootAppEvent is published, since the restarted
             // application is meant to start in maintenance mode.
-            ConfigService.Current["LaunchMode"] = AppLaunchMode.MaintenanceMode.ToString();
+            ConfigService.Current["LaunchMode"] = AppLaunchMode.Maintenance.ToString();
             ConfigService.Current["MaintenanceType"] = MaintenanceType.Manual.ToString();
             // Stored in the current culture's date format.
             ConfigService.Current["MaintenanceDate"] = DateTime.Now.ToString();
@@ -191,7 +191,7 @@ namespace FasteningManager.Modules.Option.ViewModels
 
                 maintenanceService.SaveSetting(maintenanceInformation);
 
-                await ShowInfo(message: Properties.Resources.MaintSettingDlgComplete);
+                await ShowInfo(string.Empty, Properties.Resources.MaintSettingDlgComplete);
 
                 RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
             }
@@ -199,7 +199,7 @@ namespace FasteningManager.Modules.Option.ViewModels
             {
                 LogError("[登録]メンテナンス設定更新失敗", ex);
 
-                await ShowInfo(message: Properties.Resources.MaintSettingDlgNg);
+                await ShowInfo(string.Empty, Properties.Resources.MaintSettingDlgNg);
 
                 isClosing = false;
                 return;

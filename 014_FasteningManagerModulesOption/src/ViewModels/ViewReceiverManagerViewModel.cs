@@ -130,9 +130,9 @@ namespace FasteningManager.Modules.Option.ViewModels
             // Each stored receiver is shown as the column label followed by its RecvId. Register
             // and Delete later read that number back from this text through GetRecvNo.
             this.LocalReceivers = target_lc.ToReadOnlyReactiveCollection(x => new ReceiverMngListData{ RecvNo = string.Format("{0}{1}", Resources.RcvMngColMngReceiver, x.RecvId), RecvName = x.Detail.RecvName, ModelName = x.Detail.ModelName,
-                Uri = x.Detail.Uri, Serial = x.Detail.Serial, IP = x.Detail.IpAddr, LoginId = x.Detail.UserId }, raiseEvent: true).AddTo(this.disposables);
+                Uri = x.Detail.Uri, Serial = x.Detail.Serial, IP = x.Detail.IpAddr, LoginId = x.Detail.UserId }).AddTo(this.disposables);
             this.SearchedReceivers = target_lv.ToReadOnlyReactiveCollection(x => new ReceiverLiveListData { RecvName = x.RecvName, ModelName = x.ModelName,
-                Uri = x.Uri, Serial = x.Serial, IP = x.IpAddr, LoginId = x.UserId }, raiseEvent: true).AddTo(this.disposables);
+                Uri = x.Uri, Serial = x.Serial, IP = x.IpAddr, LoginId = x.UserId }).AddTo(this.disposables);
             this.IsSearching = new ReactiveProperty<bool>().AddTo(this.disposables);
             this.SearchProgress = new ReactiveProperty<double>().AddTo(this.disposables);
             this.SearchStatusText = new ReactiveProperty<string>().AddTo(this.disposables);

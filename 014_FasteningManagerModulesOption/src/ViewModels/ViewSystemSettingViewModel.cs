@@ -97,10 +97,10 @@ namespace FasteningManager.Modules.Option.ViewModels
             // Only the exact culture name "en" counts as English. A missing service or culture, or
             // any other name such as "en-US", shows Japanese.
             Language.Value = LanguageService.Current?.Culture?.Name == "en" ? LanguageType.English : LanguageType.Japanese;
-            // A missing or unparsable config value falls back to NewtonMeter (and Save below).
+            // A missing or unparsable config value falls back to Nm (and Yes below).
             // Enum.TryParse also accepts numeric strings, even ones matching no defined member.
-            TorqueUnit.Value = Enum.TryParse<TorqueUnitType>(ConfigService.Current["TorqueUnit"], out var torqueUnit) ? torqueUnit : TorqueUnitType.NewtonMeter;
-            WaveSave.Value = Enum.TryParse<WaveSaveType>(ConfigService.Current["WaveformSave"], out var waveSave) ? waveSave : WaveSaveType.Save;
+            TorqueUnit.Value = Enum.TryParse<TorqueUnitType>(ConfigService.Current["TorqueUnit"], out var torqueUnit) ? torqueUnit : TorqueUnitType.Nm;
+            WaveSave.Value = Enum.TryParse<WaveSaveType>(ConfigService.Current["WaveformSave"], out var waveSave) ? waveSave : WaveSaveType.Yes;
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace FasteningManager.Modules.Option.ViewModels
             }
             isClosing = true;
 
-            var result = await ShowQuestion(text: FasteningManager.Resources.Properties.Resources.SysSettingDlgQuestion);
+            var result = await ShowQuestion(string.Empty, FasteningManager.Resources.Properties.Resources.SysSettingDlgQuestion);
             if (result != ButtonResult.OK)
             {
                 LogInfo("[登録]キャンセル");
@@ -143,7 +143,7 @@ namespace FasteningManager.Modules.Option.ViewModels
 
                 // The completion message is awaited before the refresh events are published and
                 // before the dialog is asked to close.
-                await ShowInfo(text: FasteningManager.Resources.Properties.Resources.SysSettingDlgComplete);
+                await ShowInfo(string.Empty, FasteningManager.Resources.Properties.Resources.SysSettingDlgComplete);
                 // 初回起動時から履歴画面以外を開いた場合、次回履歴画面等を開いた時にグラフ描画エラーが発生するため履歴画面のグラフ更新を行います。
                 eventAggregator.GetEvent<RefreshLatestGraphEvent>().Publish();
 
@@ -156,7 +156,7 @@ namespace FasteningManager.Modules.Option.ViewModels
             catch (Exception ex)
             {
                 LogError("[登録]システム設定更新失敗", ex);
-                await ShowInfo(text: FasteningManager.Resources.Properties.Resources.SysSettingDlgNg);
+                await ShowInfo(string.Empty, FasteningManager.Resources.Properties.Resources.SysSettingDlgNg);
                 isClosing = false;
             }
         }

@@ -147,13 +147,13 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
                 {
                     new
                     {
-                        Type = PageDataGridType.TighteningHistory           ,
+                        Type = PageDataGridType.Tightening                  ,
                         DataType = typeof(TtngDispInfo)                     ,
                         ChangedEvent        = (Action<IPageGridChangeContainer>)(parameter => this.ChangedTtng(parameter))              ,
                         ChangedEventSubs    = (Action)(() => eventAggregator.GetEvent<SideBarTreeChangedEvent>().Subscribe(Changed))    ,
                         StopEvent           = (Action)(() => eventAggregator.GetEvent<SideBarTreeChangedStopEvent>().Subscribe(this.SideBarTreeChangedStop))    ,
-                        Refresh = (Action)(() => this.RefreshTtng(PagingGridRefreshType.ByPage))                                       ,
-                        TotalRefresh = (Action)(() => this.RefreshTtng(PagingGridRefreshType.All))                                     ,
+                        Refresh = (Action)(() => this.RefreshTtng(PagingGridRefreshType.Paging))                                       ,
+                        TotalRefresh = (Action)(() => this.RefreshTtng(PagingGridRefreshType.ItemChanged))                                     ,
                         ChangedRefresh = (Func<bool>)(() => this.ChangedRefreshTtng())                                                  ,
                         RowCheck = (Action<PageGridCheckedInfo, bool>)((checkedInfo, selected) =>  this.OnRowCheckChangedTtng(checkedInfo, selected))   ,
                         FixColumn = 1                                               ,
@@ -161,13 +161,13 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
 
                     new
                     {
-                        Type = PageDataGridType.ErrorHistory                        ,
+                        Type = PageDataGridType.ErrorLog                            ,
                         DataType = (Type)null                                       ,
                         ChangedEvent        = (Action<IPageGridChangeContainer>)(parameter => this.ChangedErrLog(parameter))              ,
                         ChangedEventSubs    = (Action)(() => eventAggregator.GetEvent<SideBarTreeChangedEvent>().Subscribe(Changed))        ,
                         StopEvent           = (Action)(() => eventAggregator.GetEvent<SideBarTreeChangedStopEvent>().Subscribe(this.SideBarTreeChangedStop))    ,
-                        Refresh = (Action)(() => this.RefreshErrLog(PagingGridRefreshType.ByPage))                                       ,
-                        TotalRefresh = (Action)(() => this.RefreshErrLog(PagingGridRefreshType.All))                                     ,
+                        Refresh = (Action)(() => this.RefreshErrLog(PagingGridRefreshType.Paging))                                       ,
+                        TotalRefresh = (Action)(() => this.RefreshErrLog(PagingGridRefreshType.ItemChanged))                                     ,
                         ChangedRefresh = (Func<bool>)(() => this.ChangedRefreshErrLog())                                                  ,
                         RowCheck = (Action<PageGridCheckedInfo, bool>)((checkedInfo, selected) =>  this.OnRowCheckChangedErrlog(checkedInfo, selected)),
                         FixColumn = 1                                              ,
@@ -175,13 +175,13 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
 
                     new
                     {
-                        Type = PageDataGridType.CalibrationHistory                  ,
+                        Type = PageDataGridType.Calibrate                           ,
                         DataType = (Type)null                                       ,
                         ChangedEvent        = (Action<IPageGridChangeContainer>)(parameter => this.ChangedCalib(parameter))              ,
                         ChangedEventSubs    = (Action)(() => eventAggregator.GetEvent<SideBarTreeChangedEvent>().Subscribe(Changed))    ,
                         StopEvent           = (Action)(() => eventAggregator.GetEvent<SideBarTreeChangedStopEvent>().Subscribe(this.SideBarTreeChangedStop))    ,
-                        Refresh = (Action)(() => this.RefreshCalib(PagingGridRefreshType.ByPage))                                       ,
-                        TotalRefresh = (Action)(() => this.RefreshCalib(PagingGridRefreshType.All))                                     ,
+                        Refresh = (Action)(() => this.RefreshCalib(PagingGridRefreshType.Paging))                                       ,
+                        TotalRefresh = (Action)(() => this.RefreshCalib(PagingGridRefreshType.ItemChanged))                                     ,
                         ChangedRefresh = (Func<bool>)(() => this.ChangedRefreshCalib())                                                  ,
                         RowCheck = (Action<PageGridCheckedInfo, bool>)null  ,
                         FixColumn = 0                                               ,
@@ -189,7 +189,7 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
 
                     new
                     {
-                        Type = PageDataGridType.TorqueCheckHistory                  ,
+                        Type = PageDataGridType.TorqueCheck                         ,
                         DataType = (Type)null                                       ,
                         ChangedEvent        = (Action<IPageGridChangeContainer>)(parameter => this.ChangedTrqCheck(parameter))              ,
                         ChangedEventSubs    = (Action)(() => eventAggregator.GetEvent<TorqueCheckOpendEvent>().Subscribe(Changed))    ,
@@ -423,14 +423,14 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
         }
 
         /// <summary>
-        /// With All, the page count is re-read and the grid goes back to page 1. ByPage keeps the
+        /// With ItemChanged, the page count is re-read and the grid goes back to page 1. Paging keeps the
         /// current page.
         /// </summary>
-        private void RefreshTtng(PagingGridRefreshType refreshType = PagingGridRefreshType.ByPage)
+        private void RefreshTtng(PagingGridRefreshType refreshType = PagingGridRefreshType.Paging)
         {
             try
             {
-                if (refreshType == PagingGridRefreshType.All)
+                if (refreshType == PagingGridRefreshType.ItemChanged)
                 {
                     // The page count is at least 1, so an empty result still shows page 1 and Next
                     // and Last stay disabled.
@@ -579,11 +579,11 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
             return "WHERE ((DateTime >= '" + minDate.ToString("yyyy-MM-dd HH:mm:ss") + "') AND (DateTime <= '" + maxDate.ToString("yyyy-MM-dd HH:mm:ss") + "')) " + treetoolno;
         }
 
-        private void RefreshErrLog(PagingGridRefreshType refreshType = PagingGridRefreshType.ByPage)
+        private void RefreshErrLog(PagingGridRefreshType refreshType = PagingGridRefreshType.Paging)
         {
             try
             {
-                if (refreshType == PagingGridRefreshType.All)
+                if (refreshType == PagingGridRefreshType.ItemChanged)
                 {
                     TotalPage.Value = 0 < ((IPagingDataService<ToolErrorInfo>)errorHistoryService).TotalPage ? ((IPagingDataService<ToolErrorInfo>)errorHistoryService).TotalPage : 1;
                     CurrentPage.Value = 1;
@@ -659,7 +659,7 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
             calibrationService.RawSqlFilter = CreateCalibRawSqlFilter(treeSelector);
             ((IPagingDataService<CalibrationHistoryModel>)calibrationService).LimitParPage = this.ItemsPerPage.Value;
 
-            this.RefreshCalib(PagingGridRefreshType.All);
+            this.RefreshCalib(PagingGridRefreshType.ItemChanged);
         }
 
         /// <summary>
@@ -680,11 +680,11 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
                         + ") ";
         }
 
-        private void RefreshCalib(PagingGridRefreshType refreshType = PagingGridRefreshType.ByPage)
+        private void RefreshCalib(PagingGridRefreshType refreshType = PagingGridRefreshType.Paging)
         {
             try
             {
-                if (refreshType == PagingGridRefreshType.All)
+                if (refreshType == PagingGridRefreshType.ItemChanged)
                 {
                     TotalPage.Value = 0 < ((IPagingDataService<CalibrationHistoryModel>)calibrationService).TotalPage ? ((IPagingDataService<CalibrationHistoryModel>)calibrationService).TotalPage : 1;
                     CurrentPage.Value = 1;

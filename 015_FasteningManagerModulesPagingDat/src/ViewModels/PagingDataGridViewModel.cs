@@ -486,7 +486,7 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
         {
             var flags = new[]
             {
-                new { Type = PageDataGridType.TighteningItem, Key = "TighteningItem" }
+                new { Type = PageDataGridType.Tightening, Key = "TighteningItem" }
             };
 
             // Only TighteningItem has a config key. For any other type First throws, so this must

@@ -9,6 +9,7 @@ namespace FasteningManager.Modules.SideBar.Views
         public TreeSideBar()
         {
             InitializeComponent();
+            Loaded += (s, e) => (DataContext as ViewModels.TreeSideBarViewModel)?.LoadedCommand.Execute();
             // Any focus landing in the sidebar is dropped at once, so the tree never keeps
             // keyboard focus.
             this.GotFocus += (s, e) => Keyboard.ClearFocus();

@@ -6,8 +6,6 @@ using System.Windows;
 using FasteningManager.Core.Logger;
 using FasteningManager.Core.Mvvm;
 using FasteningManager.DataModels;
-using FasteningManager.DataModels.EntityFramework;
-using FasteningManager.Modules.WorkingHistory.Models;
 using FasteningManager.Resources.DialogHost;
 using FasteningManager.Resources.Properties;
 using FasteningManager.Services.Interfaces;
@@ -71,9 +69,9 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             var collectKinds = parameters.TryGetValue<List<DataCollectKind>>("param0", out var param) ? param : null;
             // Controller data is checked second, so when both kinds are requested the controller
             // format wins.
-            if (collectKinds.Any(x => x.Equals(DataCollectKind.精度トルク)))
+            if (collectKinds.Any(x => x.Equals(DataCollectKind.TighteningHistory)))
                 Format.Value = Resources.Properties.Resources.CollectionProgressTools;
-            if (collectKinds.Any(x => x.Equals(DataCollectKind.制御機器解析データ)))
+            if (collectKinds.Any(x => x.Equals(DataCollectKind.ActionLog)))
                 Format.Value = Resources.Properties.Resources.CollectionProgressControllers;
 
             // Fallback when neither kind is requested: a plain "{0}/{1}" count, for example "0/12"
@@ -100,24 +98,26 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
         {
             // The callback receives the running count; Maximum stays fixed at the value GetMaximum
             // gave, so Format always gets the current count and that total.
-            var resultDataCollect = await dataCollectService.StartDataCollect(collectKinds, (x) => 
+            var resultDataCollect = await dataCollectService.WindowAsync((x) => 
             { 
                 Value.Value = x;
                 Progress.Value = string.Format(Format.Value ,Value.Value, Maximum.Value);
-            });
+            }, collectKinds);
 
             LogInfo($"[画面]データ取得終了");
 
             ButtonResult dialogResult;
 
             // Every result other than OK, including a cancelled run, closes the dialog with No.
-            if (resultDataCollect == DataCollectResult.OK)
+            if (resultDataCollect == DataCollectResult.Success)
                 dialogResult = ButtonResult.Yes;
             else
                 dialogResult = ButtonResult.No;
 
             LogInfo($"[画面] 処理を終了します");
-            RequestClose?.Invoke(new DialogResult(dialogResult));
+            var message = resultDataCollect == DataCollectResult.Success ? Resources.Properties.Resources.CollectionComplete
+                        : resultDataCollect == DataCollectResult.NoProcessing ? Resources.Properties.Resources.CollectionCancel : Resources.Properties.Resources.CollectionNg;
+            RequestClose?.Invoke(new DialogResult(dialogResult, new DialogParameters { { "CollectResult", message } }));
         }
 
 

@@ -91,7 +91,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
 
             // Pushed here and popped in OnDialogClosed, so each opening must be matched by exactly
             // one close to keep the host stack balanced.
-            DialogHost.Current.Push(nameof(DialogHost.DataManipulate));
+            DialogHost.Current.Push("DataManipulate");
 
             // The wait message offers only a Cancel button; pressing it logs and does not stop or
             // close the running operation.
@@ -201,10 +201,10 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             // called, so building the table does no I/O.
             ManipulateInfo[] infos =
             {
-                new ManipulateInfo(PageDataGridType.Result, PageDataGridCommand.Delete, () => ttngHistoryService.Delete(checkedIdList?.ToList())),
-                new ManipulateInfo(PageDataGridType.Result, PageDataGridCommand.OutputCsv, () => ttngHistoryService.Output(file, checkedIdList?.ToList(), csvFormat)),
+                new ManipulateInfo(PageDataGridType.Tightening, PageDataGridCommand.Delete, () => ttngHistoryService.Delete(checkedIdList?.ToList())),
+                new ManipulateInfo(PageDataGridType.Tightening, PageDataGridCommand.Output, () => ttngHistoryService.Output(file, checkedIdList?.ToList(), csvFormat)),
                 new ManipulateInfo(PageDataGridType.ErrorLog, PageDataGridCommand.Delete, () => errorHistoryService.Delete(checkedIdList?.ToList())),
-                new ManipulateInfo(PageDataGridType.ErrorLog, PageDataGridCommand.OutputCsv, () => errorHistoryService.Output(file, checkedIdList?.ToList(), csvFormat))
+                new ManipulateInfo(PageDataGridType.ErrorLog, PageDataGridCommand.Output, () => errorHistoryService.Output(file, checkedIdList?.ToList(), csvFormat))
             };
             // At most one entry matches a given type and command pair; unknown pairs yield null.
             return infos.Where(x => x.Type == type).FirstOrDefault(x => x.Command == command);

@@ -101,7 +101,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
         {
             LogInfo($"[画面]開始");
 
-            DialogHost.Current.Push(nameof(DialogHost.DisplaySetting));
+            DialogHost.Current.Push("DisplaySetting");
         }
 
         /// <summary>

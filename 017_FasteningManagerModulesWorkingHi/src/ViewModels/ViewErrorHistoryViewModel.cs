@@ -16,6 +16,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Windows.Forms;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace FasteningManager.Modules.WorkingHistory.ViewModels
 {
@@ -131,7 +132,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             this.IsAllChecked.Subscribe(x => eventAggregator.GetEvent<PagingDataGridSelectAllFromViewEvent>().Publish(
                 new SelectAllStatusFromView
                 {
-                    GridType = PageDataGridType.ErrorHistory,
+                    GridType = PageDataGridType.ErrorLog,
                     IsCheckedSelectAll = x,
                 })).AddTo(this.disposables);
             // Recomputed on every change of the checked list, so Clear followed by AddRange
@@ -186,7 +187,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
 
             // ページグリッドのリセットイベント
             this.eventAggregator.GetEvent<PagingDataGridResetEvent>()
-                .Subscribe(this.PagingDataGridReset, x => x?.GridType == PageDataGridType.ErrorHistory);
+                .Subscribe(this.PagingDataGridReset, x => x?.GridType == PageDataGridType.ErrorLog);
 
             // ページグリッドのチェック変更通知イベント
             this.eventAggregator.GetEvent<PagingDataGridCheckChangedEvent>().Subscribe(this.PagingDataGridCheckChanged);
@@ -233,7 +234,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                 this.dispCount.Value = param.DispCount;
 
                 // 先頭件数インデックス
-                var pagesize = Extentions.GetItemsParPage(PageDataGridType.ErrorHistory);
+                var pagesize = Extentions.GetItemsParPage(PageDataGridType.ErrorLog);
                 // Pages are 1-based here, so with 20 rows per page, page 1 starts at row 1 and
                 // page 3 at 20*3-19 = 41.
                 this.pageIndex = pagesize * param.CurrentPage - (pagesize - 1);
@@ -418,8 +419,8 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
 
                 var res2 = await this.ShowSubDialog(
                     "ViewDataManipulate",
-                    PageDataGridType.ErrorHistory,
-                    PageDataGridCommand.CsvOutput,
+                    PageDataGridType.ErrorLog,
+                    PageDataGridCommand.Output,
                     this.IsAllChecked.Value == true ? null : this.checkedIdList.ToList(),
                     fileDlg.FileName,
                     format);
@@ -477,7 +478,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             // ダイアログ表示
             var temp = new System.Collections.Generic.List<DataCollectKind>()
             {
-                DataCollectKind.ErrorHistory,
+                DataCollectKind.ActionLog,
             };
             var res2 = await this.ShowSubDialog(
                 "ViewDataCollect",
@@ -535,7 +536,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             // 実行！
             var res2 = await this.ShowSubDialog(
                 "ViewDataManipulate",
-                PageDataGridType.ErrorHistory,
+                PageDataGridType.ErrorLog,
                 PageDataGridCommand.Delete,
                 this.IsAllChecked.Value == true ? null : this.checkedIdList.ToList());
 

@@ -74,9 +74,9 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                                             ILogger logger)
                                             : base(eventAggregator, dialogService, logger)
         {
-            // Timestamp-ordered records is the preselected format, so a user who presses OK
+            // Period-and-comma is the preselected format, so a user who presses OK
             // without choosing gets that layout.
-            Format = new ReactiveProperty<CsvFormat>(CsvFormat.RecordByTimestamp).AddTo(disposables);
+            Format = new ReactiveProperty<CsvFormat>(CsvFormat.PerioudAndComma).AddTo(disposables);
             // Both commands are always executable; repeat presses are stopped by the isClosing
             // flag instead of by CanExecute.
             ApplyCommand = new ReactiveCommand().WithSubscribe(Apply).AddTo(disposables);

@@ -149,7 +149,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             {
                 // Every change, including the initial false emitted on subscription, is pushed to
                 // the grid so its select-all box follows this property.
-                eventAggregator.GetEvent<PagingDataGridSelectAllFromViewEvent>().Publish(new SelectAllStatusFromView() { GridType = PageDataGridType.TighteningHistoryViewer, IsCheckedSelectAll = x});
+                eventAggregator.GetEvent<PagingDataGridSelectAllFromViewEvent>().Publish(new SelectAllStatusFromView() { GridType = PageDataGridType.Tightening, IsCheckedSelectAll = x});
             }).AddTo(disposables);
 
             // 行が1つでもチェックされているかどうか
@@ -223,7 +223,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             };
 
             // PagingDataGridResetEventの購読を開始します
-            eventAggregator.GetEvent<PagingDataGridResetEvent>().Subscribe(PagingDataGridReset, ThreadOption.PublisherThread, false, x => x?.GridType == PageDataGridType.TighteningHistoryViewer);
+            eventAggregator.GetEvent<PagingDataGridResetEvent>().Subscribe(PagingDataGridReset, ThreadOption.PublisherThread, false, x => x?.GridType == PageDataGridType.Tightening);
             // PagingDataGridCheckChangedEventの購読を開始します
             eventAggregator.GetEvent<PagingDataGridCheckChangedEvent>().Subscribe(PagingDataGridCheckChanged);
             // DataCollectAbortedEventの購読を開始します
@@ -279,10 +279,9 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                 dispCount.Value = param.DispCount;
 
                 // 開始行番号
-                var itemsPerPage = PageDataGridType.WorkingHistoryViewer.GetItemsParPage();
+                var itemsPerPage = PageDataGridType.Tightening.GetItemsParPage();
                 // Converts a 1-based page to its first row number: with 50 per page, page 3 gives
-                // 150 - 49 = 101. The page size is read from WorkingHistoryViewer, not
-                // TighteningHistoryViewer.
+                // 150 - 49 = 101.
                 pageIndex = (itemsPerPage * param.CurrentPage) - (itemsPerPage - 1);
             }
 
@@ -290,7 +289,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             Count.Value = string.Format(Resources.Properties.Resources.TighteningLblCount, filterCount, pageIndex, dispCount.Value);
 
             // 全選択のリセット
-            if (refreshType == PagingGridRefreshType.Reset) { IsAllChecked.Value = false; }
+            if (refreshType == PagingGridRefreshType.ItemChanged) { IsAllChecked.Value = false; }
 
             // 行選択
             IsRowChecked.Value = (param?.SelectedCount > 0) ? true : false;
@@ -513,8 +512,8 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                 }
 
                 // CSV出力画面の表示
-                var rslt = await ShowSubDialog("ViewDataManipulate", PageDataGridType.TighteningHistoryViewer
-                                                                   , PageDataGridCommand.CsvOutput
+                var rslt = await ShowSubDialog("ViewDataManipulate", PageDataGridType.Tightening
+                                                                   , PageDataGridCommand.Output
                                                                    , IsAllChecked.Value ? null : checkedIdList.ToList()
                                                                    , fileDlg.FileName
                                                                    , format);
@@ -574,7 +573,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             }
 
             // データ取得の表示
-            var rslt = await ShowSubDialog("ViewDataCollect", new List<DataCollectKind> { DataCollectKind.CollectManual });
+            var rslt = await ShowSubDialog("ViewDataCollect", new List<DataCollectKind> { DataCollectKind.TighteningHistory });
 
             // 強制終了
             if (rslt.Result == ButtonResult.Abort)
@@ -625,8 +624,8 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             }
 
             // 削除コマンドの実行
-            var rslt = await ShowSubDialog("ViewDataManipulate", PageDataGridType.TighteningHistoryViewer
-                                                               , PageDataGridCommand.ManualDelete
+            var rslt = await ShowSubDialog("ViewDataManipulate", PageDataGridType.Tightening
+                                                               , PageDataGridCommand.Delete
                                                                , IsAllChecked.Value ? null : checkedIdList.ToList());
 
             // ダイアログ表示

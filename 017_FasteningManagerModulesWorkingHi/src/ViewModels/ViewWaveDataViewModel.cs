@@ -1,3 +1,4 @@
+using FasteningManager.Core;
 using FasteningManager.Core.Exceptions;
 using FasteningManager.Core.Events;
 using FasteningManager.Core.Logger;
@@ -15,6 +16,7 @@ using System;
 using System.Windows;
 using System.Windows.Forms;
 using System.Reactive.Linq;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace FasteningManager.Modules.WorkingHistory.ViewModels
 {
@@ -89,7 +91,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
         {
             LogInfo("[画面]表示", nameof(OnDialogOpened));
             base.OnDialogOpened(parameters);
-            DialogHost.Current.Push(ScreenDialog.WaveData);
+            DialogHost.Current.Push("WaveData");
 
             try
             {
@@ -107,7 +109,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                 }
 
                 // 波形詳細グラフ表示
-                NavigateViewOnSubRegion($"{RegionKeys.WaveDataGraphRegion}:GraphPlot?{KeyStore.GraphKind}={GraphKind.WaveGraph}");
+                NavigateViewOnSubRegion($"{RegionNames.WaveDataGraphRegion}:GraphPlot?{RegionParameterKeys.GraphKind}={GraphKind.WaveDataLine}");
                 // This call passes the local row from TryGetValue, not the field, and redraws with
                 // whatever axes are currently selected.
                 Refresh(row, XAxes.Value, YAxes.Value);

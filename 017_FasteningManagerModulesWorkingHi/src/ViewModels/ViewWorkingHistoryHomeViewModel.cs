@@ -1,3 +1,4 @@
+using FasteningManager.Core;
 using FasteningManager.Core.Logger;
 using System;
 using System.Collections.Generic;
@@ -25,7 +26,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
         {
             ChildRegions = new List<string>
             {
-                RegionKeys.WorkingHistoryTabRegion
+                RegionNames.WorkingHistoryHomeRegion
             };
 
             SelectedTab = new ReactivePropertySlim<TabItem>().AddTo(disposables);
@@ -40,7 +41,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             base.OnNavigatedTo(navigationContext);
 
             // 初期画面：「締結履歴」
-            NavigateView($"{RegionKeys.WorkingHistoryTabRegion}:ViewTighteningHistory/{RegionKeys.TighteningSideMenuRegion}:TreeSideBar/{RegionKeys.TighteningGridRegion}:PagingDataGrid?{KeyStore.PageDataGridData}={PageDataGridType.Tightening}");
+            NavigateView($"{RegionNames.WorkingHistoryHomeRegion}:ViewTighteningHistory/{RegionNames.TighteningHistorySideMenuRegion}:TreeSideBar/{RegionNames.TighteningHistoryGridRegion}:PagingDataGrid?{RegionParameterKeys.PageDataGridData}={PageDataGridType.Tightening}");
         }
 
         public override void OnNavigatedFrom(NavigationContext navigationContext)
@@ -61,11 +62,11 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             var args = new List<(string TabName, string NavigatePath)>()
             {
                 ("WorkingMonitor"
-                    , $"{RegionKeys.WorkingHistoryTabRegion}:ViewWorkingMonitor"),
+                    , $"{RegionNames.WorkingHistoryHomeRegion}:ViewWorkingMonitor"),
                 ("TighteningHistory"
-                    , $"{RegionKeys.WorkingHistoryTabRegion}:ViewTighteningHistory/{RegionKeys.TighteningSideMenuRegion}:TreeSideBar/{RegionKeys.TighteningGridRegion}:PagingDataGrid?{KeyStore.PageDataGridData}={PageDataGridType.Tightening}"),
+                    , $"{RegionNames.WorkingHistoryHomeRegion}:ViewTighteningHistory/{RegionNames.TighteningHistorySideMenuRegion}:TreeSideBar/{RegionNames.TighteningHistoryGridRegion}:PagingDataGrid?{RegionParameterKeys.PageDataGridData}={PageDataGridType.Tightening}"),
                 ("ErrorHistory"
-                    , $"{RegionKeys.WorkingHistoryTabRegion}:ViewErrorHistory/{RegionKeys.ErrorHistorySideMenuRegion}:TreeSideBar/{RegionKeys.ErrorHistoryGridRegion}:PagingDataGrid?{KeyStore.PageDataGridData}={PageDataGridType.ErrorHistory}")
+                    , $"{RegionNames.WorkingHistoryHomeRegion}:ViewErrorHistory/{RegionNames.ErrorHistorySideMenuRegion}:TreeSideBar/{RegionNames.ErrorHistoryGridRegion}:PagingDataGrid?{RegionParameterKeys.PageDataGridData}={PageDataGridType.ErrorLog}")
             };
 
             // An unknown tab name yields the default tuple, so NavigateView receives a null path.

@@ -9,6 +9,7 @@ using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace FasteningManager.Modules.WorkingHistory.ViewModels
@@ -22,11 +23,14 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
         public ReactiveProperty<ReceiverAllocation> SelectedDevice { get; set; }
 
         public ViewWorkingMonitorViewModel(IEventAggregator eventAggregator, 
+            IRecvSettingService recvSettingService,
             IMaterialDesignDialogService dialogService,
             ILogger logger)
             : base(eventAggregator, dialogService, logger)
         {
-            DeviceList = new List<ReceiverAllocation>();
+            // The registered receivers (a slot with a serial number), each with its web page address.
+            recvSettingService.RefreshLocalReceivers();
+            DeviceList = recvSettingService.LocalReceiverList.Where(x => !string.IsNullOrEmpty(x.Detail.Serial)).ToList();
 
             Uri = new ReactivePropertySlim<Uri>().AddTo(disposables);
         

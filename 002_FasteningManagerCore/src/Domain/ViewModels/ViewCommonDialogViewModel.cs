@@ -86,10 +86,10 @@ namespace FasteningManager.Core.Domain.ViewModels
             DialogHost.Current.Push("CommonDialogHost");
 
             // アイコン画像
-            IconKind.Value = parameters.TryGetValue("IconKind", out MsgboxIconType icon) ? icon : MsgboxIconType.None;
+            IconKind.Value = parameters.TryGetValue("IconKind", out MsgboxIconType icon) ? icon : MsgboxIconType.msgboxIconTypeNone;
 
             // ボタン種類
-            ButtonType.Value = parameters.TryGetValue("Button", out MsgboxButtonType button) ? button : MsgboxButtonType.Ok;
+            ButtonType.Value = parameters.TryGetValue("Button", out MsgboxButtonType button) ? button : MsgboxButtonType.OK;
 
             // 件名
             Subject.Value = parameters.TryGetValue("Subject", out string subject) ? subject : string.Empty;

@@ -99,7 +99,7 @@ namespace FasteningManager.Core.Domain.ViewModels
             DialogHost.Current.Push("WaitDialogHost");
 
             // ボタン種類
-            ButtonType.Value = parameters.TryGetValue("Button", out MsgboxButtonType btype) ? btype : MsgboxButtonType.Ok;
+            ButtonType.Value = parameters.TryGetValue("Button", out MsgboxButtonType btype) ? btype : MsgboxButtonType.OK;
 
             // 件名
             Subject.Value = parameters.TryGetValue("Subject", out string subject) ? subject : string.Empty;

@@ -1,0 +1,12 @@
+namespace FasteningManager.Services.Interfaces
+{
+    /// <summary>
+    /// 収集するデータの種類
+    /// </summary>
+    public enum DataCollectKind
+    {
+        TighteningHistory,
+        ActionLog,
+        EventLog,
+    }
+}

@@ -1,0 +1,18 @@
+namespace FasteningManager.Services.Interfaces
+{
+    /// <summary>
+    /// グラフ種別
+    /// </summary>
+    public enum GraphKind
+    {
+        NokBar,
+        RevBar,
+        TrqLine,
+        WorkLine,
+        RndLine,
+        OkLine,
+        BatJobBar,
+        GrpSeqBar,
+        WaveDataLine,
+    }
+}

@@ -1,0 +1,10 @@
+namespace FasteningManager.Services.Interfaces
+{
+    /// <summary>
+    /// メッセージサービス
+    /// </summary>
+    public interface IMessageService
+    {
+        string GetMessage();
+    }
+}

@@ -1,0 +1,13 @@
+namespace FasteningManager.Services.Interfaces
+{
+    /// <summary>
+    /// メッセージボックスのアイコン種別
+    /// </summary>
+    public enum MsgboxIconType
+    {
+        msgboxIconTypeNone,
+        msgboxIconTypeError,
+        msgboxIconTypeQuestion,
+        msgboxIconTypeWarning,
+    }
+}
