@@ -117,7 +117,9 @@ namespace FasteningManager.Services
                         ModelName = x.RecvModel,
                         Serial = x.RecvSerial,
                         IpAddr = IPAddress.TryParse(x.IpAddr, out var addr) ? addr : IPAddress.None,
-                        Uri = null,
+                        // The receiver's own page, for the device-setting and monitor views; a slot
+                        // without an address has none.
+                        Uri = string.IsNullOrEmpty(x.IpAddr) ? null : this.recvRepository.GetWebViewUri(x.RecvNo),
                         UserId = x.UserId,
                     }
                 });

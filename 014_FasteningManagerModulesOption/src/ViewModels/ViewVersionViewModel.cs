@@ -109,7 +109,7 @@ namespace FasteningManager.Modules.Option.ViewModels
         private IEnumerable<LicenseInfo> GetLicenseTexts()
         {
             var path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            var texts = File.ReadAllLines(path + "\\Licenses.txt");
+            var texts = File.ReadAllLines(Path.Combine(path, "Licenses.txt"));
             var text = string.Empty;
             foreach (var file in texts)
             {

@@ -118,7 +118,7 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             LogWarn($"[画面]パラメータ [{type},{command},{(checkedIdList?.Count())},{file}]");
 
             // Null means the type and command pair matches no entry in the table, for example a
-            // command value other than Delete or OutputCsv.
+            // command value other than Delete or Output.
             var executeInfo = SelectExecuteInfo(type, command, checkedIdList, file, csvFormat);
 
             if (executeInfo == null)
