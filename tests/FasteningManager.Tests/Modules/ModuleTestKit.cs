@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reactive.Concurrency;
+using System.Threading.Tasks;
+using FasteningManager.Core.Logger;
+using FasteningManager.Impl.Db;
+using FasteningManager.Repositories;
+using FasteningManager.Resources.DialogHost;
+using FasteningManager.Services;
+using FasteningManager.Services.Interfaces;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Prism.Services.Dialogs;
+using Reactive.Bindings;
+using Xunit;
+
+namespace FasteningManager.Tests.ModuleScreens
+{
+    /// <summary>
+    /// The module view models share the dialog-host stack, the config file and the UI culture, which
+    /// are process-wide, so their tests run alone.
+    /// </summary>
+    [CollectionDefinition(nameof(ModuleViewModels), DisableParallelization = true)]
+    public class ModuleViewModels { }
+
+    /// <summary>
+    /// The only test double: answers every question with <see cref="Answer"/> and records what was shown.
+    /// IsDialogShow says a dialog is up, so ShowWaiting runs its work without opening a window.
+    /// </summary>
+    public class AnsweringDialogService : IMaterialDesignDialogService
+    {
+        public ButtonResult Answer { get; set; } = ButtonResult.OK;
+        public List<string> Shown { get; } = new List<string>();
+
+        public bool IsDialogShow(string dialogHostName) => true;
+
+        public Task<IDialogResult> ShowSubDialog(string name, string host = "RootHost", params object[] parameters)
+        {
+            Shown.Add(name);
+            return Task.FromResult<IDialogResult>(new DialogResult(Answer));
+        }
+
+        public Task<ButtonResult> ShowCommonDialog(string title, string message, string host = "RootHost",
+            MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone, MsgboxButtonType button = MsgboxButtonType.OK, params string[] buttonTexts)
+        {
+            Shown.Add(message);
+            return Task.FromResult(Answer);
+        }
+
+        public Task<ButtonResult> ShowInfo(string title, string message, string host = "RootHost")
+        {
+            Shown.Add(message);
+            return Task.FromResult(ButtonResult.OK);
+        }
+
+        public Task<ButtonResult> ShowQuestion(string title, string message, string host = "RootHost",
+            MsgboxButtonType button = MsgboxButtonType.YesNoCancel, params string[] buttonTexts)
+        {
+            Shown.Add(message);
+            return Task.FromResult(Answer);
+        }
+
+        public Task<IDialogResult> ShowWaiting(string title, string message, string annotation, MsgboxButtonType button = default, string host = "RootHost")
+            => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
+
+        public Task ShowRebootDialog() => Task.CompletedTask;
+
+        public void CloseDialog(string host) { }
+    }
+
+    /// <summary>
+    /// A migrated temporary database, the services the option and side-bar screens take (joined as
+    /// the program joins them) and the root dialog host the main window pushes.
+    /// </summary>
+    public class ModuleTestBase : IDisposable
+    {
+        protected readonly string Connection = "Data Source=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
+        protected readonly ILogger Logger = new Logger();
+        protected readonly AnsweringDialogService Dialogs = new AnsweringDialogService();
+        protected readonly AppSettingService AppSettings;
+        protected readonly RecvSettingService Receivers;
+
+        /// <summary>
+        /// The test thread stands for the UI thread: collections bound to the screens update at once.
+        /// </summary>
+        static ModuleTestBase() => ReactivePropertyScheduler.SetDefault(ImmediateScheduler.Instance);
+
+        public ModuleTestBase()
+        {
+            using (var ctx = new DataBaseContext(Connection))
+            {
+                ctx.Database.Migrate();
+            }
+            AppSettings = new AppSettingService(new AppSettingRepository { ConnectionString = Connection }, Logger);
+            AppSettings.Initialize();
+            Receivers = new RecvSettingService(new LocalReceiverRepository { ConnectionString = Connection }, new LiveReceiverRepository(),
+                AppSettings, new ReceiverRegistRepository(), Logger);
+            Receivers.Initialize();
+            DialogHost.Current.Push("RootHost");
+        }
+
+        public void Dispose()
+        {
+            DialogHost.Current.Pop();
+            SqliteConnection.ClearAllPools();
+            File.Delete(Connection.Substring("Data Source=".Length));
+        }
+    }
+}

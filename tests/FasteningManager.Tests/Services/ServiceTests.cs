@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FasteningManager.Core.Logger;
+using FasteningManager.DataContract.Entities;
+using FasteningManager.DataModels.DTOs;
+using FasteningManager.DataModels.DTOs.Defines;
+using FasteningManager.Impl.Db;
+using FasteningManager.Repositories;
+using FasteningManager.Services;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Xunit;
+
+using Res = FasteningManager.Resources.Properties.Resources;
+
+namespace FasteningManager.Tests.Services
+{
+    /// <summary>
+    /// The services (020–024) over the real repositories and a migrated temporary database.
+    /// </summary>
+    public abstract class ServiceTestBase : IDisposable
+    {
+        private readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
+        protected readonly string Connection;
+        protected readonly ILogger Logger = new Logger();
+
+        protected ServiceTestBase()
+        {
+            Connection = "Data Source=" + file;
+            using var ctx = new DataBaseContext(Connection);
+            ctx.Database.Migrate();
+        }
+
+        public void Dispose()
+        {
+            SqliteConnection.ClearAllPools();
+            File.Delete(file);
+        }
+
+        protected void Add(params object[] rows)
+        {
+            using var ctx = new DataBaseContext(Connection);
+            ctx.AddRange(rows);
+            ctx.SaveChanges();
+        }
+    }
+
+    public class AppSettingServiceTests : ServiceTestBase
+    {
+        [Fact]
+        public void FirstLaunchStoresOneRow_ReloadReadsTheSameIdentifier()
+        {
+            var repo = new AppSettingRepository { ConnectionString = Connection };
+            var first = new AppSettingService(repo, Logger);
+            first.Initialize();
+
+            var second = new AppSettingService(new AppSettingRepository { ConnectionString = Connection }, Logger);
+            second.Initialize();
+
+            Assert.Single(repo.GetAll());
+            Assert.True(Guid.TryParse(first.Identifier, out _));
+            Assert.Equal(first.Identifier, second.Identifier);
+            // The stored identifier is encrypted, not the plain Guid.
+            Assert.NotEqual(first.Identifier, repo.GetAll().Single().Identifier);
+            Assert.Equal(first.RecvSalt, second.RecvSalt);
+        }
+    }
+
+    public class MaintenanceServiceTests : ServiceTestBase
+    {
+        private MaintenanceService NewService()
+        {
+            var service = new MaintenanceService(new MaintenanceRepository { ConnectionString = Connection }, Logger);
+            service.Initialize();
+            return service;
+        }
+
+        private static MaintenanceInformation Auto(MaintenanceFrequency frequency, MaintenanceWeekOfMonth week, MaintenanceDayOfWeek day, MaintenanceOclock hour)
+        {
+            var info = new MaintenanceInformation { IsAuto = true, Frequency = frequency, CsvFormat = CsvFormat.CommaAndSemiColon, CsvSaveFolder = "out" };
+            var auto = frequency == MaintenanceFrequency.Weekly ? info.Weekly : info.Monthly;
+            auto.WeekOfMonth = week;
+            auto.DayOfWeek = day;
+            auto.Oclock = hour;
+            return info;
+        }
+
+        [Fact]
+        public void FirstSettingsAreDefaults_SavedSettingsLoadBack()
+        {
+            var service = NewService();
+            var initial = service.GetSetting();
+            Assert.False(initial.IsAuto);
+            Assert.Equal(MaintenanceFrequency.Weekly, initial.Frequency);
+            Assert.Equal(MaintenanceDayOfWeek.Monday, initial.Weekly.DayOfWeek);
+            Assert.Equal(CsvFormat.PerioudAndComma, initial.CsvFormat);
+            Assert.Null(service.GetScheduledDate(DateTime.Now));
+
+            service.SaveSetting(Auto(MaintenanceFrequency.Monthly, MaintenanceWeekOfMonth.Third, MaintenanceDayOfWeek.Friday, MaintenanceOclock.Oclock22));
+            var loaded = NewService().GetSetting();
+
+            Assert.True(loaded.IsAuto);
+            Assert.Equal(MaintenanceFrequency.Monthly, loaded.Frequency);
+            Assert.Equal(MaintenanceWeekOfMonth.Third, loaded.Monthly.WeekOfMonth);
+            Assert.Equal(MaintenanceDayOfWeek.Friday, loaded.Monthly.DayOfWeek);
+            Assert.Equal(MaintenanceOclock.Oclock22, loaded.Monthly.Oclock);
+            Assert.Equal(CsvFormat.CommaAndSemiColon, loaded.CsvFormat);
+            Assert.Equal("out", loaded.CsvSaveFolder);
+        }
+
+        [Fact]
+        public void ScheduledDate_WeeklyAndMonthly_RollOverOncePast()
+        {
+            var service = NewService();
+
+            // 2024-05-01 is a Wednesday.
+            service.SaveSetting(Auto(MaintenanceFrequency.Weekly, default, MaintenanceDayOfWeek.Wednesday, MaintenanceOclock.Oclock3));
+            Assert.Equal(new DateTime(2024, 5, 1, 3, 0, 0), service.GetScheduledDate(new DateTime(2024, 4, 29, 10, 0, 0)));
+            Assert.Equal(new DateTime(2024, 5, 1, 3, 0, 0), service.GetScheduledDate(new DateTime(2024, 5, 1, 2, 0, 0)));
+            Assert.Equal(new DateTime(2024, 5, 8, 3, 0, 0), service.GetScheduledDate(new DateTime(2024, 5, 1, 4, 0, 0)));
+
+            // First Monday: 2024-05-06; once past, the first Monday of June (2024-06-03).
+            service.SaveSetting(Auto(MaintenanceFrequency.Monthly, MaintenanceWeekOfMonth.First, MaintenanceDayOfWeek.Monday, MaintenanceOclock.Oclock1));
+            Assert.Equal(new DateTime(2024, 5, 6, 1, 0, 0), service.GetScheduledDate(new DateTime(2024, 5, 2)));
+            Assert.Equal(new DateTime(2024, 6, 3, 1, 0, 0), service.GetScheduledDate(new DateTime(2024, 5, 10)));
+        }
+    }
+
+    /// <summary>
+    /// Vacuum works on the program's own database beside the program, which the program start
+    /// tests use too, so it runs in their collection.
+    /// </summary>
+    [Collection("ProgramStartTests")]
+    public class MaintenanceVacuumTests
+    {
+        [Fact]
+        public void Vacuum_CompactsIntoTmp_AndKeepsTheOldFileAsOld()
+        {
+            var dir = Path.GetDirectoryName(typeof(MaintenanceService).Assembly.Location);
+            var db = Path.Combine(dir, DataBaseContext.DbName);
+            var old = Path.Combine(dir, DataBaseContext.OldDbName);
+            var tmp = Path.Combine(dir, DataBaseContext.VacuumDbName);
+            foreach (var f in new[] { db, old, tmp }) File.Delete(f);
+            try
+            {
+                using (var ctx = new DataBaseContext("Data Source=" + db))
+                {
+                    ctx.Database.Migrate();
+                }
+                var repo = new MaintenanceRepository { ConnectionString = "Data Source=" + db };
+                var service = new MaintenanceService(repo, new Logger());
+                service.Initialize();
+
+                service.Vacuum();
+
+                Assert.True(File.Exists(old));
+                Assert.False(File.Exists(tmp));
+                Assert.Single(repo.GetAll());
+            }
+            finally
+            {
+                SqliteConnection.ClearAllPools();
+                foreach (var f in new[] { db, old, tmp }) File.Delete(f);
+            }
+        }
+    }
+
+    public class CalibrationServiceTests : ServiceTestBase
+    {
+        [Fact]
+        public void UpdateLatest_TakesTheToolOfTheLatestTighteningPerReceiverAndTool()
+        {
+            var day = new DateTime(2024, 5, 1, 8, 0, 0);
+            Add(new T_TighteningHistory { RecvNo = 1, ToolNo = 2, RecvSerial = "S0001", ToolIdentifier = "OLD", DateTime = day },
+                new T_TighteningHistory { RecvNo = 1, ToolNo = 2, RecvSerial = "S0001", ToolIdentifier = "NEW", TotalScrewCount = 42, DateTime = day.AddHours(1) },
+                new T_TighteningHistory { RecvNo = 3, ToolNo = 1, RecvSerial = "S0003", ToolIdentifier = "T31", DateTime = day });
+            var calibRepo = new CalibrationHistoryRepository { ConnectionString = Connection };
+            var service = new CalibrationService(calibRepo, new TighteningRepository { ConnectionString = Connection }, Logger);
+            service.Initialize();
+
+            service.UpdateLatest();
+
+            var rows = calibRepo.GetAll().ToArray();
+            Assert.Equal(80, rows.Length);
+            var r12 = rows.Single(x => x.RecvNo == 1 && x.ToolNo == 2);
+            Assert.Equal(("NEW", 2, 42.0), (r12.ToolIdentifier, r12.TighteningToolNo, r12.TotalScrewCount));
+            Assert.Equal("T31", rows.Single(x => x.RecvNo == 3 && x.ToolNo == 1).ToolIdentifier);
+            Assert.Equal(2, rows.Count(x => x.TighteningToolNo > 0));
+        }
+    }
+
+    public class WaveDataServiceTests : ServiceTestBase
+    {
+        [Fact]
+        public void RefreshWaveData_DecodesTheStoredWave_SplitsTheAngleAndGivesRpm()
+        {
+            var repo = new WaveDataRepository { ConnectionString = Connection };
+            var ttng = new T_TighteningHistory { RecvNo = 1, ToolNo = 1, RecvSerial = "S0001", NoLoadAng = 360, DateTime = DateTime.Now };
+            Add(ttng);
+            // Stored out of ImpCount order; WorkTime is in tenths of a second.
+            var wave = new List<WaveData>
+            {
+                new WaveData { WorkTime = 1200, TtngAngle = 500, TtngTrq = 30, TotalImpact = 2 },
+                new WaveData { WorkTime = 600, TtngAngle = 360, TtngTrq = 10, TotalImpact = 1 },
+            };
+            Add(new T_WaveData { T_TighteningHistoryId = ttng.Id, DataNum = wave.Count, Data = repo.Compress(wave) });
+            var service = new WaveDataService(repo, Logger);
+
+            service.RefreshWaveData(new TtngDispInfo { Id = ttng.Id, NoLoadAng = 360, RecvName = "R1" });
+
+            var rows = service.WaveDataList.ToArray();
+            Assert.Equal(new[] { 1, 2 }, rows.Select(x => x.ImpCount));
+            Assert.Equal(new[] { 60.0, 120.0 }, rows.Select(x => x.TtngTime));
+            Assert.Equal(new[] { 360.0, 360.0 }, rows.Select(x => x.NoLoadAngle));
+            Assert.Equal(new[] { 0.0, 140.0 }, rows.Select(x => x.SeatedAngle));
+            // One turn in one minute from the zero row is 1000; then 140° in the next minute.
+            Assert.Equal(1000.0, rows[0].Rpm, 6);
+            Assert.Equal(140.0 / 360 * 1000, rows[1].Rpm, 6);
+            Assert.All(rows, x => Assert.Equal("R1", x.RecvName));
+        }
+
+        [Fact]
+        public void Output_WritesTheResourceHeader_AndRowsInImpCountOrder_WithTheFormatsSeparatorAndDecimal()
+        {
+            var service = new WaveDataService(new WaveDataRepository { ConnectionString = Connection }, Logger);
+            service.WaveDataList.Add(new WaveDispInfo { ImpCount = 2, TtngTime = 1.26 });
+            service.WaveDataList.Add(new WaveDispInfo { ImpCount = 1, TtngTime = 0.5 });
+            var file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "wave.csv");
+
+            service.Output(file, CsvFormat.CommaAndSemiColon);
+
+            var lines = File.ReadAllLines(file);
+            Assert.Equal(3, lines.Length);
+            Assert.StartsWith(string.Join(";", Res.CmnCsvColRecvName, Res.CmnCsvColRecvModel), lines[0]);
+            // Columns 10 and 11: ImpCount (F0) and TtngTime (F1, in the format's culture); empty strings print as "-".
+            Assert.Equal(new[] { "1;0,5", "2;1,3" }, lines.Skip(1).Select(x => string.Join(";", x.Split(';').Skip(10).Take(2))));
+            Assert.Equal("-", lines[1].Split(';')[0]);
+        }
+    }
+
+    public class ErrorHistoryServiceTests : ServiceTestBase
+    {
+        [Fact]
+        public void Output_WritesOneFilePerDay_WithTheResourceHeaderAndTheChosenSeparator()
+        {
+            var day = new DateTime(2024, 5, 1, 8, 0, 0);
+            Add(new T_LogRecvErr { RecvNo = 1, RecvSerial = "SERIAL0001", EventCode = "R1", DateTime = day },
+                new T_LogToolErr { RecvNo = 1, ToolNo = 2, RecvSerial = "SERIAL0001", EventCode = "T12", DateTime = day.AddMinutes(1) },
+                new T_LogToolErr { RecvNo = 1, ToolNo = 2, RecvSerial = "SERIAL0001", EventCode = "T12b", DateTime = day.AddDays(1) },
+                new T_LogToolErr { RecvNo = 2, ToolNo = 1, RecvSerial = "SERIAL0002", EventCode = "T21", DateTime = day.AddDays(1) });
+            var dir = Directory.CreateTempSubdirectory().FullName;
+            // Receiver 1 tool 2 ticked: receiver 1's own errors and that tool's; receiver 2 is left out.
+            var service = new ErrorHistoryService(new ErrorHistoryRepository { ConnectionString = Connection }, Logger) { RecvTools = new[] { 12 } };
+
+            service.Output(Path.Combine(dir, "err.csv"), null, CsvFormat.CommaAndSemiColon);
+
+            var files = Directory.GetFiles(dir).OrderBy(x => x).ToArray();
+            Assert.Equal(new[] { "err_20240501_001_", "err_20240502_001_" }, files.Select(x => Path.GetFileName(x).Substring(0, 17)));
+            var header = string.Join(";", Res.CmnCsvColRecvName, Res.CmnCsvColRecvModel, Res.CmnCsvColRecvIdentifier, Res.CmnCsvColDate,
+                Res.CmnCsvColTime, Res.ErrorLogCsvColObject, Res.ErrorLogCsvColErrorCode, Res.ErrorLogCsvColContent);
+            Assert.All(files, f => Assert.Equal(header, File.ReadLines(f).First()));
+            Assert.Equal(new[] { "T12", "R1" }, File.ReadLines(files[0]).Skip(1).Select(x => x.Split(';')[6]));
+            Assert.Equal(new[] { "T12b" }, File.ReadLines(files[1]).Skip(1).Select(x => x.Split(';')[6]));
+        }
+    }
+
+    public class TorqueCheckServiceTests : ServiceTestBase
+    {
+        [Fact]
+        public void Delete_RemovesTheCheckedRowsOnly()
+        {
+            var rows = new[]
+            {
+                new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 1, SetTorque = "10" },
+                new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 1, SetTorque = "20" },
+                new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 1, SetTorque = "30" },
+            };
+            Add(rows);
+            var repo = new TorqueCheckRepository { ConnectionString = Connection };
+            var service = new TorqueCheckService(repo, Logger);
+
+            service.Delete(new List<PageGridCheckedInfo> { new PageGridCheckedInfo { Id = rows[0].Id }, new PageGridCheckedInfo { Id = rows[2].Id } });
+
+            Assert.Equal(new[] { "20" }, repo.GetAll().Select(x => x.SetTorque));
+        }
+    }
+}
