@@ -252,7 +252,7 @@ namespace FasteningManager.Tests.ModuleScreens
         public async Task DataButton_CollectsFromTheReceiver_AndShowsTheResult()
         {
             using var p = new ProgramServices();
-            Assert.True(await p.RecvSetting.RegisterLocalReceiver(1, new ReceiverDetail { IpAddr = IPAddress.Loopback, UserId = "admin" }, "receiver-pass"));
+            Assert.True(await p.RecvSetting.RegisterLocalReceiver(1, new ReceiverDetail { IpAddr = IPAddress.Loopback, UserId = "admin" }, "Receiver.pass1"));
             var events = new EventAggregator();
             var dialogs = new ScriptedDialogService();
             dialogs.SubDialogs["ViewDataCollect"] = async prm =>
