@@ -128,7 +128,7 @@ namespace FasteningManager.Repositories
                 string assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // Writes a compacted copy next to the executing assembly; returns -1 on any
                 // failure, including an existing target file.
-                return ctx.Database.ExecuteSqlRaw($@"VACUUM INTO ""{Path.Combine(assemblyPath, DataBaseContext.VacuumDbName)}"";");
+                return ctx.Database.ExecuteSqlRaw("VACUUM INTO {0};", Path.Combine(assemblyPath, DataBaseContext.VacuumDbName));
             }
             catch
             {

@@ -15,9 +15,7 @@ namespace FasteningManager.Core.Misc
         /// </summary>
         public static Type GetConverterType(this string converterName)
         {
-            return System.Reflection.Assembly.GetExecutingAssembly().GetTypes()
-                .Where(x => x.Namespace == "FasteningManager.Core.Converters")
-                .FirstOrDefault(x => x.Name == converterName);
+            return System.Reflection.Assembly.GetExecutingAssembly().GetType("FasteningManager.Core.Converters." + converterName);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using FasteningManager.Core.Exceptions;
 using FasteningManager.Core.Logger;
 using FasteningManager.DataContract.Entities;
 using FasteningManager.DataModels.DTOs;
@@ -9,6 +10,7 @@ using FasteningManager.DataModels.DTOs.Defines;
 using FasteningManager.Impl.Db;
 using FasteningManager.Repositories;
 using FasteningManager.Services;
+using FasteningManager.Services.Interfaces;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Xunit;
@@ -263,6 +265,101 @@ namespace FasteningManager.Tests.Services
             Assert.All(files, f => Assert.Equal(header, File.ReadLines(f).First()));
             Assert.Equal(new[] { "T12", "R1" }, File.ReadLines(files[0]).Skip(1).Select(x => x.Split(';')[6]));
             Assert.Equal(new[] { "T12b" }, File.ReadLines(files[1]).Skip(1).Select(x => x.Split(';')[6]));
+        }
+    }
+
+    public class TtngHistoryServiceTests : ServiceTestBase
+    {
+        [Fact]
+        public void Output_WritesOneFilePerDay_WithTheResourceHeaderAndTheChosenSeparator()
+        {
+            var day = new DateTime(2024, 5, 1, 8, 0, 0);
+            T_TighteningHistory Ttng(int recv, DateTime at) => new T_TighteningHistory
+                { RecvNo = recv, ToolNo = 1, RecvSerial = "SERIAL0001", ToolModel = "EYFMH1WC", OkNok = 1, ResultTrq = 12.34, DateTime = at };
+            Add(Ttng(1, day), Ttng(1, day.AddMinutes(1)), Ttng(1, day.AddDays(1)), Ttng(2, day.AddDays(2)));
+            var dir = Directory.CreateTempSubdirectory().FullName;
+            // Receiver 1 tool 1 ticked; receiver 2's day gives no file.
+            var service = new TtngHistoryService(new TighteningRepository { ConnectionString = Connection }, Logger) { RecvTools = new[] { 11 } };
+
+            service.Output(Path.Combine(dir, "ttng.csv"), null, CsvFormat.CommaAndSemiColon);
+
+            var files = Directory.GetFiles(dir).OrderBy(x => x).ToArray();
+            Assert.Equal(new[] { "ttng_20240501_001_", "ttng_20240502_001_" }, files.Select(x => Path.GetFileName(x).Substring(0, 18)));
+            Assert.All(files, f => Assert.StartsWith(string.Join(";", Res.CmnCsvColRecvName, Res.CmnCsvColRecvModel) + ";", File.ReadLines(f).First()));
+            Assert.Equal(new[] { 3, 2 }, files.Select(f => File.ReadLines(f).Count()));
+            // Column 20 is the result torque, F1 in the format's culture.
+            Assert.Equal("12,3", File.ReadLines(files[1]).Last().Split(';')[20]);
+        }
+    }
+
+    public class GraphDataServiceTests : ServiceTestBase
+    {
+        private GraphDataService NewService(GraphKind kind)
+        {
+            var service = new GraphDataService(new Prism.Events.EventAggregator(), new TighteningRepository { ConnectionString = Connection }, Logger);
+            service.SetGraphKind(kind);
+            return service;
+        }
+
+        private static T_TighteningHistory Ttng(int recv, int tool, DateTime at, int okNok, string toolModel = "EYFMH1WC")
+            => new T_TighteningHistory { RecvNo = recv, ToolNo = tool, RecvSerial = "SERIAL0001", RecvModel = "EYFRW2", ToolModel = toolModel, OkNok = okNok, DateTime = at };
+
+        [Fact]
+        public void NokBar_RanksTheToolsOfTheReceiverByNgRateInTheSpan_AndEmptyDataThrows()
+        {
+            var now = DateTime.Now;
+            // Receiver 1: tool 1 one NG in two (the reverse, OkNok 2, is left out), tool 2 all NG;
+            // a row older than the day and receiver 2 are left out.
+            Add(Ttng(1, 1, now.AddMinutes(-5), 1), Ttng(1, 1, now.AddMinutes(-4), 0), Ttng(1, 1, now.AddMinutes(-3), 2),
+                Ttng(1, 2, now.AddMinutes(-2), 0), Ttng(1, 3, now.AddDays(-2), 0), Ttng(2, 1, now.AddMinutes(-1), 0));
+            var service = NewService(GraphKind.NokBar);
+            var graph = new GraphParameter();
+            service.Init(graph);
+
+            service.Refresh(graph, new object[] { BarGraphRecv.Recv1, BarGraphSpan.Day });
+
+            Assert.Equal(GraphType.BarGraph, graph.GraphType);
+            Assert.Equal(new[] { (0.0, 1.0), (1.0, 0.5) }, graph.Graphs.Select(x => (x.Position, x.Value)));
+            Assert.Equal($"{Res.AnlzCmpGraphRecv}1 {Res.AnlzCmpGraphTool}2", graph.Graphs[0].Label);
+            var empty = Assert.Throws<EmptyDataException>(() => service.Refresh(graph, new object[] { BarGraphRecv.Recv3, BarGraphSpan.Day }));
+            Assert.Equal(Res.AnlzCmnRefreshNoData, empty.Message);
+        }
+
+        [Fact]
+        public void BatJobBar_RanksTheBatchJobsByMeanWorkTime()
+        {
+            var now = DateTime.Now;
+            T_TighteningHistory Batch(int batch, double work) { var x = Ttng(1, 1, now.AddMinutes(-1), 1); x.BatchNum = batch; x.WorkTime = work; return x; }
+            Add(Batch(1, 2), Batch(1, 4), Batch(2, 5));
+            var service = NewService(GraphKind.BatJobBar);
+            var graph = new GraphParameter();
+            service.Init(graph);
+
+            service.Refresh(graph, new object[] { BarGraphRecv.Recv1, BarGraphSpan.Hour });
+
+            Assert.Equal(new[] { 5.0, 3.0 }, graph.Graphs.Select(x => x.Value));
+            Assert.EndsWith($"{Res.TighteningColBatchNum}2", graph.Graphs[0].Label);
+        }
+
+        [Fact]
+        public void OkLine_GivesOneOkRatePerDayInTheSpan_AndAnUncoveredModelIsRefused()
+        {
+            var day1 = DateTime.Today.AddDays(-2).AddHours(10);
+            var day2 = DateTime.Today.AddDays(-1).AddHours(10);
+            Add(Ttng(1, 1, day1, 1), Ttng(1, 1, day1.AddMinutes(1), 1), Ttng(1, 1, day1.AddMinutes(2), 0), Ttng(1, 1, day2, 1),
+                Ttng(1, 2, day2, 1, toolModel: "EYADA407WA"));
+            var service = NewService(GraphKind.OkLine);
+            var graph = new GraphParameter();
+            service.Init(graph);
+
+            service.Refresh(graph, new object[] { LineGraphRecv.Recv1, LineGraphTool.Tool1, LineGraphSpan.Week });
+
+            var line = Assert.Single(graph.Lines);
+            Assert.Equal(Res.AnlzTimelineTabOkRatio, line.Label);
+            Assert.Equal(new[] { (day1.Date.ToOADate(), 2.0 / 3), (day2.Date.ToOADate(), 1.0) }, line.Values.Select(p => (p.X, p.Y)));
+            // A high-spec receiver with a customer tool has no OK-rate line.
+            var notCovered = Assert.Throws<EmptyDataException>(() => service.Refresh(graph, new object[] { LineGraphRecv.Recv1, LineGraphTool.Tool2, LineGraphSpan.Week }));
+            Assert.Equal(Res.AnlzTimelineRefreshNotCovered, notCovered.Message);
         }
     }
 
