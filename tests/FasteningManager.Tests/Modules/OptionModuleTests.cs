@@ -1,5 +1,6 @@
 using System.Linq;
 using FasteningManager.Core.Events;
+using FasteningManager.Core;
 using FasteningManager.Core.Misc;
 using FasteningManager.DataModels.DTOs;
 using FasteningManager.DataModels.DTOs.Defines;
@@ -43,6 +44,8 @@ namespace FasteningManager.Tests.ModuleScreens
                 Assert.True(refreshed);
                 Assert.Equal(("ja", "FtLbs"), (ConfigService.Current["Language"], ConfigService.Current["TorqueUnit"]));
                 Assert.Equal(TorqueUnitType.FtLbs, TorqueUnitService.Current.TorqueUnit);
+                // 1.356 N.m is one ft-lb.
+                Assert.Equal(1.0, 1.356.ConvTrqUnitFromNm(), 6);
                 Assert.Equal("ja", LanguageService.Current.Culture.Name);
             }
             finally
