@@ -183,28 +183,22 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
 
         private void UpdateConfigDisplaySetting(string columnName, bool isShow)
         {
-            // The list is changed on a pool thread without a lock, so changes made close together,
-            // or an OK press just after a toggle, can run in an order that differs from the
-            // clicks.
-            Task.Run(() =>
+            if (isShow)
             {
-                if (isShow)
+                // The checks keep hideColumns free of duplicates, and removing a name that is
+                // not there does nothing.
+                if (hideColumns.Any(x => x == columnName))
                 {
-                    // The checks keep hideColumns free of duplicates, and removing a name that is
-                    // not there does nothing.
-                    if (hideColumns.Any(x => x == columnName))
-                    {
-                        hideColumns.Remove(columnName);
-                    }
+                    hideColumns.Remove(columnName);
                 }
-                if (!isShow)
+            }
+            if (!isShow)
+            {
+                if (hideColumns.All(x => x != columnName))
                 {
-                    if (hideColumns.All(x => x != columnName))
-                    {
-                        hideColumns.Add(columnName);
-                    }
+                    hideColumns.Add(columnName);
                 }
-            });
+            }
         }
     }
 }

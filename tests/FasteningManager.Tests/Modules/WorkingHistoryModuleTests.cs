@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using FasteningManager.Core.Events;
 using FasteningManager.DataContract.Entities;
@@ -65,9 +67,8 @@ namespace FasteningManager.Tests.ModuleScreens
 
     /// <summary>
     /// The working-history screens (017) over a migrated temporary database, with the services the
-    /// program gives them. Paths that load WPF or WinForms types are not taken: the save-file dialog
-    /// before a CSV export (and CsvConverter's header converters), the filter dialog's date language,
-    /// the display-setting dialog's header converters.
+    /// program gives them. Paths that load PresentationCore or WinForms types are not taken: the
+    /// save-file dialog before a CSV export, the filter dialog's date language.
     /// </summary>
     [Collection(nameof(ModuleViewModels))]
     public class WorkingHistoryModuleTests : ModuleTestBase
@@ -78,7 +79,7 @@ namespace FasteningManager.Tests.ModuleScreens
 
         private T_TighteningHistory[] AddTightenings(int count)
         {
-            var rows = Enumerable.Range(0, count).Select(i => new T_TighteningHistory { RecvNo = 1, ToolNo = 1, RecvSerial = "R2400001", SeqNo = i + 1, DateTime = Day.AddMinutes(i) }).ToArray();
+            var rows = Enumerable.Range(0, count).Select(i => new T_TighteningHistory { RecvNo = 1, ToolNo = 1, RecvSerial = "R2400001", ToolModel = "EYFMH1WC", SeqNo = i + 1, DateTime = Day.AddMinutes(i) }).ToArray();
             using var ctx = new DataBaseContext(Connection);
             ctx.AddRange(rows);
             ctx.SaveChanges();
@@ -157,6 +158,63 @@ namespace FasteningManager.Tests.ModuleScreens
                 Assert.Empty(ctx.T_TighteningHistories);
             }
             Assert.Equal(new[] { Resources.DeleteQuestion, Resources.DeleteComplete, Resources.DeleteQuestion, Resources.DeleteComplete }, dialogs.Messages);
+        }
+
+        [Fact]
+        public void TighteningCsv_GoesThroughTheDataDialog_ForTheCheckedRowsThenForAll()
+        {
+            var rows = AddTightenings(3);
+            // RecvTools is the side tree's selection (receiver 1, tool 1) as the grid hands it over.
+            var history = new TtngHistoryService(new TighteningRepository { ConnectionString = Connection }, Logger) { RecvTools = new[] { 11 } };
+            var vm = new ViewDataManipulateViewModel(events, history, null, dialogs, Logger);
+            var dir = Directory.CreateTempSubdirectory().FullName;
+            var culture = Resources.Culture;
+            try
+            {
+                Resources.Culture = CultureInfo.GetCultureInfo("ja");
+
+                // What the screen passes after its save-file dialog (WinForms, not run here): the
+                // checked rows, or null under select-all.
+                Manipulate(vm, new object[] { PageDataGridType.Tightening, PageDataGridCommand.Output,
+                    new List<PageGridCheckedInfo> { new PageGridCheckedInfo { Id = rows[1].Id } }, Path.Combine(dir, "ids.csv"), CsvFormat.PerioudAndComma });
+                Manipulate(vm, new object[] { PageDataGridType.Tightening, PageDataGridCommand.Output, null, Path.Combine(dir, "all.csv"), CsvFormat.PerioudAndComma });
+
+                string[] Lines(string name) => File.ReadAllLines(Directory.GetFiles(dir, name + "_20240501_001_*.csv").Single());
+                // Column 13 is the time; the rows come newest first.
+                Assert.Equal(new[] { "08:01:00" }, Lines("ids").Skip(1).Select(x => x.Split(',')[13]));
+                Assert.Equal(new[] { "08:02:00", "08:01:00", "08:00:00" }, Lines("all").Skip(1).Select(x => x.Split(',')[13]));
+                var header = Lines("all")[0].Split(',');
+                Assert.Equal((48, "レシーバー名称"), (header.Length, header[0]));
+                Assert.Equal(new[] { "締付設定トルク[N.m]", "上限トルク[N.m]" }, header.Skip(17).Take(2));
+            }
+            finally
+            {
+                Resources.Culture = culture;
+            }
+        }
+
+        [Fact]
+        public void DisplaySetting_SavesTheUntickedColumn()
+        {
+            var saved = ConfigService.Current["TighteningItem"];
+            try
+            {
+                var vm = new ViewDisplaySettingViewModel(events, dialogs, Logger);
+                IDialogResult closed = null;
+                vm.RequestClose += r => closed = r;
+                vm.OnDialogOpened(new DialogParameters());
+
+                vm.ColumnSelectList.Single(x => x.ColumnName == nameof(TtngDispInfo.ToolModel)).IsShow.Value = false;
+                vm.ApplyCommand.Execute();
+                vm.OnDialogClosed();
+
+                Assert.Equal(ButtonResult.OK, closed.Result);
+                Assert.Equal(nameof(TtngDispInfo.ToolModel), ConfigService.Current["TighteningItem"]);
+            }
+            finally
+            {
+                ConfigService.Current["TighteningItem"] = saved;
+            }
         }
 
         [Fact]
