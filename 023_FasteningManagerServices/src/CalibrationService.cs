@@ -174,19 +174,19 @@ namespace FasteningManager.Services
             // TighteningToolNo of 0 or less are left out.
             if (checkedIdList == null)
             {
-                calibrations = calibRepository.GetByQuery(Filter).Where(x => x.TighteningToolNo > 0).Select(x => Entity2Disp(x));
+                calibrations = calibRepository.GetByQuery(Filter).Where(x => x.TighteningToolNo > 0).OrderBy(x => x.RecvNo).ThenBy(x => x.ToolNo).Select(x => Entity2Disp(x));
             }
             else
             {
                 // checkedIDListに一致したIdを抽出して、それを元に一致するレコードを取得
-                calibrations = calibRepository.GetByQuery(x => checkedIdList.Select(x => x.Id).Contains(x.Id)).Where(x => x.TighteningToolNo > 0).Select(x => Entity2Disp(x));
+                calibrations = calibRepository.GetByQuery(x => checkedIdList.Select(x => x.Id).Contains(x.Id)).Where(x => x.TighteningToolNo > 0).OrderBy(x => x.RecvNo).ThenBy(x => x.ToolNo).Select(x => Entity2Disp(x));
             }
 
             // 出力CSV形式を変更
             CsvConverter.FormatType = format;
             // FormatType is set on CsvConverter itself rather than passed in, so it has to be
-            // assigned right before each export.
-            CsvConverter.ToCsvData(calibrations.OrderBy(x => x.RecvNo).ThenBy(x => x.ToolNo), file);
+            // assigned right before each export. Rows go out by receiver and tool number.
+            CsvConverter.ToCsvData(calibrations, file);
         }
 
         /// <summary>

@@ -132,6 +132,47 @@ namespace FasteningManager.Tests.ModuleScreens
         }
 
         [Fact]
+        public void TighteningFilterDialog_RefusesAStartAfterTheEnd_AndClosesWithAGoodRange()
+        {
+            var saved = (ConfigService.Current["TighteningStart"], ConfigService.Current["TighteningEnd"]);
+            try
+            {
+                ConfigService.Current["TighteningStart"] = "2024/04/01";
+                ConfigService.Current["TighteningEnd"] = "2024/04/30";
+                (DateTime?, DateTime?) offered = default;
+                IDialogResult refused = null, closed = null;
+                dialogs.SubDialogs["ViewFilterSetting"] = p =>
+                {
+                    // The filter dialog as the dialog service opens it, with the screen's dates as "param0".
+                    var filter = new ViewFilterSettingViewModel(events, dialogs, Logger);
+                    filter.RequestClose += r => closed = r;
+                    filter.OnDialogOpened(new DialogParameters { { "param0", p[0] } });
+                    offered = (filter.Start.Value, filter.End.Value);
+                    filter.Start.Value = new DateTime(2024, 5, 1);
+                    filter.ApplyCommand.Execute();
+                    refused = closed;
+                    filter.Start.Value = new DateTime(2024, 4, 15);
+                    filter.ApplyCommand.Execute();
+                    filter.OnDialogClosed();
+                    return Task.FromResult(closed);
+                };
+
+                TighteningScreen().FilterSettingCommand.Execute();
+
+                Assert.Equal((new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)), offered);
+                Assert.Null(refused);
+                Assert.Equal(new[] { Resources.FilterValidConfirmNg }, dialogs.Messages);
+                Assert.Equal(ButtonResult.OK, closed.Result);
+                Assert.Equal(("2024/04/15", "2024/04/30"), (ConfigService.Current["TighteningStart"], ConfigService.Current["TighteningEnd"]));
+            }
+            finally
+            {
+                ConfigService.Current["TighteningStart"] = saved.Item1;
+                ConfigService.Current["TighteningEnd"] = saved.Item2;
+            }
+        }
+
+        [Fact]
         public void TighteningDelete_GoesThroughTheDataDialog_ForTheCheckedRowsThenForAll()
         {
             var rows = AddTightenings(3);

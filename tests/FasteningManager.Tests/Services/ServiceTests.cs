@@ -191,6 +191,34 @@ namespace FasteningManager.Tests.Services
             Assert.Equal("T31", rows.Single(x => x.RecvNo == 3 && x.ToolNo == 1).ToolIdentifier);
             Assert.Equal(2, rows.Count(x => x.TighteningToolNo > 0));
         }
+
+        [Fact]
+        public void Output_WritesOneFileOfTheCollectedTools_WithTheResourceHeaderAndTheChosenSeparator()
+        {
+            // Receiver 1 tool 1 was never collected (no tightening tool): it is left out.
+            // Receiver 10 goes out after receiver 2 (by number, not by its text).
+            Add(new T_CalibrationHistory { RecvNo = 10, ToolNo = 1, TighteningToolNo = 1, RecvSerial = "SERIAL0010", ToolIdentifier = "A101C" },
+                new T_CalibrationHistory { RecvNo = 2, ToolNo = 1, TighteningToolNo = 1, RecvSerial = "SERIAL0002", ToolIdentifier = "2101A", TotalWorkTime = 12.6, CalibrationDate = "2024/05/01", MemoList = "memo" },
+                new T_CalibrationHistory { RecvNo = 1, ToolNo = 3, TighteningToolNo = 3, RecvSerial = "SERIAL0001", ToolIdentifier = "1301B" },
+                new T_CalibrationHistory { RecvNo = 1, ToolNo = 1 });
+            var dir = Directory.CreateTempSubdirectory().FullName;
+            var service = new CalibrationService(new CalibrationHistoryRepository { ConnectionString = Connection }, new TighteningRepository { ConnectionString = Connection }, Logger);
+
+            // As the calibration screen exports: every row (no checked ids) to the chosen file.
+            service.Output(Path.Combine(dir, "calib.csv"), null, CsvFormat.CommaAndSemiColon);
+
+            var lines = File.ReadAllLines(Assert.Single(Directory.GetFiles(dir)));
+            Assert.Equal(string.Join(";", Res.CmnCsvColRecvName, Res.CmnCsvColRecvModel, Res.CmnCsvColRecvIdentifier, Res.CmnCsvColToolNo,
+                Res.CmnCsvColToolModel, Res.CmnCsvColToolIdentifier, Res.CmnCsvColComIdentifier, Res.CalibListCsvColCumulativeTime,
+                Res.CalibListCsvColCumulativeHits, Res.CalibListCsvColCumulativeHitsNum, Res.CalibListCsvColCumulativeNum, Res.CalibListCsvColLatestCalib,
+                Res.CalibListCsvColNextCalib, Res.CalibListCsvColUseStartDate, Res.CalibListCsvColLatestRepair, Res.CalibListCsvColMemo), lines[0]);
+            Assert.Equal(new[]
+            {
+                $";;SERIAL;{Res.TreeNodeToolNo}3;;1301B;;;;;;;;;;",
+                $";;SERIAL;{Res.TreeNodeToolNo}1;;2101A;;13;;;;2024/05/01;;;;memo",
+                $";;SERIAL;{Res.TreeNodeToolNo}1;;A101C;;;;;;;;;;",
+            }, lines.Skip(1));
+        }
     }
 
     public class WaveDataServiceTests : ServiceTestBase
@@ -381,6 +409,28 @@ namespace FasteningManager.Tests.Services
             service.Delete(new List<PageGridCheckedInfo> { new PageGridCheckedInfo { Id = rows[0].Id }, new PageGridCheckedInfo { Id = rows[2].Id } });
 
             Assert.Equal(new[] { "20" }, repo.GetAll().Select(x => x.SetTorque));
+        }
+
+        [Fact]
+        public void InputRow_AddsACheckForTheOpenTool_AndAnEditedRowIsUpdated()
+        {
+            Add(new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 2, DateTime = new DateTime(2024, 5, 1), SetTorque = "10" },
+                new T_TorqueCheckHistory { RecvNo = 3, ToolNo = 1, SetTorque = "99" });
+            var repo = new TorqueCheckRepository { ConnectionString = Connection };
+            // Joined as the paging grid joins it when the dialog opens receiver 1 tool 2.
+            var service = new TorqueCheckService(repo, Logger) { RecvNo = 1, ToolNo = 2, LimitParPage = 10 };
+            service.Filter = x => x.RecvNo == service.RecvNo && x.ToolNo == service.ToolNo;
+            service.InputChanged = () => service.Refresh(1);
+            service.Refresh(1);
+            Assert.Equal(new[] { (1, "10"), (0, null) }, service.PageData.Select(x => (x.Id, x.TorqueSetting.Value)));
+
+            service.PageData.Last().TorqueSetting.Value = "20";
+            service.PageData.First().TorqueCheck1.Value = "9.8";
+
+            Assert.Equal(new[] { ("10", "9.8"), ("20", null) }, service.PageData.Where(x => x.Id > 0).Select(x => (x.TorqueSetting.Value, x.TorqueCheck1.Value)));
+            Assert.Equal(new[] { (1, 2, "10", "9.8"), (1, 2, "20", null), (3, 1, "99", null) },
+                repo.GetAll().OrderBy(x => x.SetTorque).Select(x => (x.RecvNo, x.ToolNo, x.SetTorque, x.TorqueCheck1)));
+            Assert.NotNull(repo.GetAll().Single(x => x.SetTorque == "20").DateTime);
         }
     }
 }
