@@ -73,10 +73,8 @@ namespace FasteningManager.Tests.ModuleScreens
     /// A migrated temporary database, the services the option and side-bar screens take (joined as
     /// the program joins them) and the root dialog host the main window pushes.
     /// </summary>
-    public class ModuleTestBase : IDisposable
+    public class ModuleTestBase : TempDatabaseTestBase
     {
-        protected readonly string Connection = "Data Source=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
-        protected readonly ILogger Logger = new Logger();
         protected readonly AnsweringDialogService Dialogs = new AnsweringDialogService();
         protected readonly AppSettingService AppSettings;
         protected readonly RecvSettingService Receivers;
@@ -88,10 +86,6 @@ namespace FasteningManager.Tests.ModuleScreens
 
         public ModuleTestBase()
         {
-            using (var ctx = new DataBaseContext(Connection))
-            {
-                ctx.Database.Migrate();
-            }
             AppSettings = new AppSettingService(new AppSettingRepository { ConnectionString = Connection }, Logger);
             AppSettings.Initialize();
             Receivers = new RecvSettingService(new LocalReceiverRepository { ConnectionString = Connection }, new LiveReceiverRepository(),
@@ -100,11 +94,10 @@ namespace FasteningManager.Tests.ModuleScreens
             DialogHost.Current.Push("RootHost");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             DialogHost.Current.Pop();
-            SqliteConnection.ClearAllPools();
-            File.Delete(Connection.Substring("Data Source=".Length));
+            base.Dispose();
         }
     }
 }

@@ -61,18 +61,11 @@ namespace FasteningManager.Tests.ModuleScreens
             events.GetEvent<PagingDataGridRefreshEvent>().Publish();
         }
 
-        private void AddTightenings(params T_TighteningHistory[] rows)
-        {
-            using var ctx = new DataBaseContext(Connection);
-            ctx.AddRange(rows);
-            ctx.SaveChanges();
-        }
-
         [Fact]
         public void TighteningGrid_PagesNextLastPrevious_AndKeepsItsPageForAnOutOfRangeNumber()
         {
             var day = new DateTime(2024, 5, 1, 8, 0, 0);
-            AddTightenings(Enumerable.Range(0, 201).Select(i => new T_TighteningHistory
+            Add(Enumerable.Range(0, 201).Select(i => new T_TighteningHistory
                 { RecvNo = 1, ToolNo = 1 + i % 2, RecvSerial = "SERIAL0001", ToolModel = "EYFMH1WC", DateTime = day.AddMinutes(i) }).ToArray());
             var grid = Grid(PageDataGridType.Tightening);
             int[] Ids() => grid.DispList.Select(x => ((TtngDispInfo)x).Id).ToArray();
@@ -100,7 +93,7 @@ namespace FasteningManager.Tests.ModuleScreens
         [Fact]
         public async Task CalibrationGetData_FillsTheGridWithTheToolsLastUsed()
         {
-            AddTightenings(new T_TighteningHistory { RecvNo = 2, ToolNo = 3, RecvSerial = "R2400001", ToolModel = "EYFMH1WC", ToolIdentifier = "2405T001", DateTime = DateTime.Now });
+            Add(new T_TighteningHistory { RecvNo = 2, ToolNo = 3, RecvSerial = "R2400001", ToolModel = "EYFMH1WC", ToolIdentifier = "2405T001", DateTime = DateTime.Now });
             var grid = Grid(PageDataGridType.Calibrate);
             var screen = new ViewCalibrationHistoryViewModel(new AppDataContainer(), calibration, events, Dialogs, Logger);
             object snack = null;
@@ -121,7 +114,7 @@ namespace FasteningManager.Tests.ModuleScreens
         [Fact]
         public void CalibrationCellEdit_IsSavedForTheRow()
         {
-            AddTightenings(new T_TighteningHistory { RecvNo = 2, ToolNo = 3, RecvSerial = "R2400001", DateTime = DateTime.Now });
+            Add(new T_TighteningHistory { RecvNo = 2, ToolNo = 3, RecvSerial = "R2400001", DateTime = DateTime.Now });
             calibration.UpdateLatest();
             var grid = Grid(PageDataGridType.Calibrate);
             Tick(23);

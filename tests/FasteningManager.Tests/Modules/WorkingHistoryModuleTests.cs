@@ -80,9 +80,7 @@ namespace FasteningManager.Tests.ModuleScreens
         private T_TighteningHistory[] AddTightenings(int count)
         {
             var rows = Enumerable.Range(0, count).Select(i => new T_TighteningHistory { RecvNo = 1, ToolNo = 1, RecvSerial = "R2400001", ToolModel = "EYFMH1WC", SeqNo = i + 1, DateTime = Day.AddMinutes(i) }).ToArray();
-            using var ctx = new DataBaseContext(Connection);
-            ctx.AddRange(rows);
-            ctx.SaveChanges();
+            Add(rows);
             return rows;
         }
 
@@ -263,11 +261,7 @@ namespace FasteningManager.Tests.ModuleScreens
         {
             var recvError = new T_LogRecvErr { RecvNo = 1, RecvSerial = "R2400001", EventCode = "E001", DateTime = Day };
             var toolError = new T_LogToolErr { RecvNo = 1, ToolNo = 2, RecvSerial = "R2400001", EventCode = "E002", DateTime = Day.AddMinutes(1) };
-            using (var ctx = new DataBaseContext(Connection))
-            {
-                ctx.AddRange(recvError, toolError);
-                ctx.SaveChanges();
-            }
+            Add(recvError, toolError);
             var errors = new ErrorHistoryService(new ErrorHistoryRepository { ConnectionString = Connection }, Logger);
             dialogs.SubDialogs["ViewFilterSetting"] = p => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK,
                 new DialogParameters { { "Start", new DateTime(2024, 5, 1).ToString() }, { "End", null } }));
@@ -310,11 +304,7 @@ namespace FasteningManager.Tests.ModuleScreens
             var rows = AddTightenings(2);
             var waveRepo = new WaveDataRepository { ConnectionString = Connection };
             var wave = new List<WaveData> { new WaveData { WorkTime = 600, TtngAngle = 90, TtngTrq = 20, TotalImpact = 1 }, new WaveData { WorkTime = 1200, TtngAngle = 180, TtngTrq = 40, TotalImpact = 2 } };
-            using (var ctx = new DataBaseContext(Connection))
-            {
-                ctx.Add(new T_WaveData { T_TighteningHistoryId = rows[0].Id, DataNum = wave.Count, Data = waveRepo.Compress(wave) });
-                ctx.SaveChanges();
-            }
+            Add(new T_WaveData { T_TighteningHistoryId = rows[0].Id, DataNum = wave.Count, Data = waveRepo.Compress(wave) });
             var waves = new WaveDataService(waveRepo, Logger);
             var container = new AppDataContainer();
             ViewWaveDataViewModel opened = null;

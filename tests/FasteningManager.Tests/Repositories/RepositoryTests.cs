@@ -19,31 +19,9 @@ namespace FasteningManager.Tests.Repositories
     public class RepositoryTestsCollection { }
 
     [Collection(nameof(RepositoryTests))]
-    public class RepositoryTests : IDisposable
+    public class RepositoryTests : TempDatabaseTestBase
     {
-        private readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
-        private readonly string connection;
         private static readonly DateTime Day = new DateTime(2024, 5, 1, 8, 0, 0);
-
-        public RepositoryTests()
-        {
-            connection = "Data Source=" + file;
-            using var ctx = new DataBaseContext(connection);
-            ctx.Database.Migrate();
-        }
-
-        public void Dispose()
-        {
-            SqliteConnection.ClearAllPools();
-            File.Delete(file);
-        }
-
-        private void Add(params object[] rows)
-        {
-            using var ctx = new DataBaseContext(connection);
-            ctx.AddRange(rows);
-            ctx.SaveChanges();
-        }
 
         private static T_TighteningHistory Ttng(int recv, int tool, int minute)
             => new T_TighteningHistory { RecvNo = recv, ToolNo = tool, RecvSerial = "SERIAL0001", DateTime = Day.AddMinutes(minute) };
@@ -53,7 +31,7 @@ namespace FasteningManager.Tests.Repositories
         {
             var rows = new[] { Ttng(1, 1, 0), Ttng(1, 1, 1), Ttng(1, 1, 2), Ttng(1, 2, 3), Ttng(2, 1, 4) };
             Add(rows);
-            var repo = new TighteningRepository { ConnectionString = connection, LimitParPage = 2 };
+            var repo = new TighteningRepository { ConnectionString = Connection, LimitParPage = 2 };
 
             // The filter the tightening grid builds (PageDataProxy) for receiver 1 tool 1 and receiver 2 tool 1.
             var filter = "WHERE ((DateTime >= '2024-05-01 00:00:00') AND (DateTime <= '2024-05-01 23:59:59')) AND (RecvNo * 10) + ToolNo IN (11,21) ";
@@ -71,14 +49,14 @@ namespace FasteningManager.Tests.Repositories
             Add(new T_LogRecvErr { RecvNo = 1, RecvSerial = "SERIAL0001", EventCode = "E001", DateTime = Day },
                 new T_LogToolErr { RecvNo = 1, ToolNo = 2, RecvSerial = "SERIAL0001", EventCode = "E002", DateTime = Day.AddMinutes(1) },
                 new T_LogToolErr { RecvNo = 1, ToolNo = 3, RecvSerial = "SERIAL0001", EventCode = "E003", DateTime = Day.AddMinutes(2) });
-            var repo = new ErrorHistoryRepository { ConnectionString = connection, LimitParPage = 10 };
+            var repo = new ErrorHistoryRepository { ConnectionString = Connection, LimitParPage = 10 };
 
             Assert.Equal(2, repo.SetByQueryOnRawSql("WHERE (RecvNo * 10) IN (10) ", "WHERE (RecvNo * 10) + ToolNo IN (12) "));
             var page = repo.GetPageByQuery(1).ToArray();
             Assert.Equal(new[] { "E002", "E001" }, page.Select(x => x.ErrorCode));
             Assert.Equal(new[] { 2, 0 }, page.Select(x => x.ToolNo_));
 
-            // A second filter on the same (pooled) connection.
+            // A second filter on the same (pooled) Connection.
             Assert.Equal(1, repo.SetByQueryOnRawSql("WHERE (RecvNo * 10) IN (10) ", "WHERE (RecvNo * 10) + ToolNo IN (00) "));
             Assert.Equal(0, repo.SetByQueryOnRawSql(string.Empty, string.Empty));
             Assert.Empty(repo.GetPageByQuery(1));
@@ -91,7 +69,7 @@ namespace FasteningManager.Tests.Repositories
                 new T_CalibrationHistory { RecvNo = 1, ToolNo = 2, TighteningToolNo = 2 },
                 new T_CalibrationHistory { RecvNo = 1, ToolNo = 3, TighteningToolNo = 0 },
                 new T_CalibrationHistory { RecvNo = 1, ToolNo = 1, TighteningToolNo = 1 });
-            var repo = new CalibrationHistoryRepository { ConnectionString = connection, LimitParPage = 2 };
+            var repo = new CalibrationHistoryRepository { ConnectionString = Connection, LimitParPage = 2 };
 
             Assert.Equal(2, repo.GetPageCount(x => true));
             Assert.Equal(new[] { 11, 12 }, repo.GetPageByQuery(1, x => true).Select(x => x.RecvNo * 10 + x.ToolNo));
@@ -104,7 +82,7 @@ namespace FasteningManager.Tests.Repositories
             Add(new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 1, DateTime = Day.AddDays(1), SetTorque = "b" },
                 new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 1, DateTime = Day, SetTorque = "a" },
                 new T_TorqueCheckHistory { RecvNo = 1, ToolNo = 2, DateTime = Day, SetTorque = "x" });
-            var repo = new TorqueCheckRepository { ConnectionString = connection, LimitParPage = 2 };
+            var repo = new TorqueCheckRepository { ConnectionString = Connection, LimitParPage = 2 };
 
             // Two rows plus the blank input row the service adds on the last page.
             Assert.Equal(2, repo.GetPageCount(x => x.RecvNo == 1 && x.ToolNo == 1));
@@ -114,7 +92,7 @@ namespace FasteningManager.Tests.Repositories
         [Fact]
         public void DeleteByIdLists_RemovesOnlyThoseRows_AndKeepsTheTighteningCount()
         {
-            var repo = new TighteningRepository { ConnectionString = connection };
+            var repo = new TighteningRepository { ConnectionString = Connection };
             repo.CreateTrigger();
             repo.InitCounter();
             var rows = new[] { Ttng(1, 1, 0), Ttng(1, 1, 1), Ttng(1, 1, 2) };
@@ -128,7 +106,7 @@ namespace FasteningManager.Tests.Repositories
             var recv = new T_LogRecvErr { RecvNo = 1, RecvSerial = "SERIAL0001", DateTime = Day };
             var tool = new T_LogToolErr { RecvNo = 1, ToolNo = 1, RecvSerial = "SERIAL0001", DateTime = Day };
             Add(recv, tool);
-            var errors = new ErrorHistoryRepository { ConnectionString = connection };
+            var errors = new ErrorHistoryRepository { ConnectionString = Connection };
             // An empty list for one table leaves that table alone.
             errors.DeleteByQuery($"WHERE Id IN ({recv.Id})", string.Empty);
             Assert.Equal(new[] { 1 }, errors.GetByQuery(x => true, x => true).Select(x => x.ToolNo_));

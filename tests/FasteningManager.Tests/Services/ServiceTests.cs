@@ -19,37 +19,7 @@ using Res = FasteningManager.Resources.Properties.Resources;
 
 namespace FasteningManager.Tests.Services
 {
-    /// <summary>
-    /// The services (020–024) over the real repositories and a migrated temporary database.
-    /// </summary>
-    public abstract class ServiceTestBase : IDisposable
-    {
-        private readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sqlite");
-        protected readonly string Connection;
-        protected readonly ILogger Logger = new Logger();
-
-        protected ServiceTestBase()
-        {
-            Connection = "Data Source=" + file;
-            using var ctx = new DataBaseContext(Connection);
-            ctx.Database.Migrate();
-        }
-
-        public void Dispose()
-        {
-            SqliteConnection.ClearAllPools();
-            File.Delete(file);
-        }
-
-        protected void Add(params object[] rows)
-        {
-            using var ctx = new DataBaseContext(Connection);
-            ctx.AddRange(rows);
-            ctx.SaveChanges();
-        }
-    }
-
-    public class AppSettingServiceTests : ServiceTestBase
+    public class AppSettingServiceTests : TempDatabaseTestBase
     {
         [Fact]
         public void FirstLaunchStoresOneRow_ReloadReadsTheSameIdentifier()
@@ -70,7 +40,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class MaintenanceServiceTests : ServiceTestBase
+    public class MaintenanceServiceTests : TempDatabaseTestBase
     {
         private MaintenanceService NewService()
         {
@@ -169,7 +139,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class CalibrationServiceTests : ServiceTestBase
+    public class CalibrationServiceTests : TempDatabaseTestBase
     {
         [Fact]
         public void UpdateLatest_TakesTheToolOfTheLatestTighteningPerReceiverAndTool()
@@ -221,7 +191,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class WaveDataServiceTests : ServiceTestBase
+    public class WaveDataServiceTests : TempDatabaseTestBase
     {
         [Fact]
         public void RefreshWaveData_DecodesTheStoredWave_SplitsTheAngleAndGivesRpm()
@@ -270,7 +240,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class ErrorHistoryServiceTests : ServiceTestBase
+    public class ErrorHistoryServiceTests : TempDatabaseTestBase
     {
         [Fact]
         public void Output_WritesOneFilePerDay_WithTheResourceHeaderAndTheChosenSeparator()
@@ -296,7 +266,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class TtngHistoryServiceTests : ServiceTestBase
+    public class TtngHistoryServiceTests : TempDatabaseTestBase
     {
         [Fact]
         public void Output_WritesOneFilePerDay_WithTheResourceHeaderAndTheChosenSeparator()
@@ -320,7 +290,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class GraphDataServiceTests : ServiceTestBase
+    public class GraphDataServiceTests : TempDatabaseTestBase
     {
         private GraphDataService NewService(GraphKind kind)
         {
@@ -391,7 +361,7 @@ namespace FasteningManager.Tests.Services
         }
     }
 
-    public class TorqueCheckServiceTests : ServiceTestBase
+    public class TorqueCheckServiceTests : TempDatabaseTestBase
     {
         [Fact]
         public void Delete_RemovesTheCheckedRowsOnly()
