@@ -114,7 +114,9 @@ namespace FasteningManager.Tests.Services
             var db = Path.Combine(dir, DataBaseContext.DbName);
             var old = Path.Combine(dir, DataBaseContext.OldDbName);
             var tmp = Path.Combine(dir, DataBaseContext.VacuumDbName);
-            foreach (var f in new[] { db, old, tmp }) File.Delete(f);
+            // The database beside the program is shared with the tests of the program's start,
+            // whose main window initialises its tables in the background: it is only migrated here.
+            foreach (var f in new[] { old, tmp }) File.Delete(f);
             try
             {
                 using (var ctx = new DataBaseContext("Data Source=" + db))
@@ -134,7 +136,7 @@ namespace FasteningManager.Tests.Services
             finally
             {
                 SqliteConnection.ClearAllPools();
-                foreach (var f in new[] { db, old, tmp }) File.Delete(f);
+                foreach (var f in new[] { old, tmp }) File.Delete(f);
             }
         }
     }
