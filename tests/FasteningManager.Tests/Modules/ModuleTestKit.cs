@@ -25,41 +25,35 @@ namespace FasteningManager.Tests.ModuleScreens
     public class ModuleViewModels { }
 
     /// <summary>
-    /// The only test double: answers every question with <see cref="Answer"/> and records what was shown.
-    /// IsDialogShow says a dialog is up, so ShowWaiting runs its work without opening a window.
+    /// The only test double: questions are answered OK, sub-dialogs by the handler given for their
+    /// name (else OK), and every sub-dialog name, its parameters and every message are recorded.
     /// </summary>
-    public class AnsweringDialogService : IMaterialDesignDialogService
+    public class ScriptedDialogService : IMaterialDesignDialogService
     {
-        public ButtonResult Answer { get; set; } = ButtonResult.OK;
-        public List<string> Shown { get; } = new List<string>();
+        public Dictionary<string, Func<object[], Task<IDialogResult>>> SubDialogs { get; } = new Dictionary<string, Func<object[], Task<IDialogResult>>>();
+        public List<(string Name, object[] Parameters)> Opened { get; } = new List<(string, object[])>();
+        public List<string> Messages { get; } = new List<string>();
 
         public bool IsDialogShow(string dialogHostName) => true;
 
         public Task<IDialogResult> ShowSubDialog(string name, string host = "RootHost", params object[] parameters)
         {
-            Shown.Add(name);
-            return Task.FromResult<IDialogResult>(new DialogResult(Answer));
+            Opened.Add((name, parameters));
+            return SubDialogs.TryGetValue(name, out var answer) ? answer(parameters) : Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
         }
 
         public Task<ButtonResult> ShowCommonDialog(string title, string message, string host = "RootHost",
             MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone, MsgboxButtonType button = MsgboxButtonType.OK, params string[] buttonTexts)
-        {
-            Shown.Add(message);
-            return Task.FromResult(Answer);
-        }
+            => ShowInfo(title, message, host);
 
         public Task<ButtonResult> ShowInfo(string title, string message, string host = "RootHost")
         {
-            Shown.Add(message);
+            lock (Messages) Messages.Add(message);
             return Task.FromResult(ButtonResult.OK);
         }
 
         public Task<ButtonResult> ShowQuestion(string title, string message, string host = "RootHost",
-            MsgboxButtonType button = MsgboxButtonType.YesNoCancel, params string[] buttonTexts)
-        {
-            Shown.Add(message);
-            return Task.FromResult(Answer);
-        }
+            MsgboxButtonType button = MsgboxButtonType.YesNoCancel, params string[] buttonTexts) => ShowInfo(title, message, host);
 
         public Task<IDialogResult> ShowWaiting(string title, string message, string annotation, MsgboxButtonType button = default, string host = "RootHost")
             => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
@@ -75,7 +69,7 @@ namespace FasteningManager.Tests.ModuleScreens
     /// </summary>
     public class ModuleTestBase : TempDatabaseTestBase
     {
-        protected readonly AnsweringDialogService Dialogs = new AnsweringDialogService();
+        protected readonly ScriptedDialogService Dialogs = new ScriptedDialogService();
         protected readonly AppSettingService AppSettings;
         protected readonly RecvSettingService Receivers;
 

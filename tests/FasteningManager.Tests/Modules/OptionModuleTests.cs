@@ -75,7 +75,7 @@ namespace FasteningManager.Tests.ModuleScreens
             vm.OnDialogClosed();
 
             Assert.Equal(ButtonResult.OK, closed.Result);
-            Assert.Equal(Resources.MaintSettingDlgComplete, Dialogs.Shown.Last());
+            Assert.Equal(Resources.MaintSettingDlgComplete, Dialogs.Messages.Last());
             var saved = service.GetSetting();
             Assert.Equal((true, MaintenanceFrequency.Monthly, MaintenanceWeekOfMonth.Third, MaintenanceDayOfWeek.Friday, CsvFormat.CommaAndSemiColon),
                 (saved.IsAuto, saved.Frequency, saved.Monthly.WeekOfMonth, saved.Monthly.DayOfWeek, saved.CsvFormat));

@@ -108,7 +108,7 @@ namespace FasteningManager.Tests.ModuleScreens
             Assert.Equal((Resources.TreeNodeRecvNo + "2", Resources.TreeNodeToolNo + "3", "R240", "EYFMH1WC", "2405T001"),
                 (row.RecvNo, row.ToolNo, row.RecvInformation, row.ToolProduct, row.Serial));
             Assert.Equal(string.Format(Resources.CalibrationLblCount, 1, 1, 1), screen.Count.Value);
-            Assert.Equal((Resources.CollectionQuestion, Resources.CollectionComplete), (Dialogs.Shown.Last(), snack));
+            Assert.Equal((Resources.CollectionQuestion, Resources.CollectionComplete), (Dialogs.Messages.Last(), snack));
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace FasteningManager.Tests.ModuleScreens
 
             vm.DeleteCommand.Execute(vm.LocalReceivers[1].RecvNo);
 
-            Assert.Equal(new[] { Resources.RcvMngDeleteQuestion, Resources.RcvMngDeleteComplete }, Dialogs.Shown);
+            Assert.Equal(new[] { Resources.RcvMngDeleteQuestion, Resources.RcvMngDeleteComplete }, Dialogs.Messages);
             Assert.Null(vm.LocalReceivers[1].Serial);
         }
 
@@ -73,7 +73,7 @@ namespace FasteningManager.Tests.ModuleScreens
             vm.OnDialogClosed();
 
             Assert.Equal(ButtonResult.OK, closed.Result);
-            Assert.Equal(Resources.RcvRegConnectComplete, Dialogs.Shown.Last());
+            Assert.Equal(Resources.RcvRegConnectComplete, Dialogs.Messages.Last());
             Receivers.RefreshLocalReceivers();
             Assert.Equal((string)Account["SerialNumber"], Receivers.LocalReceiverList.Single(x => x.RecvId == 1).Detail.Serial);
         }

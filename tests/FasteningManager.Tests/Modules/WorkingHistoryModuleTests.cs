@@ -27,45 +27,6 @@ namespace FasteningManager.Tests.ModuleScreens
     using Resources = FasteningManager.Resources.Properties.Resources;
 
     /// <summary>
-    /// The only test double: questions are answered OK, sub-dialogs by the handler given for their
-    /// name (else OK), and every sub-dialog name, its parameters and every message are recorded.
-    /// </summary>
-    public class ScriptedDialogService : IMaterialDesignDialogService
-    {
-        public Dictionary<string, Func<object[], Task<IDialogResult>>> SubDialogs { get; } = new Dictionary<string, Func<object[], Task<IDialogResult>>>();
-        public List<(string Name, object[] Parameters)> Opened { get; } = new List<(string, object[])>();
-        public List<string> Messages { get; } = new List<string>();
-
-        public bool IsDialogShow(string dialogHostName) => true;
-
-        public Task<IDialogResult> ShowSubDialog(string name, string host = "RootHost", params object[] parameters)
-        {
-            Opened.Add((name, parameters));
-            return SubDialogs.TryGetValue(name, out var answer) ? answer(parameters) : Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
-        }
-
-        public Task<ButtonResult> ShowCommonDialog(string title, string message, string host = "RootHost",
-            MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone, MsgboxButtonType button = MsgboxButtonType.OK, params string[] buttonTexts)
-            => ShowInfo(title, message, host);
-
-        public Task<ButtonResult> ShowInfo(string title, string message, string host = "RootHost")
-        {
-            lock (Messages) Messages.Add(message);
-            return Task.FromResult(ButtonResult.OK);
-        }
-
-        public Task<ButtonResult> ShowQuestion(string title, string message, string host = "RootHost",
-            MsgboxButtonType button = MsgboxButtonType.YesNoCancel, params string[] buttonTexts) => ShowInfo(title, message, host);
-
-        public Task<IDialogResult> ShowWaiting(string title, string message, string annotation, MsgboxButtonType button = default, string host = "RootHost")
-            => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
-
-        public Task ShowRebootDialog() => Task.CompletedTask;
-
-        public void CloseDialog(string host) { }
-    }
-
-    /// <summary>
     /// The working-history screens (017) over a migrated temporary database, with the services the
     /// program gives them. Paths that load PresentationCore or WinForms types are not taken: the
     /// save-file dialog before a CSV export, the filter dialog's date language.
@@ -75,7 +36,6 @@ namespace FasteningManager.Tests.ModuleScreens
     {
         private static readonly DateTime Day = new DateTime(2024, 5, 1, 8, 0, 0);
         private readonly EventAggregator events = new EventAggregator();
-        private readonly ScriptedDialogService dialogs = new ScriptedDialogService();
 
         private T_TighteningHistory[] AddTightenings(int count)
         {
@@ -86,7 +46,7 @@ namespace FasteningManager.Tests.ModuleScreens
 
         private ViewTighteningHistoryViewModel TighteningScreen(IWaveDataService waves = null, IDataCollectService collect = null)
         {
-            var vm = new ViewTighteningHistoryViewModel(new AppDataContainer(), events, waves, collect, dialogs, Logger);
+            var vm = new ViewTighteningHistoryViewModel(new AppDataContainer(), events, waves, collect, Dialogs, Logger);
             vm.OnNavigatedTo(null);
             // The grid's first reset marks the screen as loaded (the buttons are refused before it).
             events.GetEvent<PagingDataGridResetEvent>().Publish(new PagingDataGridResetParameter { GridType = PageDataGridType.Tightening });
@@ -112,13 +72,13 @@ namespace FasteningManager.Tests.ModuleScreens
             try
             {
                 ConfigService.Current["TighteningStart"] = "2024/04/01";
-                dialogs.SubDialogs["ViewFilterSetting"] = p => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK,
+                Dialogs.SubDialogs["ViewFilterSetting"] = p => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK,
                     new DialogParameters { { "Start", new DateTime(2024, 5, 1).ToString() }, { "End", new DateTime(2024, 5, 31).ToString() } }));
                 var vm = TighteningScreen();
 
                 vm.FilterSettingCommand.Execute();
 
-                var offered = (FilterSettingParam)dialogs.Opened.Single().Parameters.Single();
+                var offered = (FilterSettingParam)Dialogs.Opened.Single().Parameters.Single();
                 Assert.Equal(("2024/04/01", ""), (offered.Start, offered.End));
                 Assert.Equal(("2024/05/01", "2024/05/31"), (ConfigService.Current["TighteningStart"], ConfigService.Current["TighteningEnd"]));
             }
@@ -139,10 +99,10 @@ namespace FasteningManager.Tests.ModuleScreens
                 ConfigService.Current["TighteningEnd"] = "2024/04/30";
                 (DateTime?, DateTime?) offered = default;
                 IDialogResult refused = null, closed = null;
-                dialogs.SubDialogs["ViewFilterSetting"] = p =>
+                Dialogs.SubDialogs["ViewFilterSetting"] = p =>
                 {
                     // The filter dialog as the dialog service opens it, with the screen's dates as "param0".
-                    var filter = new ViewFilterSettingViewModel(events, dialogs, Logger);
+                    var filter = new ViewFilterSettingViewModel(events, Dialogs, Logger);
                     filter.RequestClose += r => closed = r;
                     filter.OnDialogOpened(new DialogParameters { { "param0", p[0] } });
                     offered = (filter.Start.Value, filter.End.Value);
@@ -159,7 +119,7 @@ namespace FasteningManager.Tests.ModuleScreens
 
                 Assert.Equal((new DateTime(2024, 4, 1), new DateTime(2024, 4, 30)), offered);
                 Assert.Null(refused);
-                Assert.Equal(new[] { Resources.FilterValidConfirmNg }, dialogs.Messages);
+                Assert.Equal(new[] { Resources.FilterValidConfirmNg }, Dialogs.Messages);
                 Assert.Equal(ButtonResult.OK, closed.Result);
                 Assert.Equal(("2024/04/15", "2024/04/30"), (ConfigService.Current["TighteningStart"], ConfigService.Current["TighteningEnd"]));
             }
@@ -175,9 +135,9 @@ namespace FasteningManager.Tests.ModuleScreens
         {
             var rows = AddTightenings(3);
             var history = new TtngHistoryService(new TighteningRepository { ConnectionString = Connection }, Logger);
-            dialogs.SubDialogs["ViewDataManipulate"] = p =>
+            Dialogs.SubDialogs["ViewDataManipulate"] = p =>
             {
-                Manipulate(new ViewDataManipulateViewModel(events, history, null, dialogs, Logger), p);
+                Manipulate(new ViewDataManipulateViewModel(events, history, null, Dialogs, Logger), p);
                 return Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
             };
             var vm = TighteningScreen();
@@ -196,7 +156,7 @@ namespace FasteningManager.Tests.ModuleScreens
             {
                 Assert.Empty(ctx.T_TighteningHistories);
             }
-            Assert.Equal(new[] { Resources.DeleteQuestion, Resources.DeleteComplete, Resources.DeleteQuestion, Resources.DeleteComplete }, dialogs.Messages);
+            Assert.Equal(new[] { Resources.DeleteQuestion, Resources.DeleteComplete, Resources.DeleteQuestion, Resources.DeleteComplete }, Dialogs.Messages);
         }
 
         [Fact]
@@ -205,7 +165,7 @@ namespace FasteningManager.Tests.ModuleScreens
             var rows = AddTightenings(3);
             // RecvTools is the side tree's selection (receiver 1, tool 1) as the grid hands it over.
             var history = new TtngHistoryService(new TighteningRepository { ConnectionString = Connection }, Logger) { RecvTools = new[] { 11 } };
-            var vm = new ViewDataManipulateViewModel(events, history, null, dialogs, Logger);
+            var vm = new ViewDataManipulateViewModel(events, history, null, Dialogs, Logger);
             var dir = Directory.CreateTempSubdirectory().FullName;
             var culture = Resources.Culture;
             try
@@ -238,7 +198,7 @@ namespace FasteningManager.Tests.ModuleScreens
             var saved = ConfigService.Current["TighteningItem"];
             try
             {
-                var vm = new ViewDisplaySettingViewModel(events, dialogs, Logger);
+                var vm = new ViewDisplaySettingViewModel(events, Dialogs, Logger);
                 IDialogResult closed = null;
                 vm.RequestClose += r => closed = r;
                 vm.OnDialogOpened(new DialogParameters());
@@ -263,14 +223,14 @@ namespace FasteningManager.Tests.ModuleScreens
             var toolError = new T_LogToolErr { RecvNo = 1, ToolNo = 2, RecvSerial = "R2400001", EventCode = "E002", DateTime = Day.AddMinutes(1) };
             Add(recvError, toolError);
             var errors = new ErrorHistoryService(new ErrorHistoryRepository { ConnectionString = Connection }, Logger);
-            dialogs.SubDialogs["ViewFilterSetting"] = p => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK,
+            Dialogs.SubDialogs["ViewFilterSetting"] = p => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK,
                 new DialogParameters { { "Start", new DateTime(2024, 5, 1).ToString() }, { "End", null } }));
-            dialogs.SubDialogs["ViewDataManipulate"] = p =>
+            Dialogs.SubDialogs["ViewDataManipulate"] = p =>
             {
-                Manipulate(new ViewDataManipulateViewModel(events, null, errors, dialogs, Logger), p);
+                Manipulate(new ViewDataManipulateViewModel(events, null, errors, Dialogs, Logger), p);
                 return Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
             };
-            var vm = new ViewErrorHistoryViewModel(events, null, dialogs, Logger);
+            var vm = new ViewErrorHistoryViewModel(events, null, Dialogs, Logger);
             vm.OnNavigatedTo(null);
             events.GetEvent<PagingDataGridResetEvent>().Publish(new PagingDataGridResetParameter { GridType = PageDataGridType.ErrorLog });
             var saved = (ConfigService.Current["ErrorStart"], ConfigService.Current["ErrorEnd"]);
@@ -295,7 +255,7 @@ namespace FasteningManager.Tests.ModuleScreens
                 Assert.Empty(ctx.T_LogToolErrs);
                 Assert.Equal("E001", ctx.T_LogRecvErrs.Single().EventCode);
             }
-            Assert.Equal(Resources.DeleteComplete, dialogs.Messages.Last());
+            Assert.Equal(Resources.DeleteComplete, Dialogs.Messages.Last());
         }
 
         [Fact]
@@ -308,23 +268,23 @@ namespace FasteningManager.Tests.ModuleScreens
             var waves = new WaveDataService(waveRepo, Logger);
             var container = new AppDataContainer();
             ViewWaveDataViewModel opened = null;
-            dialogs.SubDialogs["ViewWaveData"] = p =>
+            Dialogs.SubDialogs["ViewWaveData"] = p =>
             {
                 // The wave dialog as the dialog service opens it, with the row as "param0".
-                opened = new ViewWaveDataViewModel(events, waves, null, dialogs, Logger);
+                opened = new ViewWaveDataViewModel(events, waves, null, Dialogs, Logger);
                 opened.OnDialogOpened(new DialogParameters { { "param0", p[0] } });
                 opened.OnDialogClosed();
                 return Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
             };
-            var vm = new ViewTighteningHistoryViewModel(container, events, waves, null, dialogs, Logger);
+            var vm = new ViewTighteningHistoryViewModel(container, events, waves, null, Dialogs, Logger);
             vm.OnNavigatedTo(null);
             events.GetEvent<PagingDataGridResetEvent>().Publish(new PagingDataGridResetParameter { GridType = PageDataGridType.Tightening });
 
             container.DataGridParameter.RowSelected(new TtngDispInfo { Id = rows[1].Id, NoLoadAng = 360, ResultTrq = 40, ShutoffTrq = 50 });
-            Assert.Empty(dialogs.Opened);
+            Assert.Empty(Dialogs.Opened);
 
             container.DataGridParameter.RowSelected(new TtngDispInfo { Id = rows[0].Id, OkNok = "OK", NoLoadAng = 360, ResultTrq = 40, ShutoffTrq = 50 });
-            Assert.Equal("ViewWaveData", dialogs.Opened.Single().Name);
+            Assert.Equal("ViewWaveData", Dialogs.Opened.Single().Name);
             Assert.Equal(new[] { 1, 2 }, opened.Waves.Select(x => x.ImpCount));
             Assert.Equal(("OK", 0.8), (opened.OkNok.Value, opened.GoalTorque.Value));
         }
@@ -343,12 +303,11 @@ namespace FasteningManager.Tests.ModuleScreens
             using var p = new ProgramServices();
             Assert.True(await p.RecvSetting.RegisterLocalReceiver(1, new ReceiverDetail { IpAddr = IPAddress.Loopback, UserId = "admin" }, "Receiver.pass1"));
             var events = new EventAggregator();
-            var dialogs = new ScriptedDialogService();
-            dialogs.SubDialogs["ViewDataCollect"] = async prm =>
+            Dialogs.SubDialogs["ViewDataCollect"] = async prm =>
             {
                 // OnDialogOpened sets the progress text and posts StartDataCollect through the WPF
                 // dispatcher (absent here), so both are done as it does them.
-                var collect = new ViewDataCollectViewModel(events, p.DataCollect, dialogs, Logger);
+                var collect = new ViewDataCollectViewModel(events, p.DataCollect, Dialogs, Logger);
                 collect.Format.Value = Resources.CollectionProgressTools;
                 collect.Maximum.Value = p.DataCollect.GetMaximum((List<DataCollectKind>)prm[0]);
                 IDialogResult closed = null;
@@ -357,15 +316,15 @@ namespace FasteningManager.Tests.ModuleScreens
                 return closed;
             };
             var shown = new TaskCompletionSource<string>();
-            var vm = new ViewTighteningHistoryViewModel(new AppDataContainer(), events, null, p.DataCollect, dialogs, Logger);
+            var vm = new ViewTighteningHistoryViewModel(new AppDataContainer(), events, null, p.DataCollect, Dialogs, Logger);
             vm.OnNavigatedTo(null);
             events.GetEvent<PagingDataGridResetEvent>().Publish(new PagingDataGridResetParameter { GridType = PageDataGridType.Tightening });
-            events.GetEvent<PagingDataGridRefreshEvent>().Subscribe(() => shown.TrySetResult(dialogs.Messages.Last()), Prism.Events.ThreadOption.PublisherThread, true);
+            events.GetEvent<PagingDataGridRefreshEvent>().Subscribe(() => shown.TrySetResult(Dialogs.Messages.Last()), Prism.Events.ThreadOption.PublisherThread, true);
 
             vm.DataCollectCommand.Execute();
 
             Assert.Equal(Resources.CollectionComplete, await shown.Task.WaitAsync(TimeSpan.FromSeconds(60)));
-            Assert.Equal(new[] { DataCollectKind.TighteningHistory }, (List<DataCollectKind>)dialogs.Opened.Single().Parameters.Single());
+            Assert.Equal(new[] { DataCollectKind.TighteningHistory }, (List<DataCollectKind>)Dialogs.Opened.Single().Parameters.Single());
             using var db = p.Db();
             Assert.Equal(new[] { 5, 2 }, db.T_TighteningHistories.GroupBy(x => x.ToolNo).OrderBy(x => x.Key).Select(x => x.Count()).ToArray());
         }

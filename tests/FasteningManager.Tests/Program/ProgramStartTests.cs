@@ -58,25 +58,6 @@ namespace FasteningManager.Tests.Program
         }
 
         /// <summary>Answers every question with OK and records the messages shown.</summary>
-        private class RecordingDialogService : IMaterialDesignDialogService
-        {
-            public readonly List<string> Messages = new();
-            public bool IsDialogShow(string dialogHostName) => false;
-            public Task<IDialogResult> ShowSubDialog(string name, string host = "RootHost", params object[] parameters) => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
-            public Task<ButtonResult> ShowCommonDialog(string title, string message, string host = "RootHost", MsgboxIconType icon = MsgboxIconType.msgboxIconTypeNone, MsgboxButtonType button = MsgboxButtonType.OK, params string[] buttonTexts) => Answer(message);
-            public Task<ButtonResult> ShowInfo(string title, string message, string host = "RootHost") => Answer(message);
-            public Task<ButtonResult> ShowQuestion(string title, string message, string host = "RootHost", MsgboxButtonType button = MsgboxButtonType.YesNoCancel, params string[] buttonTexts) => Answer(message);
-            public Task<IDialogResult> ShowWaiting(string title, string message, string annotation, MsgboxButtonType button = default, string host = "RootHost") => Task.FromResult<IDialogResult>(new DialogResult(ButtonResult.OK));
-            public Task ShowRebootDialog() => Answer(Resources.LicenceDlgReboot);
-            public void CloseDialog(string host) { }
-
-            private Task<ButtonResult> Answer(string message)
-            {
-                Messages.Add(message);
-                return Task.FromResult(ButtonResult.OK);
-            }
-        }
-
         private readonly RecordingRegionManager regionManager = new();
         private readonly UnityContainerExtension container = new();
 
@@ -196,7 +177,7 @@ namespace FasteningManager.Tests.Program
                 var salt = appSetting.FasteningSalt;
                 ConfigService.Current["LoginPassword"] = Convert.ToBase64String(HashSHA256.GetHash("Current#1", salt));
 
-                var dialogs = new RecordingDialogService();
+                var dialogs = new ModuleScreens.ScriptedDialogService();
                 var viewModel = new PasswordChangeViewModel(new EventAggregator(), appSetting, dialogs, logger);
                 IDialogResult closed = null;
                 viewModel.RequestClose += x => closed = x;
