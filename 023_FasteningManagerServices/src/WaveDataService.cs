@@ -45,10 +45,11 @@ namespace FasteningManager.Services
         /// <param name="file"></param>
         public void Output(string file, CsvFormat format = CsvFormat.PerioudAndComma)
         {
-            // The format is set on the converter before writing, so it must come first. The file
-            // is overwritten, and rows are written in ImpCount order.
+            // The format is set on the converter before writing, so it must come first. The rows,
+            // with their header, are added under the tightening row already in the file, in
+            // ImpCount order.
             CsvConverter.FormatType = format;
-            CsvConverter.ToCsvData(WaveDataList.OrderBy(x => x.ImpCount), file, "-", WriteMode.Create);
+            CsvConverter.ToCsvData(WaveDataList.OrderBy(x => x.ImpCount), file, "-", WriteMode.AppendCreate);
         }
 
         /// <summary>

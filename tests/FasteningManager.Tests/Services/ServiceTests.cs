@@ -224,21 +224,27 @@ namespace FasteningManager.Tests.Services
         }
 
         [Fact]
-        public void Output_WritesTheResourceHeader_AndRowsInImpCountOrder_WithTheFormatsSeparatorAndDecimal()
+        public void Output_AddsTheWaveHeader_AndRowsInImpCountOrder_UnderTheTighteningRow_WithTheFormatsSeparatorAndDecimal()
         {
+            var ttng = new T_TighteningHistory { RecvNo = 1, ToolNo = 1, RecvSerial = "SERIAL0001", ToolModel = "EYFMH1WC", OkNok = 1, ResultTrq = 12.34, DateTime = DateTime.Now };
+            Add(ttng);
             var service = new WaveDataService(new WaveDataRepository { ConnectionString = Connection }, Logger);
             service.WaveDataList.Add(new WaveDispInfo { ImpCount = 2, TtngTime = 1.26 });
             service.WaveDataList.Add(new WaveDispInfo { ImpCount = 1, TtngTime = 0.5 });
             var file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "wave.csv");
 
+            // As the wave data screen writes: the tightening row, then the waves into the same file.
+            new TtngHistoryService(new TighteningRepository { ConnectionString = Connection }, Logger).Output(file, ttng.Id, CsvFormat.CommaAndSemiColon);
             service.Output(file, CsvFormat.CommaAndSemiColon);
 
             var lines = File.ReadAllLines(file);
-            Assert.Equal(3, lines.Length);
-            Assert.StartsWith(string.Join(";", Res.CmnCsvColRecvName, Res.CmnCsvColRecvModel), lines[0]);
+            Assert.Equal(5, lines.Length);
+            Assert.Equal("12,3", lines[1].Split(';')[20]);
+            Assert.StartsWith(string.Join(";", Res.CmnCsvColRecvName, Res.CmnCsvColRecvModel), lines[2]);
+            Assert.Equal(Res.WaveDetailCsvColImpCount, lines[2].Split(';')[10]);
             // Columns 10 and 11: ImpCount (F0) and TtngTime (F1, in the format's culture); empty strings print as "-".
-            Assert.Equal(new[] { "1;0,5", "2;1,3" }, lines.Skip(1).Select(x => string.Join(";", x.Split(';').Skip(10).Take(2))));
-            Assert.Equal("-", lines[1].Split(';')[0]);
+            Assert.Equal(new[] { "1;0,5", "2;1,3" }, lines.Skip(3).Select(x => string.Join(";", x.Split(';').Skip(10).Take(2))));
+            Assert.Equal("-", lines[3].Split(';')[0]);
         }
     }
 
