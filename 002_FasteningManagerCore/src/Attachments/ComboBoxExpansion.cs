@@ -158,15 +158,17 @@ namespace FasteningManager.Core.Attachments
             }
 
             // The bindings are copied, not the values, so ItemsSource keeps tracking the bound
-            // source afterwards.
+            // source afterwards. A source set without a binding is copied as a value.
             var defaultBind = BindingOperations.GetBinding(cb, DefaultItemsSourceProperty);
             var filteredBind = BindingOperations.GetBinding(cb, ComboBoxExpansion.FilteredItemsSourceProperty);
 
             // バインド先を切り替える
-            BindingOperations.SetBinding(
-                cb,
-                ItemsControl.ItemsSourceProperty,
-                newFilter == nameof(FragmentationStep.OkGraph) ? (BindingBase)filteredBind : defaultBind);
+            var useFiltered = newFilter == nameof(FragmentationStep.OkGraph);
+            var selectedBind = useFiltered ? (BindingBase)filteredBind : defaultBind;
+            if (selectedBind != null)
+                BindingOperations.SetBinding(cb, ItemsControl.ItemsSourceProperty, selectedBind);
+            else
+                cb.SetValue(ItemsControl.ItemsSourceProperty, useFiltered ? filteredSource : defaultSource);
 
             // Setting -1 first makes sure setting 0 raises a selection change even when index 0
             // was already selected; an empty source leaves no selection.
