@@ -270,10 +270,17 @@ namespace FasteningManager.Core.Attachments
                         .Where((x) => x.Key == dispFormatter.InteractiveControl).First();
 
                     DataGridTemplateColumn column = new();
-                    // The header binding is copied from the generated column; this only carries a
-                    // header if the header handler ran earlier and set a binding.
+                    // The header binding is copied from the generated column when the header
+                    // handler ran earlier and set one; otherwise the header value is copied.
                     var header = BindingOperations.GetBinding(e.Column, DataGridColumn.HeaderProperty);
-                    BindingOperations.SetBinding(column, DataGridColumn.HeaderProperty, header);
+                    if (header != null)
+                    {
+                        BindingOperations.SetBinding(column, DataGridColumn.HeaderProperty, header);
+                    }
+                    else
+                    {
+                        column.Header = e.Column.Header;
+                    }
 
                     DataTemplate template = new DataTemplate();
                     template.VisualTree = new(pair.Ctrl);
