@@ -37,7 +37,7 @@ namespace FasteningManager.Core.Cryptography
         /// <param name="masterPw">マスタ鍵</param>
         /// <param name="salt">ソルト</param>
         /// <returns>Base64文字列</returns>
-        public static string CreateKey(string masterPw, string salt) => HashSHA256.GetHash(masterPw, salt, BlockSize / 8).ToBase64Encord();
+        public static string CreateKey(string masterPw, string salt) => HashSHA256.GetHash(masterPw, salt, KeySize / 8).ToBase64Encord();
 
         /// <summary>
         /// IV生成
