@@ -165,7 +165,7 @@ namespace FasteningManager.Core.Mvvm
         {
             // 既にコントロールが閉じていたら現在の処理内容だけ処理
             if ((DialogHost.Current.Count <= 0) || dialogService.IsDialogShow(DialogHost.Current.Peek()))
-                return progress.Result;
+                return await progress;
 
             // Reset before showing, so a cancel from an earlier wait does not suppress closing
             // this one.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reactive.Concurrency;
+using System.Threading;
 using System.Threading.Tasks;
 using FasteningManager.Core.Logger;
 using FasteningManager.Impl.Db;
@@ -92,6 +93,35 @@ namespace FasteningManager.Tests.ModuleScreens
         {
             DialogHost.Current.Pop();
             base.Dispose();
+        }
+
+        /// <summary>
+        /// Runs a screen action and waits until the async void handlers it started have finished,
+        /// as the UI thread goes on with them after the action returns.
+        /// </summary>
+        protected static void Settle(Action action)
+        {
+            var handlers = new PendingHandlers();
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(handlers);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+            Assert.True(SpinWait.SpinUntil(() => handlers.Idle, 10_000));
+        }
+
+        /// <summary>Counts the async void methods started under it; their continuations run on the pool.</summary>
+        private sealed class PendingHandlers : SynchronizationContext
+        {
+            private int pending;
+            public bool Idle => Volatile.Read(ref pending) == 0;
+            public override void OperationStarted() => Interlocked.Increment(ref pending);
+            public override void OperationCompleted() => Interlocked.Decrement(ref pending);
         }
     }
 }

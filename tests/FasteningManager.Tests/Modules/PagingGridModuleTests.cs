@@ -57,8 +57,11 @@ namespace FasteningManager.Tests.ModuleScreens
         {
             var status = new AppDataContainer().TreeSelectList.ToArray();
             foreach (var x in status) x.IsSelect = keys.Contains(x.RecvNo * 10 + x.ToolNo);
-            events.GetEvent<SideBarTreeChangedEvent>().Publish(new SideBarTreeChangeStatus { ChangeStatus = status });
-            events.GetEvent<PagingDataGridRefreshEvent>().Publish();
+            Settle(() =>
+            {
+                events.GetEvent<SideBarTreeChangedEvent>().Publish(new SideBarTreeChangeStatus { ChangeStatus = status });
+                events.GetEvent<PagingDataGridRefreshEvent>().Publish();
+            });
         }
 
         [Fact]

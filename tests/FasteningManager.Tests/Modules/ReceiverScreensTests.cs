@@ -40,7 +40,7 @@ namespace FasteningManager.Tests.ModuleScreens
             Assert.Equal(10, vm.LocalReceivers.Count);
             Assert.Equal(((string)Account["SerialNumber"], "127.0.0.1"), (vm.LocalReceivers[1].Serial, vm.LocalReceivers[1].IP.ToString()));
 
-            vm.DeleteCommand.Execute(vm.LocalReceivers[1].RecvNo);
+            Settle(() => vm.DeleteCommand.Execute(vm.LocalReceivers[1].RecvNo));
 
             Assert.Equal(new[] { Resources.RcvMngDeleteQuestion, Resources.RcvMngDeleteComplete }, Dialogs.Messages);
             Assert.Null(vm.LocalReceivers[1].Serial);
@@ -69,7 +69,7 @@ namespace FasteningManager.Tests.ModuleScreens
             vm.Password.Value = (string)Account["Password"];
             Assert.True(vm.RegisterCommand.CanExecute());
 
-            vm.RegisterCommand.Execute();
+            Settle(() => vm.RegisterCommand.Execute());
             vm.OnDialogClosed();
 
             Assert.Equal(ButtonResult.OK, closed.Result);
