@@ -1,7 +1,9 @@
 using FasteningManager.DataContract.Repositories;
 using FasteningManager.Impl.Db;
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using FasteningManager.DataContract.Entities;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
@@ -89,9 +91,39 @@ namespace FasteningManager.Repositories
                 using (var tinyStream = new GZipStream(outStream, CompressionMode.Decompress, leaveOpen: true))
                 {
                     BinaryFormatter _bFormatter = new BinaryFormatter();
+                    _bFormatter.Binder = new WaveDataBinder();
                     return (List<WaveData>)_bFormatter.Deserialize(tinyStream);
                 }
             }
         }
+
+		private sealed class WaveDataBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type == null || !IsAllowed(type))
+				{
+					throw new SerializationException("Unexpected type in wave data: " + typeName);
+				}
+				return type;
+			}
+
+			private static bool IsAllowed(Type type)
+			{
+				if (type.IsArray)
+				{
+					return IsAllowed(type.GetElementType());
+				}
+				if (type.IsGenericType)
+				{
+					Type def = type.GetGenericTypeDefinition();
+					return (def == typeof(List<>) || def == typeof(Nullable<>)) && type.GetGenericArguments().All(IsAllowed);
+				}
+				return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid)
+					|| type.Assembly == typeof(WaveData).Assembly;
+			}
+		}
 	}
 }
