@@ -41,8 +41,9 @@ namespace FasteningManager.Impl.Upnp {
                                         .Where(x => x.NetworkInterfaceType != NetworkInterfaceType.Tunnel)
                                         .Where(x => !x.Name.Contains("vEthernet"))) {
                     // An adapter with no IPv4 address makes FirstOrDefault return null, so
-                    // .Address throws and ends the whole search.
-                    var ip = nic.GetIPProperties().UnicastAddresses.Cast<UnicastIPAddressInformation>().FirstOrDefault(x => x.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).Address;
+                    // that adapter is skipped and the search goes on.
+                    var ip = nic.GetIPProperties().UnicastAddresses.Cast<UnicastIPAddressInformation>().FirstOrDefault(x => x.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)?.Address;
+                    if (ip == null) continue;
 
                     using (var deviceLocator = new SsdpDeviceLocator(ip.ToString())) {
                         foreach (var x in await deviceLocator.SearchAsync("urn:lorvolin-com:service:p00PTQualifier:1", Timeout)) {
