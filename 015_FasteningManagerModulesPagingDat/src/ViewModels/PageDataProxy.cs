@@ -236,6 +236,7 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
                 dispList.ObserveElementObservableProperty(x => ((IPageGridInfo)x).IsSelected)
                     .Where(x => x.Value != null)
                     .Buffer(TimeSpan.FromMilliseconds(100))
+                    .ObserveOnUIDispatcher()
                     .Where(x => x.Any())
                     .Select(x => x.Select(y => new { CheckedInfo = new PageGridCheckedInfo { Id = ((IPageGridInfo)y.Instance).Id, RecvNo = ((IPageGridInfo)y.Instance).RecvNo, ToolNo = ((IPageGridInfo)y.Instance).ToolNo }, Selected = y.Value.GetValueOrDefault() }))
                     .Subscribe(x =>
@@ -827,7 +828,7 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
 
         /// <summary>
         /// Records the row count and re-ticks rows whose Id is in the checked list. The match is on
-        /// Id only.
+        /// Id, RecvNo and ToolNo together.
         /// </summary>
         private void SetItemSelector(IEnumerable<IPageGridInfo> pageData)
         {
@@ -835,7 +836,7 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
 
             foreach (var checkedId in this.checkedIdList)
             {
-                var item = pageData.FirstOrDefault(x => x.Id == checkedId.Id);
+                var item = pageData.FirstOrDefault(x => x.Id == checkedId.Id && x.RecvNo == checkedId.RecvNo && x.ToolNo == checkedId.ToolNo);
                 if (item != null) item.IsSelected.Value = true;
             }
         }
