@@ -440,6 +440,10 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
         /// </summary>
         private void OnHideColumnChanged()
         {
+            if (this.type != PageDataGridType.Tightening)
+            {
+                return;
+            }
             this.SetColumnHide();
         }
 
