@@ -90,7 +90,16 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
             await Application.Current.Dispatcher.InvokeAsync(async () =>
             {
                 // データ収集
-                await StartDataCollect(collectKinds);
+                try
+                {
+                    await StartDataCollect(collectKinds);
+                }
+                catch (Exception ex)
+                {
+                    // A failure thrown by the collection closes the dialog as a failed run.
+                    LogError("[画面]データ取得失敗", ex);
+                    RequestClose?.Invoke(new DialogResult(ButtonResult.No, new DialogParameters { { "CollectResult", Resources.Properties.Resources.CollectionNg } }));
+                }
             });
         }
 
