@@ -342,9 +342,9 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                 {
                     this.LogWarn($"[変更]フィルター設定失敗…{ex.Message}");
                     this.isOpened = false;
-                    // The flag is released before rethrowing, because an async void handler does
-                    // not reach the reset below on this path.
-                    throw;
+                    // The flag is released before returning, because this path does not reach
+                    // the reset below.
+                    return;
                 }
 
                 // サイドバーのノード変更イベント通知
