@@ -233,6 +233,7 @@ namespace FasteningManager.Services
         {
             LogInfo("[開始]データ収集", nameof(DataCollect));
             var dcr = DataCollectResult.Failure;
+            var failed = false;
 
             // 初期化
             isAbort = false;
@@ -244,21 +245,28 @@ namespace FasteningManager.Services
             // 締付履歴情報取得
             if (dataKinds.Any(x => x.Equals(DataCollectKind.TighteningHistory)) == true)
             {
-                // Each kind of collection overwrites dcr. The value returned is therefore the
-                // result of the last kind that ran.
+                // Each kind of collection overwrites dcr, but a failure of an earlier kind is
+                // kept when a later kind succeeds.
                 dcr = await TtngCollect(recvInfos, progress);
+                failed |= dcr == DataCollectResult.Failure;
             }
 
             // ログ情報取得(種別01)
             if (dataKinds.Any(x => x.Equals(DataCollectKind.ActionLog)) == true)
             {
                 dcr = await Log1Collect(recvInfos, progress);
+                failed |= dcr == DataCollectResult.Failure;
             }
 
             // ログ情報取得(種別02)
             if (dataKinds.Any(x => x.Equals(DataCollectKind.EventLog)) == true)
             {
                 dcr = await GetLogType2(recvInfos, progress);
+            }
+
+            if (failed && dcr == DataCollectResult.Success)
+            {
+                dcr = DataCollectResult.Failure;
             }
 
             // データ監視の開始
