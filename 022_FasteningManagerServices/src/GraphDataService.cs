@@ -873,10 +873,10 @@ namespace FasteningManager.Services
             });
 
             cancellationSource.Token.ThrowIfCancellationRequested();
-            // The Y axis gets a fixed margin of 15 above the highest OK rate and 15 below the
-            // lowest.
-            paramObj.UpperLimit = new Point { X = graphSeq.ElementAt(0).Values.Max(x => x.X), Y = graphSeq.ElementAt(0).Values.Max(x => x.Y) + 15 };
-            paramObj.LowerLimit = new Point { X = graphSeq.ElementAt(0).Values.Min(x => x.X), Y = graphSeq.ElementAt(0).Values.Min(x => x.Y) - 15 };
+            // The Y axis gets a fixed margin of 0.15 (15%) above the highest OK rate and 0.15
+            // below the lowest.
+            paramObj.UpperLimit = new Point { X = graphSeq.ElementAt(0).Values.Max(x => x.X), Y = graphSeq.ElementAt(0).Values.Max(x => x.Y) + 0.15 };
+            paramObj.LowerLimit = new Point { X = graphSeq.ElementAt(0).Values.Min(x => x.X), Y = graphSeq.ElementAt(0).Values.Min(x => x.Y) - 0.15 };
             paramObj.Lines.Clear();
             paramObj.Lines.AddRange(graphSeq);
         }
@@ -1141,7 +1141,7 @@ namespace FasteningManager.Services
         /// </summary>
         public void Cancel()
         {
-            cancellationSource.Cancel();
+            cancellationSource?.Cancel();
         }
     }
 }

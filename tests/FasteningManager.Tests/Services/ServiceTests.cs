@@ -357,12 +357,16 @@ namespace FasteningManager.Tests.Services
             var service = NewService(GraphKind.OkLine);
             var graph = new GraphParameter();
             service.Init(graph);
+            // A cancel before any refresh (the wave graph alone was drawn) has nothing to stop.
+            service.Cancel();
 
             service.Refresh(graph, new object[] { LineGraphRecv.Recv1, LineGraphTool.Tool1, LineGraphSpan.Week });
 
             var line = Assert.Single(graph.Lines);
             Assert.Equal(Res.AnlzTimelineTabOkRatio, line.Label);
             Assert.Equal(new[] { (day1.Date.ToOADate(), 2.0 / 3), (day2.Date.ToOADate(), 1.0) }, line.Values.Select(p => (p.X, p.Y)));
+            // The rate axis spans 15 % beyond the lowest and the highest rate.
+            Assert.Equal((2.0 / 3 - 0.15, 1.0 + 0.15), (graph.LowerLimit.Y, graph.UpperLimit.Y));
             // A high-spec receiver with a customer tool has no OK-rate line.
             var notCovered = Assert.Throws<EmptyDataException>(() => service.Refresh(graph, new object[] { LineGraphRecv.Recv1, LineGraphTool.Tool2, LineGraphSpan.Week }));
             Assert.Equal(Res.AnlzTimelineRefreshNotCovered, notCovered.Message);
