@@ -156,7 +156,7 @@ namespace FasteningManager.Setup.Custom
                     @"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers", true);
                 // The value name must be built exactly as in Install, full path of the exe, or the
                 // compatibility entry written there is not found here.
-                regKey.DeleteValue(Path.Combine(dir, "FasteningManager.exe") ?? "");
+                regKey.DeleteValue(Path.Combine(dir, "FasteningManager.exe") ?? "", false);
 
                 // アンインストールを実行する
                 base.Uninstall(savedState);
