@@ -389,11 +389,11 @@ namespace FasteningManager.Modules.WorkingHistory.ViewModels
                 }
                 catch (Exception e)
                 {
-                    // The flag is reset before rethrowing so the screen stays usable after the
+                    // The flag is reset before returning so the screen stays usable after the
                     // failure.
                     LogWarn("[変更]フィルター設定失敗…" + e.Message, "FilterSetting");
                     isOpened = false;
-                    throw;
+                    return;
                 }
 
                 // SideBarNodeChangedEvent
