@@ -49,9 +49,9 @@ namespace FasteningManager.Tests
             var keys = typeof(Resources).GetProperties(BindingFlags.Public | BindingFlags.Static)
                 .Where(p => p.PropertyType == typeof(string)).Select(p => p.Name).OrderBy(x => x).ToList();
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "018_FasteningManagerResources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "FasteningManager.Resources")))
                 dir = dir.Parent;
-            var props = Path.Combine(dir.FullName, "018_FasteningManagerResources", "src", "Properties");
+            var props = Path.Combine(dir.FullName, "FasteningManager.Resources", "src", "Properties");
             var en = XDocument.Load(Path.Combine(props, "Resources.resx")).Root.Elements("data")
                 .ToDictionary(x => (string)x.Attribute("name"), x => (string)x.Element("value"));
             var ja = XDocument.Load(Path.Combine(props, "Resources.ja.resx")).Root.Elements("data")

@@ -1,15 +1,15 @@
 #!/usr/bin/env bash
-# Runs the setup's installer class (part 025) the way the Windows installer does, install (with commit) then
+# Runs the setup's installer class (FasteningManager.Setup.Custom) the way the Windows installer does, install (with commit) then
 # uninstall, under Mono on a folder laid out like an installed program, and checks what each step leaves.
 # Needs root and mono-devel, xvfb, xdotool, openssl; and the dll built first by
-#   dotnet build 025_FasteningManagerSetupCustom/FasteningManager.Setup.Custom.csproj
+#   dotnet build FasteningManager.Setup.Custom/FasteningManager.Setup.Custom.csproj
 # Mono keeps the machine's registry in /etc/mono/registry and its certificate stores in /usr/share/.mono; the
 # script runs in its own mount namespace with empty folders over both, so this machine's are left untouched.
 set -u
 [ -z "${SETUP_TEST_NS:-}" ] && exec env SETUP_TEST_NS=1 unshare -m bash "$0" "$@"
 cd "$(dirname "$0")/../.."
-dll=$PWD/025_FasteningManagerSetupCustom/bin/Debug/net48/FasteningManager.Setup.Custom.dll
-[ -f "$dll" ] || { echo "build 025_FasteningManagerSetupCustom first: $dll missing"; echo "0 passed, 1 failed"; exit 1; }
+dll=$PWD/FasteningManager.Setup.Custom/bin/Debug/net48/FasteningManager.Setup.Custom.dll
+[ -f "$dll" ] || { echo "build FasteningManager.Setup.Custom first: $dll missing"; echo "0 passed, 1 failed"; exit 1; }
 
 work=$(mktemp -d)
 trap 'rm -rf "$work"' EXIT

@@ -84,7 +84,7 @@ namespace FasteningManager.Tests.ModuleScreens
         [Fact]
         public void Version_ListsTheLicencesByModule()
         {
-            // Reads the program's Licenses.txt, copied beside the test's assemblies with part 001.
+            // Reads the program's Licenses.txt, copied beside the test's assemblies with the program.
             var vm = new ViewVersionViewModel(new EventAggregator(), Dialogs, Logger, new AppInfoContainer { Version = "1.2.0" });
 
             Assert.Equal("1.2.0", vm.Version.Value);

@@ -20,8 +20,8 @@ namespace FasteningManager.Tests.ModuleScreens
     using Resources = FasteningManager.Resources.Properties.Resources;
 
     /// <summary>
-    /// The paging grid (015) as its region builds it, fed by the side bar's events, with the
-    /// calibration screen and the torque-check dialog (010) that drive it.
+    /// The paging grid as its region builds it, fed by the side bar's events, with the
+    /// calibration screen and the torque-check dialog that drive it.
     /// </summary>
     [Collection(nameof(ModuleViewModels))]
     public class PagingGridModuleTests : ModuleTestBase

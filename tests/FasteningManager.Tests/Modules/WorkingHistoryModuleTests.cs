@@ -27,7 +27,7 @@ namespace FasteningManager.Tests.ModuleScreens
     using Resources = FasteningManager.Resources.Properties.Resources;
 
     /// <summary>
-    /// The working-history screens (017) over a migrated temporary database, with the services the
+    /// The working-history screens over a migrated temporary database, with the services the
     /// program gives them. Paths that load PresentationCore or WinForms types are not taken: the
     /// save-file dialog before a CSV export, the filter dialog's date language.
     /// </summary>

@@ -35,7 +35,7 @@ namespace FasteningManager.Tests.Program
     using Resources = FasteningManager.Resources.Properties.Resources;
 
     /// <summary>
-    /// The program's start (001) with the container filled as App fills it. These tests write the
+    /// The program's start with the container filled as App fills it. These tests write the
     /// test host's copy of App.config, so they run alone.
     /// </summary>
     [CollectionDefinition(nameof(ProgramStartTests), DisableParallelization = true)]

@@ -11,7 +11,7 @@ using Prism.Events;
 namespace FasteningManager.Tests.Receiver
 {
     /// <summary>
-    /// The receiver-setting and collection services joined as 001 AppRegistration joins them, over
+    /// The receiver-setting and collection services joined as AppRegistration joins them, over
     /// the real repositories on a migrated temporary SQLite file (each repository's and the
     /// collection's ConnectionString; the program leaves them empty for the file beside it), and
     /// set up as MainWindowViewModel.Initialize does at start.

@@ -8,7 +8,7 @@ using Xunit;
 namespace FasteningManager.Tests.Receiver
 {
     /// <summary>
-    /// The receiver search of RecvSettingService (LiveReceiverRepository, 008 UpnpController) finds
+    /// The receiver search of RecvSettingService (LiveReceiverRepository, UpnpController) finds
     /// the stand-in receiver. SSDP runs only inside a network namespace the test makes: run
     /// normally, the test starts itself again under `unshare` (new network and mount namespaces, a
     /// veth pair fm0/fm1 on 192.0.2.1/.2; the trust store is a private copy there, so make-cert.sh
