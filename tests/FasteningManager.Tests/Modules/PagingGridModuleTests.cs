@@ -94,6 +94,27 @@ namespace FasteningManager.Tests.ModuleScreens
         }
 
         [Fact]
+        public void ErrorGrid_KeepsTheTickOnTheToolErrorWhenAControllerErrorHasTheSameId()
+        {
+            var day = new DateTime(2024, 5, 1, 8, 0, 0);
+            // Each table numbers its rows from 1; the controller error is the newer, so it comes first.
+            Add(new T_LogToolErr { RecvNo = 1, ToolNo = 1, RecvSerial = "R2400001", EventCode = "E002", DateTime = day },
+                new T_LogRecvErr { RecvNo = 1, RecvSerial = "R2400001", EventCode = "E001", DateTime = day.AddMinutes(1) });
+            var grid = Grid(PageDataGridType.ErrorLog);
+            Tick(11);
+            var published = new System.Threading.ManualResetEventSlim();
+            events.GetEvent<PagingDataGridCheckChangedEvent>().Subscribe(x => published.Set(), ThreadOption.PublisherThread, true, null);
+
+            grid.DispList.Cast<ToolErrorInfo>().Single(x => !string.IsNullOrEmpty(x.ToolNo)).IsSelected.Value = true;
+            Assert.True(published.Wait(10_000));
+            Tick(11);
+
+            // (controller error, ticked) for the two rows, the controller error first.
+            Assert.Equal(new[] { (true, false), (false, true) },
+                grid.DispList.Cast<ToolErrorInfo>().Select(x => (string.IsNullOrEmpty(x.ToolNo), x.IsSelected.Value == true)));
+        }
+
+        [Fact]
         public async Task CalibrationGetData_FillsTheGridWithTheToolsLastUsed()
         {
             Add(new T_TighteningHistory { RecvNo = 2, ToolNo = 3, RecvSerial = "R2400001", ToolModel = "EYFMH1WC", ToolIdentifier = "2405T001", DateTime = DateTime.Now });
