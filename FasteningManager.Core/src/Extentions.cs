@@ -290,7 +290,7 @@ namespace FasteningManager.Core
         /// </summary>
         /// <param name="src"></param>
         /// <returns></returns>
-        public static int? ToNullableInt32(this object src) => src is null ? (int?)null : Convert.ToInt32(src);
+        public static int? ToNullableInt32(this object src) => src is null ? null : Convert.ToInt32(src);
 
         /// <summary>
         /// Doubleで変換（変換できない場合は例外）
@@ -304,7 +304,7 @@ namespace FasteningManager.Core
         /// </summary>
         /// <param name="src"></param>
         /// <returns></returns>
-        public static double? ToNullableDouble(this object src) => src is null ? (double?)null : Convert.ToDouble(src);
+        public static double? ToNullableDouble(this object src) => src is null ? null : Convert.ToDouble(src);
 
         /// <summary>
         /// CSVフォーマットの設定を取得

@@ -234,10 +234,10 @@ namespace FasteningManager.Services
             dst.ImpactScrewCount = src.TotalImpactScrewCount == null ? null : (int?)src.TotalImpactScrewCount;
             dst.ScrewCount = src.TotalScrewCount == null ? null : (int?)src.TotalScrewCount;
             // Date strings that are null or fail to parse become null instead of throwing.
-            dst.LatestCalibrate.Value = DateTime.TryParse(src.CalibrationDate, out var calib) ? (DateTime?)calib : null;
-            dst.NextCariblate.Value = DateTime.TryParse(src.NextCalibration, out var cali) ? (DateTime?)cali : null;
-            dst.UseStartDate.Value = DateTime.TryParse(src.CalibListColUseStartDate, out var usedate) ? (DateTime?)usedate : null;
-            dst.LatestRepair.Value = DateTime.TryParse(src.LastUsedDate, out var repair) ? (DateTime?)repair : null;
+            dst.LatestCalibrate.Value = DateTime.TryParse(src.CalibrationDate, out var calib) ? calib : null;
+            dst.NextCariblate.Value = DateTime.TryParse(src.NextCalibration, out var cali) ? cali : null;
+            dst.UseStartDate.Value = DateTime.TryParse(src.CalibListColUseStartDate, out var usedate) ? usedate : null;
+            dst.LatestRepair.Value = DateTime.TryParse(src.LastUsedDate, out var repair) ? repair : null;
             dst.Memo.Value = src.MemoList;
             // Edits to the date and memo cells are written back through this callback, using the
             // row Id.

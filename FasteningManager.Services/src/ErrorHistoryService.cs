@@ -151,12 +151,12 @@ namespace FasteningManager.Services
             // checked Ids are.
             var recvFilter = checkedIdList == null
                 ? FilterRecv
-                : (Expression<Func<T_LogRecvErr, bool>>)(x => recvTarget.Contains(x.Id));
+                : x => recvTarget.Contains(x.Id);
 
             var toolTarget = checkedIdList?.Where(x => !string.IsNullOrEmpty(x.ToolNo)).Select(x => x.Id);
             var toolFilter = checkedIdList == null
                 ? FilterTool
-                : (Expression<Func<T_LogToolErr, bool>>)(x => toolTarget.Contains(x.Id));
+                : x => toolTarget.Contains(x.Id);
 
             // RecvTools holds combined numbers of controller times ten plus tool, e.g. 23 is
             // controller 2 tool 3, so dividing by ten gives the controller list. RecvTools must be

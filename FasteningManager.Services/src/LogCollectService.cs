@@ -209,10 +209,10 @@ namespace FasteningManager.Services
                 Action<DataBaseContext, int, int, int> SetFrom,
                 Func<DataBaseContext, int, int, ResultLog[], bool> Register) data = new (LogCollectType Type, int[] ToolNo, Func<int, int, string, int> GetFrom, Action<DataBaseContext, int, int, int> SetFrom, Func<DataBaseContext, int, int, ResultLog[], bool> Register)[]
             {
-                (LogCollectType.Log1, new[]{0}, (Func<int, int, string, int>)GetFromRecv, (Action<DataBaseContext, int, int, int>)SetFromRecv, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterRecv),
-                (LogCollectType.Log1, new[]{1,2,3,4,5,6,7,8}, (Func<int, int, string, int>)GetFromTool, (Action<DataBaseContext, int, int, int>)SetFromTool, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterTool),
-                (LogCollectType.Log2, new[]{0}, (Func<int, int, string, int>)GetFromStatsRecv, (Action<DataBaseContext, int, int, int>)SetFromStatsRecv, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterStatsRecv),
-                (LogCollectType.Log2, new[]{1,2,3,4,5,6,7,8}, (Func<int, int, string, int>)GetFromStatsTool, (Action<DataBaseContext, int, int, int>)SetFromStatsTool, (Func<DataBaseContext, int, int, ResultLog[], bool>)RegisterStatsTool)
+                (LogCollectType.Log1, new[]{0}, GetFromRecv, SetFromRecv, RegisterRecv),
+                (LogCollectType.Log1, new[]{1,2,3,4,5,6,7,8}, GetFromTool, SetFromTool, RegisterTool),
+                (LogCollectType.Log2, new[]{0}, GetFromStatsRecv, SetFromStatsRecv, RegisterStatsRecv),
+                (LogCollectType.Log2, new[]{1,2,3,4,5,6,7,8}, GetFromStatsTool, SetFromStatsTool, RegisterStatsTool)
             }.First(x => x.Type == logType && x.ToolNo.Contains(toolNo));
             // SetMode picks the row by log type and tool number: toolNo 0 selects the receiver
             // handlers and 1 to 8 select the tool handlers. Any other number, or a type not
@@ -306,7 +306,7 @@ namespace FasteningManager.Services
                             }
                         }
                     }
-                    else if ((int)status == 0)
+                    else if (status == 0)
                     {
                         result = DataCollectResult.ConnectionFailure;
                         LogError($"[取得]異常 [{status}][{response}]");

@@ -183,7 +183,7 @@ namespace FasteningManager.Services
                             if (MaxCount <= resTtng.Length && !IsCancel) next = true;
                         }
                     }
-                    else if (0 == (int)stt)
+                    else if (0 == stt)
                     {
                         res = DataCollectResult.ConnectionFailure;
                         LogError($"[取得]異常 [{stt}][{body}]");

@@ -283,7 +283,7 @@ namespace FasteningManager.Services
         private string GetNokMessages(string src, string toolModel)
         {
             // Text that does not parse as an unsigned number counts as 0 and shows as "-".
-            uint flag = (uint)(uint.TryParse(src, out var temp) ? temp : 0);
+            uint flag = uint.TryParse(src, out var temp) ? temp : 0;
 
             switch (toolModel.ToToolModelNames().GetModelType())
             {
@@ -306,7 +306,7 @@ namespace FasteningManager.Services
 
         private string GetErrMessages(string src, string toolModel)
         {
-            uint flag = (uint)(uint.TryParse(src, out var temp) ? temp : 0);
+            uint flag = uint.TryParse(src, out var temp) ? temp : 0;
 
             switch (toolModel.ToToolModelNames().GetModelType())
             {
@@ -367,7 +367,7 @@ namespace FasteningManager.Services
             var dictNok = CreatePgErrorMsgDictionary();
             // Messages come out in the display order set for each error, not in bit order, while
             // the NOK text still comes from the descending-order pairing in the dictionary.
-            var errKeys = ((TtngPgErrorMsg[])Enum.GetValues(typeof(TtngPgErrorMsg))).OrderBy(x => (int)x.GetPgErrorMsgDisplayOrder());
+            var errKeys = ((TtngPgErrorMsg[])Enum.GetValues(typeof(TtngPgErrorMsg))).OrderBy(x => x.GetPgErrorMsgDisplayOrder());
             var count = 0;
 
             foreach (var err in errKeys)

@@ -63,7 +63,7 @@ namespace FasteningManager.Modules.SideBar.ViewModels
             var isCheckedAll = parent.Children.All(x => x.IsChecked.Value);
             var isUnCheckedAll = parent.Children.All(x => !x.IsChecked.Value);
 
-            parent.IsChecked.Value = isCheckedAll ? true : isUnCheckedAll ? false : (bool?)null;
+            parent.IsChecked.Value = isCheckedAll ? true : isUnCheckedAll ? false : null;
         }
 
         private void UpdateChecked(IEnumerable<SideBarChangedParameter> checkList)
