@@ -440,7 +440,8 @@ namespace FasteningManager.Modules.PagingDataGrid.ViewModels
         /// </summary>
         private void OnHideColumnChanged()
         {
-            if (this.type != PageDataGridType.Tightening)
+            // Same guard as in OnNavigatedTo: only a grid with column bindings hides columns.
+            if (!this.UseColumnVisibilityBinding.Value)
             {
                 return;
             }
