@@ -102,27 +102,12 @@ namespace FasteningManager.Repositories
 			public override Type BindToType(string assemblyName, string typeName)
 			{
 				Type type = Type.GetType(typeName + ", " + assemblyName);
-				if (type == null || !IsAllowed(type))
+				// Compress writes only a list of WaveData (with the array inside it).
+				if (type != typeof(List<WaveData>) && type != typeof(WaveData[]) && type != typeof(WaveData))
 				{
 					throw new SerializationException("Unexpected type in wave data: " + typeName);
 				}
 				return type;
-			}
-
-			private static bool IsAllowed(Type type)
-			{
-				if (type.IsArray)
-				{
-					return IsAllowed(type.GetElementType());
-				}
-				if (type.IsGenericType)
-				{
-					Type def = type.GetGenericTypeDefinition();
-					return (def == typeof(List<>) || def == typeof(Nullable<>)) && type.GetGenericArguments().All(IsAllowed);
-				}
-				return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid)
-					|| type.Assembly == typeof(WaveData).Assembly;
 			}
 		}
 	}
